@@ -1,0 +1,25 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+public class UserIdText : Text
+{
+	public override string text
+	{
+		get {
+			string str = base.text;
+			str.Replace ("\t", string.Empty);
+			str.Replace (" ", string.Empty);
+			str.Replace ("　", string.Empty);
+			return str;
+		}
+		set {
+			string str = value;
+			int n = str.Length;
+			if (n > 9) {
+				str = str.Substring (0, 9);
+			}
+			for ( int i = 3 ; i < str.Length ; str = str.Substring (0, i) + " " + str.Substring (i), i += 4 ) { /* do nothing */ }
+			base.text = str;
+		}
+	}
+}
