@@ -60,15 +60,78 @@ namespace UnityEngine
 		public AnimationClip clip { get { return m_Clip; } }
 	}
 
-	// Keeps its parameters; the state it reports is the one the host set (Host.SetAnimatorState).
+	// Stand-in for an animator controller asset, which the host builds: states (tag, length, the state
+	// that follows when the clip ends) and transitions taken on a trigger or on a bool/int value.
+	public class RuntimeAnimatorController : Object
+	{
+		internal class StateDef { internal string path, tag, next; internal float length; }
+		internal class Transition { internal string parameter, to, from; internal object value; }
+		internal readonly List<StateDef> states = new List<StateDef>();
+		internal readonly List<Transition> transitions = new List<Transition>();
+
+		// The first state added is the default state.
+		public RuntimeAnimatorController State(string fullPath, string tag = null, float length = 0f, string next = null)
+		{
+			states.Add(new StateDef { path = fullPath, tag = tag, length = length, next = next });
+			return this;
+		}
+		// A trigger (value null: consumed when taken) or a parameter equal to value moves to toState.
+		public RuntimeAnimatorController On(string parameter, string toState, string fromState = null, object value = null)
+		{
+			transitions.Add(new Transition { parameter = parameter, to = toState, from = fromState, value = value });
+			return this;
+		}
+		internal StateDef Find(string path) { return states.Find(s => s.path == path); }
+	}
+
+	// Keeps its parameters; the state it reports is its controller's (run once a frame after Update)
+	// or the one the host set (Host.SetAnimatorState).
 	public class Animator : Behaviour
 	{
 		readonly Dictionary<string, object> parameters = new Dictionary<string, object>();
 		readonly Dictionary<int, AnimatorStateInfo> states = new Dictionary<int, AnimatorStateInfo>();
 		bool initialized;
+		[SerializeField] RuntimeAnimatorController m_Controller;
+		RuntimeAnimatorController.StateDef current;
+		float stateTime;
 
 		internal override void OnEngineActivated() { initialized = true; }
 		internal void SetState(int layer, AnimatorStateInfo info) { states[layer] = info; }
+
+		public RuntimeAnimatorController runtimeAnimatorController {
+			get { return m_Controller; }
+			set { m_Controller = value; Enter(value != null && value.states.Count > 0 ? value.states[0] : null); }
+		}
+
+		void Enter(RuntimeAnimatorController.StateDef s)
+		{
+			current = s;
+			stateTime = 0f;
+			if (s != null) states[0] = new AnimatorStateInfo(s.path, s.tag);
+		}
+
+		// A copy made by Instantiate starts in its controller's default state.
+		void EnsureState()
+		{
+			if (current == null && m_Controller != null && m_Controller.states.Count > 0) Enter(m_Controller.states[0]);
+		}
+
+		internal void Tick(float dt)
+		{
+			EnsureState();
+			if (current == null || !enabled) return;
+			foreach (RuntimeAnimatorController.Transition t in m_Controller.transitions) {
+				if ((t.from != null && t.from != current.path) || t.to == current.path) continue;
+				object v;
+				if (!parameters.TryGetValue(t.parameter, out v)) continue;
+				if (t.value == null ? !(v is bool && (bool)v) : !t.value.Equals(v)) continue;
+				if (t.value == null) parameters[t.parameter] = false;
+				Enter(m_Controller.Find(t.to));
+				return;
+			}
+			stateTime += dt;
+			if (current.next != null && stateTime >= current.length) Enter(m_Controller.Find(current.next));
+		}
 
 		public bool isInitialized { get { return initialized; } }
 
@@ -87,6 +150,7 @@ namespace UnityEngine
 
 		public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex)
 		{
+			EnsureState();
 			AnimatorStateInfo info;
 			states.TryGetValue(layerIndex, out info);
 			return info;

@@ -34,7 +34,7 @@ namespace UnityEngine
 		public static void MakePrefab(GameObject root) { Engine.MakePrefab(root); }
 		public static void RegisterAsset(string path, Object asset) { Engine.RegisterAsset(path, asset); }
 
-		// Sets what Animator.GetCurrentAnimatorStateInfo(layer) reports (the state machine is not run here).
+		// Sets what Animator.GetCurrentAnimatorStateInfo(layer) reports, whatever its controller says.
 		public static void SetAnimatorState(Animator animator, string fullPath, string tag = null, int layer = 0)
 		{
 			animator.SetState(layer, new AnimatorStateInfo(fullPath, tag));
@@ -383,6 +383,8 @@ namespace UnityEngine
 				}
 				SendAll(m => m.Update);
 				Coroutines.RunFrame();
+				foreach (Object a in new List<Object>(SceneObjectsOfType(typeof(Animator))))
+					((Animator)a).Tick(deltaTime);
 				SendAll(m => m.LateUpdate);
 				RunPendingDestroys();
 				Compact();
