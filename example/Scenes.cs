@@ -1,0 +1,86 @@
+// The host's scene builders: each makes the objects its scene file would hold, with the serialized
+// fields set, and registers under the scene's name. Engine scenes themselves are not written.
+using UnityEngine;
+
+public static partial class Scenes
+{
+	// Where the game's server is: "host:port" of this machine (never the address written in the code).
+	public static string server;
+
+	public static void Register(string serverAddress)
+	{
+		server = serverAddress;
+		Host.RegisterScene("boot", Boot);
+		Host.RegisterScene("title", Title);
+	}
+
+	// Boot scene: `start` and the objects that live through every scene.
+	static void Boot()
+	{
+		Kit.BeginScene();
+		Main main = Kit.Make<Main>("Main");
+		Client client = main.gameObject.AddComponent<Client>();
+		client.serverURL = server + "/syvolia";
+		Kit.Make<Indicator>("Indicator", main.transform);
+		Kit.Make<AudioManager>("AudioManager");
+		Kit.Make<AssetDataBank>("AssetDataBank");
+		StartScreen curtain = Kit.Make<StartScreen>("StartScreen");
+		curtain.content.AddComponent<Animator>().runtimeAnimatorController = Curtain();
+		Kit.Make<start>("start");
+	}
+
+	// The curtain's animator controller: closed (idle), opening, open (stay), closing.
+	static RuntimeAnimatorController Curtain()
+	{
+		return new RuntimeAnimatorController()
+			.State("Base Layer.start_idle")
+			.State("Base Layer.start_open", null, 0.5f, "Base Layer.start_stay")
+			.State("Base Layer.start_stay")
+			.State("Base Layer.start_close", null, 0.5f, "Base Layer.start_idle")
+			.On("trgOpen", "Base Layer.start_open")
+			.On("trgClose", "Base Layer.start_close")
+			.On("bStayOpen", "Base Layer.start_stay", null, true)
+			.On("bStayClose", "Base Layer.start_idle", null, true);
+	}
+
+	static void Title()
+	{
+		Kit.BeginScene();
+		Popup();
+		global::Title title = Kit.Make<global::Title>("Title");
+		Kit.Set(title, "bgm", "rq_bgm_main");
+	}
+
+	// The popup layer each scene holds, with the prefab of every popup it can open.
+	public static MenuPopup Popup()
+	{
+		MenuPopup popup = Kit.Share(Kit.Make<MenuPopup>("MenuPopup"));
+		popup.prefabMenu = Kit.Prefab(typeof(MenuMenu));
+		popup.prefabShopMagicCrystal = Kit.Prefab(typeof(ShopMagicCrystal));
+		popup.prefabShopCrystal = Kit.Prefab(typeof(ShopCrystal));
+		popup.prefabRecoverActionPoint = Kit.Prefab(typeof(RecoverActionPoint));
+		popup.prefabLoginBonus = Kit.Prefab(typeof(LoginBonus));
+		popup.prefabPresentBox = Kit.Prefab(typeof(PresentBox));
+		popup.prefabInGameQuest = Kit.Prefab(typeof(InGameQuest));
+		popup.prefabPlayerNameInput = Kit.Prefab(typeof(PlayerNameInput));
+		popup.prefabPlayerNameInputConf = Kit.Prefab(typeof(PlayerNameInputConf));
+		popup.prefabAgreementConf = Kit.Prefab(typeof(AgreementConf));
+		popup.prefabOption = Kit.Prefab(typeof(MenuOption));
+		popup.prefabAccountChangeNameConfirm = Kit.Prefab(typeof(AccountChangeNameConf));
+		popup.prefabAccountChangePasswordConf = Kit.Prefab(typeof(AccountChangePasswordConf));
+		popup.prefabAccountRegistrationConfirm = Kit.Prefab(typeof(AccountRegistrationConfirm));
+		popup.prefabCharacterSelect = Kit.Prefab(typeof(CharacterSelect));
+		popup.prefabCharacterUnlock = Kit.Prefab(typeof(CharacterUnlock));
+		// Screens whose prefab holds no class of the game's own: plain panels.
+		popup.prefabMission = Kit.Prefab("Mission");
+		popup.prefabAccountIDConfirm = Kit.Prefab("AccountIDConfirm");
+		popup.prefabAccountChangeName = Kit.Prefab("AccountChangeName");
+		popup.prefabAccountChangeNameComplete = Kit.Prefab("AccountChangeNameComplete");
+		popup.prefabAccountChangePassword = Kit.Prefab("AccountChangePassword");
+		popup.prefabAccountChangePasswordComplete = Kit.Prefab("AccountChangePasswordComplete");
+		popup.prefabAccountRegistration = Kit.Prefab("AccountRegistration");
+		popup.prefabAccountRegistrationComplete = Kit.Prefab("AccountRegistrationComplete");
+		popup.prefabAcountTakeover = Kit.Prefab("AcountTakeover");
+		return popup;
+	}
+}
