@@ -1,0 +1,63 @@
+// Base of the tests: a fresh start of the game for each test, as a new process would have it: the host
+// reset, a device of its own (PlayerPrefs file), no singletons left from the last test, and the server
+// stand-in started in-process on a free loopback port.
+using System;
+using System.IO;
+using System.Reflection;
+using System.Text.Json.Nodes;
+using UnityEngine;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+public abstract class GameTest : IDisposable
+{
+	protected readonly GameServer.Server server;
+	readonly string folder = Path.Combine(Path.GetTempPath(), "game-tests-" + Guid.NewGuid().ToString("N"));
+
+	protected GameTest()
+	{
+		Host.printLog = false;
+		Host.Reset();
+		Host.prefsPath = Path.Combine(folder, "playerprefs.json");
+		Host.Reset();
+		foreach (Type t in typeof(Main).Assembly.GetTypes()) {
+			foreach (FieldInfo f in t.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic)) {
+				if (!f.IsLiteral && !f.IsInitOnly && f.FieldType.IsClass && f.FieldType.Assembly == t.Assembly && !t.ContainsGenericParameters)
+					f.SetValue(null, null);
+			}
+		}
+		Main.currentScene = Main.SCENE.BOOT;
+		server = GameServer.Server.Start();
+		Scenes.Register(server.Address);
+	}
+
+	public void Dispose()
+	{
+		Host.Reset();
+		server.Stop();
+		try { Directory.Delete(folder, true); } catch (IOException) { }
+	}
+
+	protected JsonObject User(string userId)
+	{
+		lock (server.Sync) return server.Users[userId];
+	}
+
+	// The device already holds the keys of a user the server knows (the seeded main user by default).
+	protected void Device(string userId = "100000001")
+	{
+		PlayerPrefs.SetString("deviceKey", (string)User(userId)["deviceKey"]);
+		PlayerPrefs.SetString("userId", userId);
+	}
+
+	// Boot until the title is up and its curtain open.
+	protected Title Boot()
+	{
+		Host.LoadScene("boot");
+		Assert.True(Host.RunUntil(() => UnityEngine.Object.FindObjectOfType<Title>() != null && !StartScreen.Instance.IsClose()));
+		return UnityEngine.Object.FindObjectOfType<Title>();
+	}
+
+	protected static T Find<T>() where T : UnityEngine.Object { return UnityEngine.Object.FindObjectOfType<T>(); }
+}
