@@ -842,6 +842,25 @@ public class AudioVoiceSet
 	public const int VOICE_PLY_LOSE = 18;
 	public const int VOICE_PLY_START = 19;
 
+	// Names Player and PlayerInMenu use for the voice indexes above.
+	public enum CONDITION
+	{
+		ATTACK = VOICE_PLY_ATTACK1,
+		LONGTAP = VOICE_PLY_AUTOMAG,
+		TRICK_SUCCESS = VOICE_PLY_TRICK,
+		DAMAGE_SMALL = VOICE_PLY_DAMAGE1,
+		SPURT = VOICE_PLY_DASH,
+		JUMP = VOICE_PLY_JUMP,
+		SLIDING = VOICE_PLY_SLIDING,
+		CATCH = VOICE_PLY_CAPTURE,
+		GOAL = VOICE_PLY_WIN,
+		MISS = VOICE_PLY_LOSE
+	}
+	public enum kind
+	{
+		LEVELUP = VOICE_PLY_WIN
+	}
+
 	public string name;
 	public List<AudioVoiceInfo> voices;
 

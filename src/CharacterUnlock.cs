@@ -1,8 +1,6 @@
 using UnityEngine;
 using UnityEngine.UI;
 using zenlara;
-using zenlara.controls;
-using zenlara.dataTables;
 
 
 /// <summary>

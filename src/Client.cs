@@ -15,13 +15,13 @@ public class Client : MonoBehaviour
     private const string CONTENT_TYPE = "application-alice/json";
 
     // リスト・プロパティ
-    [@Header("DEBUG :")][SerializeField]
+    [Header("DEBUG :")][SerializeField]
     private bool SaveLog = false;                          // ログセーブ実行中フラグ
     private string log;                                     // SD書き込み用ログバッファ
-    [System.NonSerialized][@Header("URL :")]
+    [System.NonSerialized][Header("URL :")]
     public string serverURL  = "203.0.113.10/syvolia";
 
-    [SerializeField][@Header("SETTING :")]
+    [SerializeField][Header("SETTING :")]
     private float TimeoutSec =  10.0f; // リクエストタイムアウト時間
     [SerializeField]
     private float TimeprocSec = 30.0f;  // タイムプロセステーブル

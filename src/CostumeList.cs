@@ -3,8 +3,6 @@ using UnityEngine.UI;
 using System.Collections;
 using System.Collections.Generic;
 using zenlara;
-using zenlara.dataTables;
-using zenlara.controls;
 
 
 
@@ -97,6 +95,19 @@ public class CostumeList : MonoBehaviour {
     public delegate void OnClickDelegate(CostumeList list, DisplayItem item);
 
     public COSTUME_SORT_TYPE sortType;
+
+    // Click handlers used when no host was set through SetParent (the list sits in its screen).
+    public OnClickDelegate onItemClick;
+    public OnClickDelegate onItemLongtap;
+
+    // True while cells are still being activated after UpdateList.
+    public bool isBusy
+    {
+        get
+        {
+            return forceDelayedActivate;
+        }
+    }
 
 
 
@@ -256,11 +267,11 @@ public class CostumeList : MonoBehaviour {
     {
         foreach (DisplayItem item in displayList) {
             if (item.costumeItem == costumeItem){
-                // Requires SetParent to have been called, since currentParent is otherwise null
-                // here.
-                if (currentParent.onClick != null)
+                // A host set by SetParent takes the click; otherwise onItemClick does.
+                OnClickDelegate handler = (currentParent != null) ? currentParent.onClick : onItemClick;
+                if (handler != null)
                 {
-                    currentParent.onClick(this, item);
+                    handler(this, item);
                 }
             }
         }
@@ -275,9 +286,10 @@ public class CostumeList : MonoBehaviour {
         {
             if (item.costumeItem == costumeItem)
             {
-                if (currentParent.onLongtap != null)
+                OnClickDelegate handler = (currentParent != null) ? currentParent.onLongtap : onItemLongtap;
+                if (handler != null)
                 {
-                    currentParent.onLongtap(this, item);
+                    handler(this, item);
                 }
             }
         }

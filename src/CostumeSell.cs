@@ -1,8 +1,6 @@
 using UnityEngine;
 using UnityEngine.UI;
 using zenlara;
-using zenlara.dataTables;
-using zenlara.controls;
 
 
 
@@ -22,7 +20,7 @@ public class CostumeSell : MonoBehaviour {
 
     MenuCostume menuCostume;
 
-    public CostumeScrollView costumeList;
+    public CostumeList costumeList;
 
     static int MAX_SEELECT = 10;
 
@@ -89,7 +87,7 @@ public class CostumeSell : MonoBehaviour {
         }
     }
 
-    bool OnCheckStateDelegate(CostumeScrollView.DisplayItem item)
+    bool OnCheckStateDelegate(CostumeList.DisplayItem item)
     {
 
         //装備中と保護中のアイテムは選択できない
@@ -120,7 +118,7 @@ public class CostumeSell : MonoBehaviour {
         }
     }
 
-    void OnSelectCostumeItem(CostumeScrollView list, CostumeScrollView.DisplayItem item)
+    void OnSelectCostumeItem(CostumeList list, CostumeList.DisplayItem item)
     {
 
         if(! item.isDisable){
@@ -147,7 +145,7 @@ public class CostumeSell : MonoBehaviour {
 
     }
 
-    void OnLogtapItem(CostumeScrollView list, CostumeScrollView.DisplayItem item)
+    void OnLogtapItem(CostumeList list, CostumeList.DisplayItem item)
     {
         AudioManager.Instance.PlayButtonSE();
         MenuPopup.Instance.showCharacterCostumeDetail(item.costume.costumeSerialNo );
@@ -167,7 +165,7 @@ public class CostumeSell : MonoBehaviour {
         // The upgraded-item warning is checked before the rarity one for each item. Confirming
         // sets the matching flag and reruns OnSell, so both dialogs may appear in turn before
         // anything is sold.
-        foreach (CostumeScrollView.DisplayItem item in costumeList.displayList)
+        foreach (CostumeList.DisplayItem item in costumeList.displayList)
         {
 
             if (item.isChecked){

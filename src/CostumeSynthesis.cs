@@ -1,7 +1,6 @@
 using UnityEngine;
 using UnityEngine.UI;
 using zenlara;
-using zenlara.dataTables;
 
 
 
@@ -23,7 +22,7 @@ public class CostumeSynthesis : MonoBehaviour {
 
     MenuCostume menuCostume;
 
-    public CostumeScrollView costumeList;
+    public CostumeList costumeList;
 
     bool isListUpdating;
 
@@ -105,7 +104,7 @@ public class CostumeSynthesis : MonoBehaviour {
         }
     }
 
-    void OnClickItem(CostumeScrollView list, CostumeScrollView.DisplayItem item)
+    void OnClickItem(CostumeList list, CostumeList.DisplayItem item)
     {
 
         GameObject child = MenuPopup.Instance.AddChild(null, prefabSynthesisSell_Select.gameObject);
@@ -122,7 +121,7 @@ public class CostumeSynthesis : MonoBehaviour {
         }
     }
 
-    void OnLogtapItem(CostumeScrollView list, CostumeScrollView.DisplayItem item)
+    void OnLogtapItem(CostumeList list, CostumeList.DisplayItem item)
     {
         AudioManager.Instance.PlayButtonSE();
         MenuPopup.Instance.showCharacterCostumeDetail(item.costume.costumeSerialNo);

@@ -67,7 +67,7 @@ public class FriendRelease : MonoBehaviour {
 		if (result == Client.RESULTTYPE.SUCCESS) {
 			Close ();
 			if (onFinish != null) {
-				onFinish (MenuPopup.Result.OK);
+				onFinish ((int)MenuPopup.RESULT.OK);
 			}
 			return;
 		}

@@ -4,7 +4,7 @@ using UnityEngine;
 using UnityEngine.Serialization;
 using UnityEngine.UI;
 using zenlara;
-using zenlara.protocol.gacha;
+using static zenlara.protocol.gacha;
 
 /// <summary>
 /// Grid of draw results shown without the reveal animation.

@@ -2,7 +2,7 @@ using System;
 using UnityEngine;
 using UnityEngine.Serialization;
 using UnityEngine.UI;
-using zenlara.protocol.gacha;
+using static zenlara.protocol.gacha;
 
 /// <summary>
 /// Card shown one at a time during a multi draw reveal.

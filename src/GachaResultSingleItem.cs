@@ -2,7 +2,7 @@ using System;
 using UnityEngine;
 using UnityEngine.Serialization;
 using UnityEngine.UI;
-using zenlara.protocol.gacha;
+using static zenlara.protocol.gacha;
 
 /// <summary>
 /// Full result card for a single draw.

@@ -1,8 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
 using zenlara;
-using zenlara.UI;
-using zenlara.dataAccess;
 
 /// <summary>
 /// ゲームシーンコントローラー
@@ -225,7 +223,7 @@ public class GameSceneController : MonoBehaviour
 		this.isFinishInitialize = false;
 		phase = PHASE.INITIALIZE_SYSTEM;
 		phaseWait = 0f;
-		AudioManager.Instance.LoadData(isSucceededStarup: false, isTransitionTitle: false);
+		AudioManager.Instance.LoadData(localOnly: false, forceReload: false);
 		config = GetComponent<Configration>();
 
 		touchInput = FindObjectOfType<TouchInput>();
@@ -680,7 +678,7 @@ public class GameSceneController : MonoBehaviour
 		else if(quest != null)
 		{
 			// デバッグモード
-			AudioManager.Instance.LoadData(isSucceededStarup: false, isTransitionTitle: false);
+			AudioManager.Instance.LoadData(localOnly: false, forceReload: false);
 			mstQuest = quest.mstQuest;
 			CreateScene();
 		}
@@ -765,7 +763,7 @@ public class GameSceneController : MonoBehaviour
 			enableSwitchPlayer = tutorialInfo.enableSwitchPlayer;
 		}
 
-		if (quest.timeZone == QuestInfo.TIME_ZONE.TYPE.SUNNY) {
+		if (quest.timeZone == QuestInfo.TIMEZONE.SUNNY) {
 			RenderSettings.skybox = skySunny;
 		} else {
 				RenderSettings.skybox = skyNight;
@@ -1498,7 +1496,7 @@ public class GameSceneController : MonoBehaviour
 		if( Client.Instance.EndRunGame(retryCnt > 0, GameData.Instance.gameTransactionId, gameResult , delegate(Client.RESULTTYPE result, zenlara.protocol.Protocol protocol)
 			{
 				Indicator.Hide();
-				if( result == Client.RESULTTYPE.OK )
+				if( result == Client.RESULTTYPE.SUCCESS )
 				{
 					zenlara.protocol.endRunGame res = (zenlara.protocol.endRunGame)protocol;
 					if( res != null )
@@ -1512,7 +1510,7 @@ public class GameSceneController : MonoBehaviour
 				else
 				{
 					MenuPopup.Instance.ShowAPIErrorDialog (result, protocol, delegate(int ret) {
-						if (ret == (int)MenuPopup.RESULT.BUTTON_1) {
+						if (ret == (int)MenuPopup.RESULT.OK) {
 							// リトライ
 							SendResult(retryCnt + 1);
 						}
@@ -1608,14 +1606,14 @@ public class GameSceneController : MonoBehaviour
 		if( Client.Instance.RetireRunGame( GameData.Instance.gameTransactionId, delegate(Client.RESULTTYPE result, zenlara.protocol.Protocol protocol)
 			    {
 				    Indicator.Hide();
-				    if( result == Client.RESULTTYPE.OK )
+				    if( result == Client.RESULTTYPE.SUCCESS )
 				    {
 				        Exit();
 				    }
 				    else
 				    {
 						MenuPopup.Instance.ShowAPIErrorDialog (result, protocol, delegate(int ret) {
-							if (ret == (int)MenuPopup.RESULT.BUTTON_1) {
+							if (ret == (int)MenuPopup.RESULT.OK) {
 								SendRetire();
 							}
 						});
@@ -1646,7 +1644,7 @@ public class GameSceneController : MonoBehaviour
 					int crystal = mstQuest.useContinueMagicCrystal;
 					inGameContinueConf.Show (crystal, delegate(int ret)
 						{
-							if (ret == (int)MenuPopup.RESULT.BUTTON_1)
+							if (ret == (int)MenuPopup.RESULT.OK)
 							{
 								// はい
 								player.OnContinue();

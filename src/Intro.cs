@@ -216,7 +216,7 @@ public class Intro : MonoBehaviour
 	{
 		Client.Instance.CreateDeviceKey(delegate(Client.RESULTTYPE result, Protocol protocol)
 		{
-			if (result == Client.RESULTTYPE.OK) {
+			if (result == Client.RESULTTYPE.SUCCESS) {
 				CreateUser();
 			} else {
 				Indicator.Hide();
@@ -229,7 +229,7 @@ public class Intro : MonoBehaviour
 	{
 		Client.Instance.CreateUser("PLAYER", 1, delegate(Client.RESULTTYPE result, Protocol protocol)
 		{
-			if (result == Client.RESULTTYPE.OK) {
+			if (result == Client.RESULTTYPE.SUCCESS) {
 				Login();
 			} else {
 				Indicator.Hide();
@@ -244,7 +244,7 @@ public class Intro : MonoBehaviour
 		Client.Instance.Login(delegate(Client.RESULTTYPE result, Protocol protocol)
 		{
 			Indicator.Hide();
-			if (result == Client.RESULTTYPE.OK) {
+			if (result == Client.RESULTTYPE.SUCCESS) {
                 BundleDownLoad();
 			} else {
 				MenuPopup.Instance.ShowAPIErrorDialog(result, protocol, null);

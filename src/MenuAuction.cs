@@ -40,7 +40,7 @@ public class MenuAuction : MonoBehaviour
 			if ((Client.Instance != null) && Client.Instance.GetAuctionInfo(delegate(Client.RESULTTYPE result, Protocol protocol)
 				{
 					Indicator.Hide();
-					if (result == Client.RESULTTYPE.OK)
+					if (result == Client.RESULTTYPE.SUCCESS)
 					{
 						if (page<0) {
 							page = 0;

@@ -151,7 +151,7 @@ public class MenuCharacter : MonoBehaviour
 		this.objArrows.SetActive(this.maxPages > 1);
 	}
 
-	private void OnClickCosutumeItem(CostumeScrollView.DisplayItem item)
+	private void OnClickCosutumeItem(CostumeList.DisplayItem item)
 	{
 		if (item != null)
 		{
@@ -171,7 +171,7 @@ public class MenuCharacter : MonoBehaviour
 		                if ((Client.Instance != null) && Client.Instance.PutOnCostume(this.currentUserCharactor.characterSerialNo, item.costume.costumeSerialNo, delegate(Client.RESULTTYPE result, Protocol protocol)
 						{
 							Indicator.Hide();
-							if (result == Client.RESULTTYPE.OK)
+							if (result == Client.RESULTTYPE.SUCCESS)
 							{
 		                        this.UpdateContent(true);
 							}
@@ -376,7 +376,7 @@ public class MenuCharacter : MonoBehaviour
     private void OnResultChangeCharactero(Client.RESULTTYPE result, Protocol protocol)
     {
         Indicator.Hide();
-        if (result == Client.RESULTTYPE.OK)
+        if (result == Client.RESULTTYPE.SUCCESS)
         {
             GameData.Instance.selectedCharactorSno = GameData.Instance._userData.characterSerialNo;
             GameData.Instance._userData.characterSerialNo = GameData.Instance._userData.characterSerialNo;

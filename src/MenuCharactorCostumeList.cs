@@ -11,13 +11,13 @@ public class MenuCharactorCostumeList : MonoBehaviour
     public GameObject prefabCharacterSort;
 	public Text textCount;
     public COSTUME_SORT_TYPE sortType;
-	public CostumeScrollView costumeList;
+	public CostumeList costumeList;
 	private int characterId;
 	private mstCharacter mstCharacter;
 	public OnClickItemDelegate onClickItem;
 	private bool isListUpdating;
 
-	public delegate void OnClickItemDelegate(CostumeScrollView.DisplayItem item);
+	public delegate void OnClickItemDelegate(CostumeList.DisplayItem item);
 
 	// Use this for initialization
 	void Start()
@@ -43,7 +43,7 @@ public class MenuCharactorCostumeList : MonoBehaviour
     public void Show(int characterId)
     {
 		if (this.costumeList != null) {
-			this.costumeList.onItemClick = new CostumeScrollView.OnClickDelegate(OnSelectCostumeItem);
+			this.costumeList.onItemClick = new CostumeList.OnClickDelegate(OnSelectCostumeItem);
 		}
 		this.UpdateList(characterId);
 	}
@@ -72,7 +72,7 @@ public class MenuCharactorCostumeList : MonoBehaviour
 	/// Always returns true, so every item stays in the list; it only sets isDisable. With no master
 	/// record, everything is disabled.
 	/// </summary>
-	private bool OnCheckStateDelegate(CostumeScrollView.DisplayItem item)
+	private bool OnCheckStateDelegate(CostumeList.DisplayItem item)
 	{
         bool ret = true;
 
@@ -89,7 +89,7 @@ public class MenuCharactorCostumeList : MonoBehaviour
         return ret;
     }
 
-	private void OnSelectCostumeItem(CostumeScrollView list, CostumeScrollView.DisplayItem item)
+	private void OnSelectCostumeItem(CostumeList list, CostumeList.DisplayItem item)
 	{
 		// Clicks on checked items are ignored.
 		if (!item.isChecked)

@@ -267,6 +267,8 @@ public class MenuPopup : MonoBehaviour
     }
 
     public delegate void OnFinishDelegate(int ret);
+    // The values popups pass to OnFinishDelegate.
+    public enum RESULT { CANCEL = 0, OK = 1 }
     /// <summary>
     /// Error dialogs always go on toplayer so they appear over any popup.
     /// </summary>

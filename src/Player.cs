@@ -1,6 +1,5 @@
 using System;
 using UnityEngine;
-using DigitalRubyShared;
 
 
 public class Player : CharactorBase
@@ -112,7 +111,7 @@ public class Player : CharactorBase
 	public void Initialize(userCharacter userChar,stagePartner friend,mstQuest mstQuest,QuestInfo questInfo)
 	{
 
-		Initialize (questInfo.StartSpline, questInfo.StartOffset, questInfo.StartReverse);
+		Initialize (questInfo.StartSpline, questInfo.StartOffset, questInfo.StartReverse, 0f);
 		this.isContinueRecovering = false;
 		this.currentPlayer = 0;
 

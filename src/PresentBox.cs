@@ -1,8 +1,5 @@
-using zenlara.asset;
-using zenlara.dialog;
 using zenlara.protocol;
 using zenlara;
-using P31RestKit;
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -114,7 +111,7 @@ public class PresentBox : MonoBehaviour
 	{
 		Indicator.Hide();
 
-		if(result == Client.RESULTTYPE.RESULT_OK)
+		if(result == Client.RESULTTYPE.SUCCESS)
 		{
 			UpdateList();
 
@@ -136,7 +133,7 @@ public class PresentBox : MonoBehaviour
 		Indicator.Hide();
 
 		string resultMessage = string.Empty;
-		if(result == Client.RESULTTYPE.RESULT_OK)
+		if(result == Client.RESULTTYPE.SUCCESS)
 		{
 			// The list is rebuilt from the cached data before the result dialog appears.
 			UpdateList();

@@ -1,8 +1,5 @@
 using zenlara;
-using zenlara.asset;
-using zenlara.dialog;
 using zenlara.protocol;
-using P31RestKit;
 using UnityEngine;
 using UnityEngine.UI;
 

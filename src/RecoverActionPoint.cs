@@ -1,7 +1,6 @@
 using UnityEngine;
 using zenlara;
 using zenlara.protocol;
-using P31RestKit;
 using UnityEngine.UI;
 
 /// <summary>
@@ -96,7 +95,7 @@ public class RecoverActionPoint : MonoBehaviour
 			if(Client.Instance.RecoverActionPoint(delegate(Client.RESULTTYPE result, Protocol protocol) {
 				Indicator.Hide();
 
-				if(result == Client.RESULTTYPE.RESULT_OK) {
+				if(result == Client.RESULTTYPE.SUCCESS) {
 				}
 				else{
 					MenuPopup.Instance.ShowAPIErrorDialog(result,protocol);

@@ -1,7 +1,5 @@
-using zenlara.asset;
 using zenlara.protocol;
 using zenlara;
-using P31RestKit;
 using UnityEngine;
 using UnityEngine.UI;
 

@@ -1,8 +1,5 @@
-using zenlara.asset;
-using zenlara.dialog;
 using zenlara.protocol;
 using zenlara;
-using P31RestKit;
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -116,7 +113,7 @@ public class ShopCrystal : MonoBehaviour
 	{
 		Indicator.Hide();
 
-		if(result == Client.RESULTTYPE.RESULT_OK)
+		if(result == Client.RESULTTYPE.SUCCESS)
 		{
 			ShopCrystalComp newObj = Utility.Instantiate(prefabShopCrystalComp,MenuPopup.Instance.gameObject);
 			if(newObj != null){

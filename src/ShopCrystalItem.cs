@@ -1,6 +1,4 @@
-using zenlara.asset;
 using zenlara;
-using P31RestKit;
 using UnityEngine;
 using UnityEngine.UI;
 

@@ -1,8 +1,5 @@
-using zenlara.asset;
-using zenlara.dialog;
 using zenlara.protocol;
 using zenlara;
-using P31RestKit;
 using UnityEngine;
 using UnityEngine.UI;
 

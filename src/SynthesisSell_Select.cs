@@ -325,7 +325,7 @@ public class SynthesisSell_Select : MonoBehaviour
 
 					// The menu is closed before the caller is told the result.
 					Close();
-					onFinish( MenuPopup.OnFinish.Ok );
+					onFinish( (int)MenuPopup.RESULT.OK );
 				} );
 
 		}
@@ -336,7 +336,7 @@ public class SynthesisSell_Select : MonoBehaviour
 	{
 		AudioManager.Instance.PlayCancelSE();
 		Close();
-		onFinish( MenuPopup.OnFinish.Cancel );
+		onFinish( (int)MenuPopup.RESULT.CANCEL );
 	}
 
 }

@@ -207,7 +207,7 @@ public class Title : MonoBehaviour
         // retry.
         Client.Instance.Login(delegate (Client.RESULTTYPE result, Protocol protocol)
         {
-			if( result == Client.RESULTTYPE.OK )
+			if( result == Client.RESULTTYPE.SUCCESS )
 			{
 				// アセットバンドルダウンロードステートに移行
 				state = STATE.DOWNLOAD;

@@ -5,6 +5,9 @@ using zenlara;
 /// An incoming friend request. applyUserId is the user who sent it.
 /// </summary>
 public class useFriendApplication : IJsonBasedObject {
+	// Friend status of a searched user (searchFriend's status; wait is also applyFriend's screenType).
+	public enum STATUS { none = 0, wait = 1, already = 2 }
+
 	public string	applyUserId;	// 簡易ユーザー情報 ユーザーID
 	public string	playerName;		// 簡易ユーザー情報 プレイヤー名
 	public int		rank;			// 簡易ユーザー情報 ランク

@@ -1,0 +1,12 @@
+public class mstCharacterAutoMagicList :
+	zenlara.JSonBasedList<mstCharacterAutoMagic>
+{
+	public mstCharacterAutoMagicList() : base( "mstCharacterAutoMagicList" )
+	{}
+
+
+	public mstCharacterAutoMagic FindById( int autoMagicId )
+	{
+		return this.Find( i => i.autoMagicId == autoMagicId );
+	}
+}

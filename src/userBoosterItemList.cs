@@ -1,0 +1,6 @@
+using zenlara;
+
+public class userBoosterItemList : JSonBasedList<userBoosterItem> {
+	public userBoosterItemList() : base("userBoosterItemList") {
+	}
+};
