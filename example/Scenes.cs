@@ -10,12 +10,17 @@ public static partial class Scenes
 	public static void Register(string serverAddress)
 	{
 		server = serverAddress;
-		Host.RegisterScene("boot", Boot);
-		Host.RegisterScene("title", Title);
+		Host.RegisterScene("boot", BuildBoot);
+		Host.RegisterScene("title", BuildTitle);
+		Host.RegisterScene("intro", BuildIntro);
+		Host.RegisterScene("menu", BuildMenu);
+		Host.RegisterScene("game", BuildGame);
+		Host.RegisterScene("event", BuildEvent);
+		Host.RegisterScene("debug", BuildDebug);
 	}
 
 	// Boot scene: `start` and the objects that live through every scene.
-	static void Boot()
+	static void BuildBoot()
 	{
 		Kit.BeginScene();
 		Main main = Kit.Make<Main>("Main");
@@ -43,11 +48,11 @@ public static partial class Scenes
 			.On("bStayClose", "Base Layer.start_idle", null, true);
 	}
 
-	static void Title()
+	static void BuildTitle()
 	{
 		Kit.BeginScene();
 		Popup();
-		global::Title title = Kit.Make<global::Title>("Title");
+		Title title = Kit.Make<Title>("Title");
 		Kit.Set(title, "bgm", "rq_bgm_main");
 	}
 
