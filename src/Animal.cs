@@ -621,9 +621,7 @@ public class Animal : CharactorBase
 	
     void ThrowBlocker(ActionData.TARGET target, ActionData.WHERE where)
     {
-        // The guard checks the monster table, while the blocker table is the one read, so a
-        // blocker table that is null still throws when the monster table is set.
-        if (animalParameter.ThrowMonsterProbTable != null)
+        if (animalParameter.ThrowBlockerProbTable != null)
         {
             //1パス目:確率の合計を取る
             int prob_sum = 0;

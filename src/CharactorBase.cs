@@ -248,7 +248,7 @@ public abstract class CharactorBase : MonoBehaviour
       Debug.Log("OnMapEvent " + this.gameObject.name + " evt = " + evt);
 
       var type = evt.evt;
-      float paramF = evt.paramN;
+      float paramF = evt.paramF;
 
       switch (type)
       {

@@ -1026,6 +1026,7 @@ public class Player : CharactorBase
 					if (forceCheckTrick && isStayTrickArea) {
 						AudioManager.Instance .PlaySE (soundTrickActive);
 						isTrickActive = true;
+						gameSceneController.OnTrickSucceeded ();
 					}
 					isStayTrickArea = false;
 					break;

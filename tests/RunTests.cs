@@ -6,23 +6,12 @@ using GameServer;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using Xunit;
-using Xunit.Abstractions;
 
 // The in-game run (J41-J48): started as the game starts it, played through TouchInput, with the
 // contacts the engine's physics would report delivered through the colliders' events.
-public class RunTests : GameTest, IDisposable
+public class RunTests : GameTest
 {
 	const string Main1 = "100000001", Friend2 = "100000002";
-	readonly ITestOutputHelper output;
-
-	public RunTests(ITestOutputHelper output) { this.output = output; }
-
-	public new void Dispose()
-	{
-		foreach (string l in Host.log.Where(l => l.StartsWith("[error]") || l.Contains("Exception")).Distinct().Take(20)) output.WriteLine(l);
-		Host.frameTime = 0.02f;
-		base.Dispose();
-	}
 
 	// J41/J43/J48: the title starts quest 1's tutorial run; three touches catch the animal, the result
 	// shows the server's score, OK goes back to the menu, and the next login knows the clear.
@@ -74,28 +63,192 @@ public class RunTests : GameTest, IDisposable
 		Assert.Equal(1, GameData.Instance._userInfo.userStageQuestList.FindById(1).clearCnt);
 	}
 
+	// J44/J48: the boss quest with a partner who is not yet a friend. A seed sent back by a tackle hits
+	// the boss, which is stunned; touching it plays the defeat and clears the quest. The rank goes up,
+	// and the partner can be applied to as a friend before the menu.
 	[Fact]
-	public void Explore()
+	public void BossRunIsWonThenRankUpAndFriendApplication()
 	{
-		Prepare(u => { OpenQuest(u, 4, 2, 2); });
+		Prepare(u => {
+			OpenQuest(u, 4, 2, 2);
+			u["userData"]["exp"] = 800;		// rank 10 needs 1000; the boss gives 300
+			u.A("friends").Clear();
+		});
+		Prepare(u => u.A("friends").Clear(), Friend2);
 		GameSceneController game = StartRun(4, Friend2);
-		output.WriteLine("frame " + Time.frameCount + " phase " + game.phase + " boss " + game.boss + " dist " + game.GetDistance());
-		Until(() => Find<Boss_910000_Attack_Seed>() != null, 2000);
-		output.WriteLine("frame " + Time.frameCount + " seed, dist " + game.GetDistance());
+		Boss_910000 boss = (Boss_910000)game.boss;
+		Assert.Same(boss, game.currentEnemy);
+		Assert.True(game.cameraControl.isBossBattle);
+		Assert.Equal(1f, game.player.limitRight);
+
+		// The boss throws seeds from the middle lane; a tackle sends one back.
+		Until(() => Find<Boss_910000_Attack_Seed>() != null);
 		Tap();
-		Until(() => game.player.collisionAttackForward[game.player.currentPlayer].enabled);
-		Contact(game.player.collisionAttackForward[game.player.currentPlayer], Find<Boss_910000_Attack_Seed>().GetComponent<Collider>());
-		Host.RunFrames(60);
-		output.WriteLine("frame " + Time.frameCount + " boss action " + ((Boss_910000)game.boss).actionType);
-		Contact(Body(game.player, "Touch"), game.boss.charactor.GetComponent<Collider>());
-		output.WriteLine("phase " + game.phase);
-		Until(() => game.phase == GameSceneController.PHASE.RESULT, 1000);
-		Until(() => game.inGameResult.buttonOK.gameObject.activeInHierarchy, 1000);
-		output.WriteLine("score " + game.inGameResult.text_score.text);
+		Collider tackle = game.player.collisionAttackForward[game.player.currentPlayer];
+		Until(() => tackle.enabled);
+		Contact(tackle, Find<Boss_910000_Attack_Seed>().GetComponent<Collider>());
+		Until(() => boss.actionType == Boss_910000.ACTON_TYPE.STUN);
+
+		Contact(Body(game.player, "Touch"), boss.charactor.GetComponent<Collider>());
+		Assert.Equal(GameSceneController.PHASE.DEMO, game.phase);
+		Until(() => Sent("endRunGame") > 0);
+		JsonObject result = (JsonObject)Request("endRunGame")["gameResult"];
+		Assert.Equal(1, result["hitBossList"][0].I("cnt"));
+		Assert.Equal(910000, result["winBossList"][0].I("bossId"));
+		Assert.Equal(30 + 300, result.I("winTotalMagicPower"));
+
+		InGameRankup rankup = null;
+		Until(() => (rankup = Find<InGameRankup>()) != null);
+		Assert.Equal("10", rankup.textBeforeRank.text);
+		Assert.Equal("11", rankup.textAfterRank.text);
+		rankup.OnOK();
+		Until(() => game.inGameResult.buttonOK.gameObject.activeInHierarchy);
+		Assert.Equal(Ended().I("score").ToString("#,0"), game.inGameResult.text_score.text);
+
 		game.inGameResult.OnOK();
 		Host.Frame();
-		output.WriteLine("phase " + game.phase + " friend " + game.inGameFriend.gameObject.activeSelf);
-		foreach (string l in Host.log) output.WriteLine(l);
+		Assert.Equal(GameSceneController.PHASE.FRIEND, game.phase);
+		Assert.True(game.inGameFriend.gameObject.activeSelf);
+		Assert.Equal("フレンドユーザー", game.inGameFriend.textPlayerName.text);
+		game.inGameFriend.OnApplicate();
+		Until(() => !game.inGameFriend.buttonApplicate.gameObject.activeSelf);
+		Assert.Equal(Friend2, Request("applyFriend").S("targetUserId"));
+		Assert.Contains(Main1, User(Friend2).A("applications").Select(n => n.GetValue<string>()));
+		game.inGameFriend.OnOK();
+		Until(() => Host.loadedScene == "menu");
+		Assert.Equal(11, User(Main1)["userData"].I("rank"));
+	}
+
+	// J42/J45: course objects. A jump or slide inside a trick area counts a trick when the area is
+	// left; a jump event makes the runner jump with the event's power.
+	[Fact]
+	public void TrickAreaAndJumpEvent()
+	{
+		Device();
+		Boot().OnTouchStart();
+		Until(() => Game != null && Game.phase == GameSceneController.PHASE.HALT);
+		GameSceneController game = Game;
+		game.tutrial.OnOK();
+		Until(() => game.isInPlay);
+		Collider hit = Body(game.player, "Hit");
+		Collider trickArea = game.quest.transform.Find("Course/TrickArea").GetComponent<Collider>();
+		Contact(hit, trickArea);
+		FlickUp();
+		Host.Frame();
+		Leave(hit, trickArea);
+		Assert.Equal(1, game.trickCount);
+
+		PlayerAction body = game.player.currentPlayerAction;
+		Until(() => !body.IsJumping());
+		MapEvent jump = game.quest.transform.Find("Course/JumpEvent").GetComponent<MapEvent>();
+		Send(jump, "OnTriggerEnter", hit);
+		Host.Frame();
+		// The event's power (7), less one step of gravity.
+		Assert.InRange(body.GetComponent<Rigidbody>().velocity.y, 6.5f, 7f);
+		Assert.True(body.IsJumping());
+	}
+
+	// J46: pause stops the run; continue resumes it after the 3 s countdown; retire (confirmed) sends
+	// retireRunGame, which closes the run on the server, and goes back to the menu.
+	[Fact]
+	public void PauseThenContinueThenRetire()
+	{
+		GameSceneController game = StartRun(2);
+		Host.RunFrames(10);
+		game.inGameUI.OnPause();
+		InGamePause pause = Find<InGamePause>();
+		Assert.True(game.isPausing);
+		Assert.Equal(0f, Time.timeScale);
+		Assert.Equal("森の追いかけっこ", pause.text_name.text);
+		float mileage = game.player.GetMileage();
+		Host.RunFrames(50);
+		Assert.Equal(mileage, game.player.GetMileage());
+
+		pause.OnContinue();
+		Host.RunFrames(100);
+		Assert.True(game.isPausing);
+		Until(() => !game.isPausing, 60);
+		Assert.Equal(1f, Time.timeScale);
+		Host.RunFrames(10);
+		Assert.True(game.player.GetMileage() > mileage);
+
+		// Retire leaves while the run is still paused (timeScale 0): the boot scene's curtain runs on
+		// unscaled time, as the game needs it to (see the report; the boot builder should set this).
+		StartScreen.Instance.content.GetComponent<Animator>().updateMode = AnimatorUpdateMode.UnscaledTime;
+		game.inGameUI.OnPause();
+		Find<InGamePause>().OnRetire();
+		Find<DialogOKCancel>().OnOK();
+		Until(() => Host.loadedScene == "menu");
+		Assert.Equal(GameData.Instance.gameTransactionId, Request("retireRunGame").L("gameTransactionId"));
+		lock (server.Sync) Assert.Equal("retired", server.Runs.Last().S("status"));
+	}
+
+	// J47 and the distance rule: a runner out of stamina falls behind the animal; past the game-over
+	// distance the run is lost. Continue spends the quest's magic crystals on the server and the
+	// runner comes back, boosted, after the countdown.
+	[Fact]
+	public void DistanceGameOverThenContinue()
+	{
+		GameSceneController game = StartRun(2);
+		Configration config = game.GetComponent<Configration>();
+		// Holding the screen boosts the runner (auto-magic 410000) and burns stamina twice as fast.
+		TouchInput input = Find<TouchInput>();
+		PointerEventData hold = Pointer();
+		input.OnPointerDown(hold);
+		Until(() => game.player.activeAutoMagic410000);
+		Until(() => game.phase == GameSceneController.PHASE.GAMEOVER, 6000);
+		input.OnPointerUp(hold);
+		Assert.True(game.GetDistance() >= config.distanceGameover);
+		Assert.Equal(0f, game.player.staminaGuageP0);
+		Assert.True(game.inGameGameOver.gameObject.activeSelf);
+
+		InGameContinueConf conf = null;
+		Until(() => (conf = Find<InGameContinueConf>()) != null);
+		Assert.Equal("100", conf.textCurrentMagicCrystal.text);
+		Assert.Equal("95", conf.textAfterMagicCrystal.text);
+		conf.OnContinue();
+		Until(() => Sent("continueRunGame") == 1 && Find<InGameContinueConf>() == null);
+		Assert.Equal(GameData.Instance.gameTransactionId, Request("continueRunGame").L("gameTransactionId"));
+		Assert.Equal(95, User(Main1)["userData"].I("magicCrystal"));
+		Assert.Equal(95, GameData.Instance._userData.magicCrystal);
+		Assert.Equal(GameSceneController.PHASE.PLAY, game.phase);
+		Assert.False(game.inGameGameOver.gameObject.activeSelf);
+
+		Until(() => game.player.enableControl);
+		Assert.True(game.player.isContinueRecovering);
+		float behind = game.GetDistance();
+		Until(() => !game.player.isContinueRecovering);
+		Assert.True(game.GetDistance() < behind);
+		Assert.Equal(GameSceneController.PHASE.PLAY, game.phase);
+	}
+
+	// The time-limit rule, and continue refused without magic crystals: the dialog offers the shop and
+	// sends nothing; giving up leaves for the menu.
+	[Fact]
+	public void TimeLimitGameOverAndNoContinueWithoutCrystals()
+	{
+		Prepare(u => { u["userData"]["magicCrystal"] = 3; u["userData"]["paidMagicCrystal"] = 0; });
+		GameSceneController game = StartRun(3);
+		float start = Time.time;
+		Until(() => game.phase == GameSceneController.PHASE.GAMEOVER, 10000);
+		Assert.Equal("00:00.000", game.inGameUI.text_time.text);
+		Assert.InRange(Time.time - start, 179.9f, 180.1f);
+
+		InGameContinueConf conf = null;
+		Until(() => (conf = Find<InGameContinueConf>()) != null);
+		Assert.Equal("0", conf.textAfterMagicCrystal.text);
+		Assert.Equal(Color.red, conf.textAfterMagicCrystal.color);
+		conf.OnContinue();
+		DialogOKCancel shop = Find<DialogOKCancel>();
+		Assert.Contains("魔水晶が不足しています", shop.text.text);
+		shop.OnCancel();
+		Host.RunFrames(10);
+		Assert.Equal(0, Sent("continueRunGame"));
+		Assert.Equal(GameSceneController.PHASE.GAMEOVER, game.phase);
+
+		conf.OnRetire();
+		Until(() => Host.loadedScene == "menu");
+		Assert.Equal(3, User(Main1)["userData"].I("magicCrystal"));
 	}
 
 	// ---- starting a run ----
@@ -142,6 +295,11 @@ public class RunTests : GameTest, IDisposable
 		user.A("userAreaList").Add(new JsonObject { ["areaId"] = areaId });
 	}
 
+	int Sent(string name)
+	{
+		lock (server.Sync) return server.Requests.Count(r => r.name == name);
+	}
+
 	// The last request of that name the server received.
 	JsonObject Request(string name)
 	{
@@ -180,6 +338,13 @@ public class RunTests : GameTest, IDisposable
 	{
 		Assert.True(mine.enabled);
 		mine.GetComponent<ColliderEventHandler>().onTriggerEnter.Invoke(other);
+	}
+
+	// A trigger message the engine sends to a behaviour on the collider's object (MapEvent, gimmicks).
+	static void Send(MonoBehaviour target, string message, Collider other)
+	{
+		target.GetType().GetMethod(message, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public
+			| System.Reflection.BindingFlags.NonPublic).Invoke(target, new object[] { other });
 	}
 
 	static void Leave(Collider mine, Collider other)

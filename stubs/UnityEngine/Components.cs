@@ -32,6 +32,13 @@ namespace UnityEngine
 		Collide = 2,
 	}
 
+	public enum AnimatorUpdateMode
+	{
+		Normal = 0,
+		AnimatePhysics = 1,
+		UnscaledTime = 2,
+	}
+
 	public struct AnimatorStateInfo
 	{
 		int m_FullPath;
@@ -92,6 +99,7 @@ namespace UnityEngine
 		readonly Dictionary<int, AnimatorStateInfo> states = new Dictionary<int, AnimatorStateInfo>();
 		bool initialized;
 		[SerializeField] RuntimeAnimatorController m_Controller;
+		[SerializeField] AnimatorUpdateMode m_UpdateMode;
 		RuntimeAnimatorController.StateDef current;
 		float stateTime;
 
@@ -134,6 +142,9 @@ namespace UnityEngine
 		}
 
 		public bool isInitialized { get { return initialized; } }
+
+		// UnscaledTime: runs on the unscaled clock, so it keeps playing while timeScale is 0.
+		public AnimatorUpdateMode updateMode { get { return m_UpdateMode; } set { m_UpdateMode = value; } }
 
 		public void SetBool(string name, bool value) { parameters[name] = value; }
 		public void SetFloat(string name, float value) { parameters[name] = value; }

@@ -384,7 +384,7 @@ namespace UnityEngine
 				SendAll(m => m.Update);
 				Coroutines.RunFrame();
 				foreach (Object a in new List<Object>(SceneObjectsOfType(typeof(Animator))))
-					((Animator)a).Tick(deltaTime);
+					((Animator)a).Tick(((Animator)a).updateMode == AnimatorUpdateMode.UnscaledTime ? unscaledDeltaTime : deltaTime);
 				SendAll(m => m.LateUpdate);
 				RunPendingDestroys();
 				Compact();
