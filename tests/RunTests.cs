@@ -148,6 +148,28 @@ public class RunTests : GameTest
 		Assert.True(body.IsJumping());
 	}
 
+	// J42: the magic button casts the character's magic once its gauge is full; the shield (510000)
+	// takes the next rock, and the rock after that costs the runner its speed (Configration's table).
+	[Fact]
+	public void MagicShieldTakesOneHit()
+	{
+		GameSceneController game = StartRun(2);
+		Player player = game.player;
+		Until(() => player.magicGuageP0 >= player.magicMaxP0);
+		game.inGameUI.OnMagic();
+		Assert.True(player.playerParameters[0].isMagicShieldActive());
+		Assert.Equal(0f, player.playerParameters[0].magic_now);
+
+		Collider hit = Body(player, "Hit");
+		float speed = player.speed;
+		Contact(hit, game.quest.transform.Find("Course/Rock0").GetComponent<Collider>());
+		Assert.False(player.playerParameters[0].isMagicShieldActive());
+		Assert.Equal(speed, player.speed);
+		Contact(hit, game.quest.transform.Find("Course/Rock1").GetComponent<Collider>());
+		Assert.Equal(player.MinSpeed, player.speed);
+		Assert.Equal(1f, player.invincibleTimer);
+	}
+
 	// J46: pause stops the run; continue resumes it after the 3 s countdown; retire (confirmed) sends
 	// retireRunGame, which closes the run on the server, and goes back to the menu.
 	[Fact]
