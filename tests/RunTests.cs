@@ -6,6 +6,7 @@ using GameServer;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using Xunit;
+using PHASE = GameSceneController.PHASE;
 
 // The in-game run (J41-J48): started as the game starts it, played through TouchInput, with the
 // contacts the engine's physics would report delivered through the colliders' events.
@@ -20,8 +21,8 @@ public class RunTests : GameTest
 	{
 		Device();
 		Boot().OnTouchStart();
-		var phases = new List<GameSceneController.PHASE>();
-		Until(() => Watch(phases) && Game != null && Game.phase == GameSceneController.PHASE.HALT && Game.tutrial.gameObject.activeSelf);
+		var phases = new List<PHASE>();
+		Until(() => Watch(phases) && Game != null && Game.phase == PHASE.HALT && Game.tutrial.gameObject.activeSelf);
 		GameSceneController game = Game;
 		JsonObject begin = Request("beginRunGame");
 		Assert.Equal(1, begin.I("questId"));
@@ -36,6 +37,11 @@ public class RunTests : GameTest
 			Host.Frame();
 			Assert.Equal(touch + " / 3", game.inGameUI.text_target.text);
 		}
+		// The result counts up to the server's score, then offers OK.
+		Until(() => Watch(phases) && game.inGameResult.gameObject.activeSelf && game.inGameResult.text_score.text != "0");
+		JsonObject scored = Ended();
+		Assert.NotEqual(scored.I("score").ToString("#,0"), game.inGameResult.text_score.text);
+		Assert.False(game.inGameResult.buttonOK.gameObject.activeSelf);
 		Until(() => Watch(phases) && game.inGameResult.buttonOK.gameObject.activeInHierarchy);
 
 		JsonObject result = (JsonObject)Request("endRunGame")["gameResult"];
@@ -43,23 +49,22 @@ public class RunTests : GameTest
 		Assert.Equal(1, result.I("catchAnimalCnt"));
 		Assert.Equal(10 + 10 + 50, result.I("winTotalMagicPower"));
 		Assert.True(result.I("time") > 0);
-		JsonObject scored = Ended();
 		Assert.Equal(scored.I("score").ToString("#,0"), game.inGameResult.text_score.text);
 		Assert.Equal(scored.I("winExp").ToString("#,0"), game.inGameResult.text_exp.text);
-		Assert.Equal(new[] { GameSceneController.PHASE.INITIALIZE_SYSTEM, GameSceneController.PHASE.INITIALIZE_QUEST, GameSceneController.PHASE.INTRO, GameSceneController.PHASE.TUTORIAL,
-			GameSceneController.PHASE.HALT, GameSceneController.PHASE.START, GameSceneController.PHASE.PLAY, GameSceneController.PHASE.RESULT,
-			GameSceneController.PHASE.HALT }, phases.ToArray());
+		// The tutorial dialog halts the phases until it is closed; the result screen halts them too.
+		Assert.Equal(new[] { PHASE.INITIALIZE_SYSTEM, PHASE.INITIALIZE_QUEST, PHASE.INTRO, PHASE.TUTORIAL, PHASE.HALT,
+			PHASE.START, PHASE.PLAY, PHASE.RESULT, PHASE.HALT }, phases.ToArray());
 
 		game.inGameResult.OnOK();
 		Until(() => Host.loadedScene == "menu");
-		Assert.Equal(GameSceneController.PHASE.EXIT, game.phase);
+		Assert.Equal(PHASE.EXIT, game.phase);
 
 		// The next login: quest 1 now counts one clear, so the title goes to the menu.
 		Host.LoadScene("title");
 		Until(() => Find<Title>() != null && !StartScreen.Instance.IsClose());
 		Find<Title>().OnTouchStart();
 		Until(() => Host.loadedScene == "menu");
-		Assert.Equal(2, server.Requests.Count(r => r.name == "login"));
+		Assert.Equal(2, Sent("login"));
 		Assert.Equal(1, GameData.Instance._userInfo.userStageQuestList.FindById(1).clearCnt);
 	}
 
@@ -90,7 +95,7 @@ public class RunTests : GameTest
 		Until(() => boss.actionType == Boss_910000.ACTON_TYPE.STUN);
 
 		Contact(Body(game.player, "Touch"), boss.charactor.GetComponent<Collider>());
-		Assert.Equal(GameSceneController.PHASE.DEMO, game.phase);
+		Assert.Equal(PHASE.DEMO, game.phase);
 		Until(() => Sent("endRunGame") > 0);
 		JsonObject result = (JsonObject)Request("endRunGame")["gameResult"];
 		Assert.Equal(1, result["hitBossList"][0].I("cnt"));
@@ -107,7 +112,7 @@ public class RunTests : GameTest
 
 		game.inGameResult.OnOK();
 		Host.Frame();
-		Assert.Equal(GameSceneController.PHASE.FRIEND, game.phase);
+		Assert.Equal(PHASE.FRIEND, game.phase);
 		Assert.True(game.inGameFriend.gameObject.activeSelf);
 		Assert.Equal("フレンドユーザー", game.inGameFriend.textPlayerName.text);
 		game.inGameFriend.OnApplicate();
@@ -126,7 +131,7 @@ public class RunTests : GameTest
 	{
 		Device();
 		Boot().OnTouchStart();
-		Until(() => Game != null && Game.phase == GameSceneController.PHASE.HALT);
+		Until(() => Game != null && Game.phase == PHASE.HALT);
 		GameSceneController game = Game;
 		game.tutrial.OnOK();
 		Until(() => game.isInPlay);
@@ -218,7 +223,7 @@ public class RunTests : GameTest
 		PointerEventData hold = Pointer();
 		input.OnPointerDown(hold);
 		Until(() => game.player.activeAutoMagic410000);
-		Until(() => game.phase == GameSceneController.PHASE.GAMEOVER, 6000);
+		Until(() => game.phase == PHASE.GAMEOVER, 6000);
 		input.OnPointerUp(hold);
 		Assert.True(game.GetDistance() >= config.distanceGameover);
 		Assert.Equal(0f, game.player.staminaGuageP0);
@@ -233,7 +238,7 @@ public class RunTests : GameTest
 		Assert.Equal(GameData.Instance.gameTransactionId, Request("continueRunGame").L("gameTransactionId"));
 		Assert.Equal(95, User(Main1)["userData"].I("magicCrystal"));
 		Assert.Equal(95, GameData.Instance._userData.magicCrystal);
-		Assert.Equal(GameSceneController.PHASE.PLAY, game.phase);
+		Assert.Equal(PHASE.PLAY, game.phase);
 		Assert.False(game.inGameGameOver.gameObject.activeSelf);
 
 		Until(() => game.player.enableControl);
@@ -241,7 +246,7 @@ public class RunTests : GameTest
 		float behind = game.GetDistance();
 		Until(() => !game.player.isContinueRecovering);
 		Assert.True(game.GetDistance() < behind);
-		Assert.Equal(GameSceneController.PHASE.PLAY, game.phase);
+		Assert.Equal(PHASE.PLAY, game.phase);
 	}
 
 	// The time-limit rule, and continue refused without magic crystals: the dialog offers the shop and
@@ -252,7 +257,7 @@ public class RunTests : GameTest
 		Prepare(u => { u["userData"]["magicCrystal"] = 3; u["userData"]["paidMagicCrystal"] = 0; });
 		GameSceneController game = StartRun(3);
 		float start = Time.time;
-		Until(() => game.phase == GameSceneController.PHASE.GAMEOVER, 10000);
+		Until(() => game.phase == PHASE.GAMEOVER, 10000);
 		Assert.Equal("00:00.000", game.inGameUI.text_time.text);
 		Assert.InRange(Time.time - start, 179.9f, 180.1f);
 
@@ -266,7 +271,7 @@ public class RunTests : GameTest
 		shop.OnCancel();
 		Host.RunFrames(10);
 		Assert.Equal(0, Sent("continueRunGame"));
-		Assert.Equal(GameSceneController.PHASE.GAMEOVER, game.phase);
+		Assert.Equal(PHASE.GAMEOVER, game.phase);
 
 		conf.OnRetire();
 		Until(() => Host.loadedScene == "menu");
@@ -278,20 +283,21 @@ public class RunTests : GameTest
 	GameSceneController Game { get { return Find<GameSceneController>(); } }
 
 	// Logs in through the title (quest 1 already cleared, so it goes to the menu), selects the own
-	// character, the partner and boosters as the item-select page does, and starts the run.
-	GameSceneController StartRun(int questId, string partnerUserId = null, List<int> boosters = null)
+	// character and the partner as the item-select page does, and starts the run.
+	GameSceneController StartRun(int questId, string partnerUserId = null)
 	{
 		Prepare(u => Quest(u, 1)["clearCnt"] = 1);
 		Device();
 		Boot().OnTouchStart();
 		Until(() => Host.loadedScene == "menu");
+		Host.RunFrames(30);
 		GameData data = GameData.Instance;
 		data.selectedCharactorSno = data._userData.characterSerialNo;
 		data.selectedCharactor = data._userInfo.userCharacterList.FindBySerialNo(data.selectedCharactorSno);
 		data.selectedPartner = partnerUserId == null ? null : data._userInfo.stagePartnerList.Find(p => p.partnerUserId == partnerUserId);
-		data.selectedBoosterItemList = boosters;
+		data.selectedBoosterItemList = null;
 		Assert.True(Main.Instance.BeginRungame(questId, false));
-		Until(() => Host.loadedScene == "game" && Game != null && Game.phase == GameSceneController.PHASE.PLAY);
+		Until(() => Host.loadedScene == "game" && Game != null && Game.phase == PHASE.PLAY);
 		return Game;
 	}
 
@@ -341,7 +347,7 @@ public class RunTests : GameTest
 		Assert.True(Host.RunUntil(done, frames));
 	}
 
-	static bool Watch(List<GameSceneController.PHASE> phases)
+	static bool Watch(List<PHASE> phases)
 	{
 		GameSceneController game = Find<GameSceneController>();
 		if (game != null && Host.loadedScene == "game" && (phases.Count == 0 || phases[phases.Count - 1] != game.phase))
