@@ -48,6 +48,10 @@ public static partial class Scenes
 		menu.objectsCharactor = Kit.Make<MenuScene3D>("objectsCharactor", map.transform);
 		menu.objectsShop = Kit.Make<MenuScene3D>("objectsShop", map.transform);
 
+		// Rows and screens of the popups the menu opens.
+		Kit.Prefab<MenuMenu>().prefabSupportForm = Kit.Prefab(typeof(Support));
+		Kit.Prefab<LoginBonus>().prefabLoginbonusItem = Kit.Prefab(typeof(LoginBonusItem));
+
 		// The popup layer is drawn over the sections and the header (the last child of the canvas).
 		popup.transform.SetParent(canvas.transform, false);
 	}

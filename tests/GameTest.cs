@@ -59,5 +59,23 @@ public abstract class GameTest : IDisposable
 		return UnityEngine.Object.FindObjectOfType<Title>();
 	}
 
+	// The menu as a player reaches it: boot, tap on the title (login, download, sounds), then the menu
+	// scene up to HOME with the curtain open. The title sends a user who has not cleared quest 1 into
+	// the first run, and keeps the menu in tutorial mode until quest 3 is cleared, so the user's quests
+	// up to clearedQuests count as cleared first (the default: past the tutorial).
+	protected MenuSceneController Menu(string userId = "100000001", int clearedQuests = 3)
+	{
+		lock (server.Sync) {
+			foreach (JsonNode q in (JsonArray)User(userId)["userStageQuestList"]) {
+				if ((int)q["questId"] <= clearedQuests && (int)q["clearCnt"] == 0) q["clearCnt"] = 1;
+			}
+		}
+		Device(userId);
+		Boot().OnTouchStart();
+		Assert.True(Host.RunUntil(() => Find<MenuSceneController>() != null
+			&& Find<MenuSceneController>().activeScene == MenuSceneController.SCENE.HOME && !StartScreen.Instance.IsClose()));
+		return Find<MenuSceneController>();
+	}
+
 	protected static T Find<T>() where T : UnityEngine.Object { return UnityEngine.Object.FindObjectOfType<T>(); }
 }
