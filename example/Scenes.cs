@@ -71,6 +71,9 @@ public static partial class Scenes
 		popup.prefabPlayerNameInputConf = Kit.Prefab(typeof(PlayerNameInputConf));
 		popup.prefabAgreementConf = Kit.Prefab(typeof(AgreementConf));
 		popup.prefabOption = Kit.Prefab(typeof(MenuOption));
+		// The options' player page is the account page.
+		GameObject pagePlayer = popup.prefabOption.GetComponent<MenuOption>().pagePlayer;
+		if (pagePlayer.GetComponent<MenuOptionPlayer>() == null) Kit.Fill(pagePlayer.AddComponent<MenuOptionPlayer>(), 0);
 		popup.prefabAccountChangeNameConfirm = Kit.Prefab(typeof(AccountChangeNameConf));
 		popup.prefabAccountChangePasswordConf = Kit.Prefab(typeof(AccountChangePasswordConf));
 		popup.prefabAccountRegistrationConfirm = Kit.Prefab(typeof(AccountRegistrationConfirm));

@@ -7,9 +7,9 @@ public class UserIdText : Text
 	{
 		get {
 			string str = base.text;
-			str.Replace ("\t", string.Empty);
-			str.Replace (" ", string.Empty);
-			str.Replace ("　", string.Empty);
+			str = str.Replace ("\t", string.Empty);
+			str = str.Replace (" ", string.Empty);
+			str = str.Replace ("　", string.Empty);
 			return str;
 		}
 		set {
