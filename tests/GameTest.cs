@@ -21,9 +21,10 @@ public abstract class GameTest : IDisposable
 		Host.Reset();
 		Host.prefsPath = Path.Combine(folder, "playerprefs.json");
 		Host.Reset();
+		// Static arrays are the code's fixed tables (set by their initialisers), not state: they stay.
 		foreach (Type t in typeof(Main).Assembly.GetTypes()) {
 			foreach (FieldInfo f in t.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic)) {
-				if (!f.IsLiteral && !f.IsInitOnly && f.FieldType.IsClass && f.FieldType.Assembly == t.Assembly && !t.ContainsGenericParameters)
+				if (!f.IsLiteral && !f.IsInitOnly && f.FieldType.IsClass && !f.FieldType.IsArray && f.FieldType.Assembly == t.Assembly && !t.ContainsGenericParameters)
 					f.SetValue(null, null);
 			}
 		}
