@@ -6,6 +6,7 @@
 using System;
 using System.IO;
 using UnityEngine;
+using UnityEngine.UI;
 
 public static class Program
 {
@@ -23,6 +24,7 @@ public static class Program
 		GameServer.Server local = null;
 		if (string.IsNullOrEmpty(server)) {
 			local = GameServer.Server.Start();
+			local.verbose = true;
 			server = local.Address;
 			Console.WriteLine("[host] server stand-in on " + server);
 		}
@@ -44,7 +46,25 @@ public static class Program
 		if (up) {
 			Console.WriteLine("[host] tap on the title");
 			UnityEngine.Object.FindObjectOfType<Title>().OnTouchStart();
-			Host.RunUntil(() => Host.loadedScene != "title", frames);
+			// What the player sees while the title works: the login reply, then the download progress.
+			bool loggedIn = false;
+			string progress = null;
+			Host.RunUntil(() => {
+				if (!loggedIn && !string.IsNullOrEmpty(GameData.Instance.token)) {
+					loggedIn = true;
+					userInfo info = GameData.Instance._userInfo;
+					Console.WriteLine("[host] logged in as " + GameData.Instance._userData.playerName + ": token " + GameData.Instance.token
+						+ ", userCharacterList " + info.userCharacterList.Count + ", userCostumeList " + info.userCostumeList.Count
+						+ ", userStageQuestList " + info.userStageQuestList.Count + ", mstQuestList " + MasterData.Instance.mstQuestList.Count);
+				}
+				DownLoadBundleManager download = UnityEngine.Object.FindObjectOfType<DownLoadBundleManager>();
+				Text text = download == null ? null : (Text)Kit.Get(download, "textDownloadProgress");
+				if (text != null && text.text != "" && text.text != progress) {
+					progress = text.text;
+					Console.WriteLine("[host] " + progress);
+				}
+				return Host.loadedScene != "title";
+			}, frames);
 			Console.WriteLine("[host] scene now: " + Host.loadedScene);
 		}
 		if (local != null) local.Stop();

@@ -90,15 +90,15 @@ public class AssetDataBank : MonoBehaviour {
 
 	// Updateの前に呼ばれる
 	void Start(){
-		LoadDefaultIcon(DefaultPath  , "icon_question"      , iconQuestion);
-		LoadDefaultIcon(DefaultPath  , "icon_crystal"       , iconDefaultCrystal);
-		LoadDefaultIcon(DefaultPath  , "icon_magic_crystal" , iconDefaultMagicCrystal);
-		LoadDefaultIcon(DefaultPath  , "icon_magic" 				, iconDefaultMagic);
-		LoadDefaultIcon(DefaultPath  , "icon_costume_210000", iconDefaultCostume);
-		LoadDefaultIcon(DefaultPath  , "icon_character_310000", iconDefaultCharactor);
-		LoadDefaultIcon(DefaultPath  , "icon_booster_700000", iconDefaultBooster);
-		LoadDefaultIcon(DefaultPath  , "thumb_character_310000", thumbDefaultCharactor);
-		LoadDefaultIcon(DefaultPath  , "game_magic_gauge_310000", iconDefaultGameMagicGauge);
+		LoadDefaultIcon(DefaultPath  , "icon_question"      , ref iconQuestion);
+		LoadDefaultIcon(DefaultPath  , "icon_crystal"       , ref iconDefaultCrystal);
+		LoadDefaultIcon(DefaultPath  , "icon_magic_crystal" , ref iconDefaultMagicCrystal);
+		LoadDefaultIcon(DefaultPath  , "icon_magic" 				, ref iconDefaultMagic);
+		LoadDefaultIcon(DefaultPath  , "icon_costume_210000", ref iconDefaultCostume);
+		LoadDefaultIcon(DefaultPath  , "icon_character_310000", ref iconDefaultCharactor);
+		LoadDefaultIcon(DefaultPath  , "icon_booster_700000", ref iconDefaultBooster);
+		LoadDefaultIcon(DefaultPath  , "thumb_character_310000", ref thumbDefaultCharactor);
+		LoadDefaultIcon(DefaultPath  , "game_magic_gauge_310000", ref iconDefaultGameMagicGauge);
 
 		LoadDefaultIconBG();
 		LoadDefaultCardCostumeIcon();
@@ -237,7 +237,7 @@ public class AssetDataBank : MonoBehaviour {
 	}
 
 	// Default
-	private void LoadDefaultIcon(string folder, string icon, Sprite sp){
+	private void LoadDefaultIcon(string folder, string icon, ref Sprite sp){
 		sp = Resources.Load<Sprite>(string.Format(path, folder, icon));
 	}
 

@@ -28,6 +28,9 @@ namespace GameServer
 		public readonly List<(string name, JsonObject request)> Requests = new List<(string name, JsonObject request)>();
 		/// <summary>Prints one line per message when set (the command line sets it).</summary>
 		public bool verbose;
+		/// <summary>While set, the asset manifest is not served (404), as when the asset server lacks it;
+		/// tests set it to see the game's download failure.</summary>
+		public bool manifestMissing;
 
 		static readonly JsonSerializerOptions jsonOptions = new JsonSerializerOptions { Encoder = JavaScriptEncoder.UnsafeRelaxedJsonEscaping };
 
@@ -224,6 +227,7 @@ namespace GameServer
 			JsonObject bundles = (JsonObject)Data["bundles"];
 			JsonObject file = new JsonObject();
 			if (parts[1] == parts[0]) {
+				if (manifestMissing) return null;
 				JsonArray names = new JsonArray();
 				foreach (KeyValuePair<string, JsonNode> kv in bundles) names.Add(kv.Key);
 				file["AssetBundleManifest"] = names;
