@@ -67,8 +67,9 @@ namespace GameServer
 				["token"] = user.S("token"), ["isDispLoginBonusSheet"] = LoginBonus(user), ["isDispNotice"] = Data["config"].B("isDispNotice"),
 				["masterDataInfo"] = MasterInfo(null), ["masterVerList"] = MasterVersions(null), ["distAndroidPurchaseResultList"] = results,
 			};
-			// This stand-in holds no store key; the client only re-initialises on a non-empty one.
-			if (req.B("needKey")) fields["key"] = "";
+			// The store's public key as the server hands it out: a placeholder from the config (the billing
+			// stand-in checks no key).
+			if (req.B("needKey")) fields["key"] = Data["config"].S("storeKey");
 			return Reply(user, fields);
 		}
 

@@ -13,8 +13,14 @@ namespace Prime31
 		// Set only by tests: the next purchase is paid, then the switch turns itself off.
 		public static bool testPayNextPurchase;
 
-		// Paid and not yet consumed (empty unless a test paid a purchase).
-		static List<GooglePurchase> owned = new List<GooglePurchase>();
+		// The purchases paid and not yet consumed (none unless a test paid one), kept in memory for this
+		// process: a new process, like each test's fresh start, begins with none.
+		class Account
+		{
+			public List<GooglePurchase> owned = new List<GooglePurchase>();
+		}
+		static Account account;
+		static List<GooglePurchase> owned { get { if (account == null) account = new Account(); return account.owned; } }
 		static int orderSeq;
 
 		// The key is not checked.
@@ -58,7 +64,8 @@ namespace Prime31
 			p.developerPayload = developerPayload;
 			p.originalJson = System.Text.Json.JsonSerializer.Serialize(new Dictionary<string, string> {
 				{ "productId", p.productId }, { "orderId", p.orderId }, { "purchaseToken", p.purchaseToken }, { "developerPayload", p.developerPayload } });
-			p.signature = "stand-in-signature";
+			// One per purchase, as a real signature is (the game and its server tell receipts apart by it).
+			p.signature = "unsigned." + p.orderId;
 			owned.Add(p);
 			GoogleIABManager.PurchaseSucceeded(p);
 		}
