@@ -8,6 +8,9 @@ public static partial class Scenes
 	{
 		MenuFriend friend = Kit.Make<MenuFriend>("MenuFriend", parent);
 		UITab[] tabs = Tabs(friend.tabGroup, 4);
+		// A tab's press turns the page (the tab group's select event calls OnTab with the tab's index).
+		friend.tabGroup.onSelect = new UITabGroup.selectEvent();
+		friend.tabGroup.onSelect.AddListener(friend.OnTab);
 		// The request and mail badges sit on their tabs (seen while their page is hidden) and show
 		// their count in a text of their own.
 		friend.menuFriendApproval.budgeApproval.transform.SetParent(tabs[1].transform, false);
