@@ -36,15 +36,7 @@ public class FriendTests : GameTest
 	// a PlayerPrefs file of its own) against the same server, and that user logs in up to the menu.
 	MenuSceneController OtherDevice(string userId)
 	{
-		Host.Reset();
-		Host.prefsPath = Path.Combine(Path.GetDirectoryName(Host.prefsPath), "device-" + userId + ".json");
-		foreach (Type t in typeof(global::Main).Assembly.GetTypes()) {
-			foreach (FieldInfo f in t.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic)) {
-				if (!f.IsLiteral && !f.IsInitOnly && f.FieldType.IsClass && !f.FieldType.IsArray && f.FieldType.Assembly == t.Assembly && !t.ContainsGenericParameters)
-					f.SetValue(null, null);
-			}
-		}
-		global::Main.currentScene = global::Main.SCENE.BOOT;
+		Restart(Path.Combine(Path.GetDirectoryName(Host.prefsPath), "device-" + userId + ".json"));
 		return Menu(userId);
 	}
 

@@ -19,8 +19,20 @@ public abstract class GameTest : IDisposable
 	{
 		Host.printLog = false;
 		Host.Reset();
-		Host.prefsPath = Path.Combine(folder, "playerprefs.json");
+		Restart(Path.Combine(folder, "playerprefs.json"));
+		server = GameServer.Server.Start();
+		Scenes.Register(server.Address);
+	}
+
+	// A new process of the game on the device whose PlayerPrefs file is prefsPath (the same device when
+	// null): the host reset and no singleton left. The server stand-in keeps running.
+	protected void Restart(string prefsPath = null)
+	{
 		Host.Reset();
+		if (prefsPath != null) {
+			Host.prefsPath = prefsPath;
+			Host.Reset();
+		}
 		// Static arrays are the code's fixed tables (set by their initialisers), not state: they stay.
 		foreach (Type t in typeof(Main).Assembly.GetTypes()) {
 			foreach (FieldInfo f in t.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic)) {
@@ -29,8 +41,6 @@ public abstract class GameTest : IDisposable
 			}
 		}
 		Main.currentScene = Main.SCENE.BOOT;
-		server = GameServer.Server.Start();
-		Scenes.Register(server.Address);
 	}
 
 	public void Dispose()

@@ -48,17 +48,6 @@ public class PurchaseTests : GameTest
 
 	// The game is closed and started again on the same device: a new process (host and static state),
 	// the same PlayerPrefs file and server.
-	void Restart()
-	{
-		Host.Reset();
-		foreach (Type t in typeof(Main).Assembly.GetTypes()) {
-			foreach (FieldInfo f in t.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic)) {
-				if (!f.IsLiteral && !f.IsInitOnly && f.FieldType.IsClass && !f.FieldType.IsArray && f.FieldType.Assembly == t.Assembly && !t.ContainsGenericParameters)
-					f.SetValue(null, null);
-			}
-		}
-		Main.currentScene = Main.SCENE.BOOT;
-	}
 
 	// The store answers unpaid: the declared purchase is cancelled on the server, nothing is credited,
 	// and the shop says the purchase was cancelled.
