@@ -73,7 +73,8 @@ namespace GameServer
 			return Reply(user);
 		}
 
-		/// <summary>"a|b" serials; each gives saleMagicPower x (plus + 1) magic power.</summary>
+		/// <summary>"a|b" serials; each gives the price the sell screen shows: saleMagicPower plus 80% of it
+		/// per plus (truncated).</summary>
 		JsonObject SellCostume(JsonObject req)
 		{
 			JsonObject user = Session(req);
@@ -83,7 +84,8 @@ namespace GameServer
 			foreach (JsonObject c in sold) {
 				Need(!c.B("isProtect"), "保護中の衣装は売却できません");
 				Need(!IsWorn(user, c.L("costumeSerialNo")), "着ている衣装は売却できません");
-				total += (long)Mst("mstCostumeList", "costumeId", c.I("costumeId")).I("saleMagicPower") * (c.I("plus") + 1);
+				int sale = Mst("mstCostumeList", "costumeId", c.I("costumeId")).I("saleMagicPower");
+				total += sale + (int)((float)sale * c.I("plus") * 0.8f);
 			}
 			foreach (JsonObject c in sold) user.A("userCostumeList").Remove(c);
 			user["userData"].AsObject().Inc("magicPower", total);
