@@ -7,6 +7,9 @@ public static partial class Scenes
 	{
 		MenuAuction auction = Kit.Make<MenuAuction>("MenuAuction", parent);
 		Tabs(auction.tabGroup, 4);
+		// The tab strip reports the pressed tab to the section.
+		auction.tabGroup.onSelect = new UITabGroup.selectEvent();
+		auction.tabGroup.onSelect.AddListener(auction.OnTab);
 		return auction;
 	}
 }

@@ -1,5 +1,7 @@
 // Part of the plain stand-in for the game's server: the costume auction (listings, bids that buy at
-// once, cancel, rankings and price history). Prices are in crystals.
+// once, cancel, rankings and price history). Prices are in crystals. A listing is of a costumeId and
+// plusType: 0 a costume at +0, 2 one at its maxPlus, 1 one in between (the client shows +maxPlus
+// for 2 and +0 otherwise).
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -17,7 +19,8 @@ namespace GameServer
 		}
 
 		/// <summary>Buys the cheapest listing of costumeId/plusType from another user when tenderPrice is at
-		/// or above its price: the crystals go to the seller, the costume to the bidder's present box.</summary>
+		/// or above its price: the crystals go to the seller, the listed costume (its plus) to the
+		/// bidder's present box.</summary>
 		JsonObject BidAuction(JsonObject req)
 		{
 			JsonObject user = Session(req);
@@ -36,7 +39,7 @@ namespace GameServer
 				["seq"] = NextSeq(), ["costumeSerialNo"] = listing["costume"].L("costumeSerialNo"), ["costumeId"] = listing.I("costumeId"),
 				["plusType"] = listing.I("plusType"), ["price"] = price, ["dt"] = Now, ["sellerUserId"] = listing.S("userId"), ["buyerUserId"] = me,
 			});
-			AddPresent(user, 50, listing.I("costumeId"), 1, "オークション落札", "落札した衣装をお届けします。", listing.I("plusType"));
+			AddPresent(user, 50, listing.I("costumeId"), 1, "オークション落札", "落札した衣装をお届けします。", listing["costume"].I("plus"));
 			return Reply(user, new JsonObject { ["resultMsg"] = "落札しました。\n衣装はプレゼントボックスに届きます。" });
 		}
 
@@ -51,7 +54,7 @@ namespace GameServer
 			Need(req.I("bottomPrice") > 0, "価格を入力してください");
 			user.A("userCostumeList").Remove(costume);
 			Listings.Add(new JsonObject {
-				["seq"] = NextSeq(), ["userId"] = user.S("userId"), ["costumeId"] = costume.I("costumeId"), ["plusType"] = costume.I("plus"),
+				["seq"] = NextSeq(), ["userId"] = user.S("userId"), ["costumeId"] = costume.I("costumeId"), ["plusType"] = PlusType(costume),
 				["bottomPrice"] = req.I("bottomPrice"), ["costume"] = costume, ["putDt"] = Now,
 			});
 			return Reply(user);
@@ -65,7 +68,7 @@ namespace GameServer
 			JsonObject listing = Listings.FirstOrDefault(l => l.L("seq") == req.L("seq") && l.S("userId") == user.S("userId"));
 			Need(listing != null, "出品が見つかりません");
 			Listings.Remove(listing);
-			AddPresent(user, 50, listing.I("costumeId"), 1, "出品取り消し", "出品を取り消した衣装をお返しします。", listing.I("plusType"));
+			AddPresent(user, 50, listing.I("costumeId"), 1, "出品取り消し", "出品を取り消した衣装をお返しします。", listing["costume"].I("plus"));
 			return Reply(user);
 		}
 
@@ -91,9 +94,10 @@ namespace GameServer
 			info["auctionPutList"] = put;
 			JsonArray targets = new JsonArray();
 			foreach (JsonObject c in user.A("userCostumeList").OfType<JsonObject>()) {
+				int plusType = PlusType(c);
 				targets.Add(new JsonObject {
-					["costumeSerialNo"] = c.L("costumeSerialNo"), ["costumeId"] = c.I("costumeId"), ["plusType"] = c.I("plus"),
-					["currentPutCnt"] = Listings.Count(l => l.I("costumeId") == c.I("costumeId") && l.I("plusType") == c.I("plus")),
+					["costumeSerialNo"] = c.L("costumeSerialNo"), ["costumeId"] = c.I("costumeId"), ["plusType"] = plusType,
+					["currentPutCnt"] = Listings.Count(l => l.I("costumeId") == c.I("costumeId") && l.I("plusType") == plusType),
 					["isProtect"] = c.B("isProtect"), ["isEquip"] = IsWorn(user, c.L("costumeSerialNo")), ["isNew"] = c.B("isNew"),
 				});
 			}
@@ -110,6 +114,12 @@ namespace GameServer
 				deals.Add(Deal(l.L("seq"), 3, l["costume"].L("costumeSerialNo"), l.I("costumeId"), l.I("plusType"), l.I("bottomPrice"), l.L("putDt")));
 			}
 			info["userAuctionDealList"] = deals;
+		}
+
+		int PlusType(JsonObject costume)
+		{
+			int plus = costume.I("plus");
+			return plus == 0 ? 0 : plus >= Mst("mstCostumeList", "costumeId", costume.I("costumeId")).I("maxPlus") ? 2 : 1;
 		}
 
 		static JsonObject Deal(long seq, int type, long serialNo, int costumeId, int plusType, int price, long dt)
