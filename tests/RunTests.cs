@@ -19,8 +19,7 @@ public class RunTests : GameTest
 	[Fact]
 	public void Quest1TutorialRunCatchesTheAnimalAndClears()
 	{
-		Device();
-		Boot().OnTouchStart();
+		FirstRun();
 		var phases = new List<PHASE>();
 		Until(() => Watch(phases) && Game != null && Game.phase == PHASE.HALT && Game.tutrial.gameObject.activeSelf);
 		GameSceneController game = Game;
@@ -129,8 +128,7 @@ public class RunTests : GameTest
 	[Fact]
 	public void TrickAreaAndJumpEvent()
 	{
-		Device();
-		Boot().OnTouchStart();
+		FirstRun();
 		Until(() => Game != null && Game.phase == PHASE.HALT);
 		GameSceneController game = Game;
 		game.tutrial.OnOK();
@@ -282,15 +280,19 @@ public class RunTests : GameTest
 
 	GameSceneController Game { get { return Find<GameSceneController>(); } }
 
-	// Logs in through the title (quest 1 already cleared, so it goes to the menu), selects the own
-	// character and the partner as the item-select page does, and starts the run.
-	GameSceneController StartRun(int questId, string partnerUserId = null)
+	// A user who has not cleared quest 1 yet taps the title: the title starts the tutorial run.
+	void FirstRun()
 	{
-		Prepare(u => Quest(u, 1)["clearCnt"] = 1);
+		Prepare(u => Quest(u, 1)["clearCnt"] = 0);
 		Device();
 		Boot().OnTouchStart();
-		Until(() => Host.loadedScene == "menu");
-		Host.RunFrames(30);
+	}
+
+	// From the menu (past the tutorial), selects the own character and the partner as the item-select
+	// page does, and starts the run.
+	GameSceneController StartRun(int questId, string partnerUserId = null)
+	{
+		Menu();
 		GameData data = GameData.Instance;
 		data.selectedCharactorSno = data._userData.characterSerialNo;
 		data.selectedCharactor = data._userInfo.userCharacterList.FindBySerialNo(data.selectedCharactorSno);
