@@ -1,7 +1,7 @@
 // The host's builder for the game scene: the controller with its HUD, dialogs and popup prefabs, the
 // camera rig, touch input, the runner with its two bodies, and the assets the run loads: the quest
-// prefabs (bundle "quest", asset Quest_%03d), the runner's skeletons and models, and the prefabs an
-// animal throws (Resources "Monster/", "Blocker/", "Item/").
+// prefabs (bundle "quest", asset Quest_%03d), the runner's skeletons and models, and the prefabs the
+// animals' throw tables name (Resources "Blocker/", "Item/").
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.Events;
@@ -177,8 +177,6 @@ public static partial class Scenes
 				foreach (string id in new[] { c.headID, c.bodyID, c.legID })
 					if (id != "") Host.RegisterAsset("costume_" + id + "/cos_" + id, Piece("cos_" + id));
 			}
-			Host.RegisterAsset("Monster/Monster920001", Monster(920001, "Monster920001"));
-			Host.RegisterAsset("Monster/Monster920002", Monster(920002, "Monster920002"));
 			Host.RegisterAsset("Blocker/Blocker_Rock", Blocker("Blocker_Rock"));
 			Host.RegisterAsset("Item/Item_710003", StageItem(710003, 10));
 			for (int questId = 1; questId <= 4; questId++)
@@ -323,10 +321,14 @@ public static partial class Scenes
 			case 2:
 				// A chase: the animal runs nearly as fast as the runner and throws rocks; rocks lie on the way.
 				quest.prefabAnimal = Animal("Animal_901001", 901001, new float[] { 10f }, new float[] { 12f }, 30f);
-				for (int i = 0; i < 2; i++) Blocker("Rock" + i).transform.SetParent(course.transform, false);
+				for (int i = 0; i < 2; i++) {
+					GameObject rock = Blocker("Rock" + i);
+					rock.transform.SetParent(course.transform, false);
+					rock.transform.localPosition = new Vector3(0f, 0f, 300f + 40f * i);
+				}
 				break;
 			case 3:
-				// Slimes (and bats) along the course, no animal.
+				// Slimes (the quest's target) along the course, no animal.
 				quest.monsterList.Add(new QuestInfo.MonsterInfo { monsterId = 920001, attack = 1, damage = 1 });
 				quest.monsterList.Add(new QuestInfo.MonsterInfo { monsterId = 920002, attack = 2, damage = 1 });
 				for (int i = 0; i < 6; i++) {
