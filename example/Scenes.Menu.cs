@@ -6,11 +6,11 @@ using UnityEngine.UI;
 
 public static partial class Scenes
 {
-	// The stages placed on the home map: world, area, stage and the name on the piece (the seeded
-	// master's mstStageList).
-	static readonly object[][] MenuStages = {
-		new object[] { 1, 1, 1, "ステージ1" },
-		new object[] { 1, 2, 2, "ステージ2" },
+	// The areas of the home map: world, area, then the stages it holds a node for (the seeded
+	// master's mstAreaList and mstStageList).
+	static readonly int[][] MenuAreas = {
+		new[] { 1, 1, 1 },
+		new[] { 1, 2, 2 },
 	};
 
 	static void BuildMenu()
@@ -47,10 +47,13 @@ public static partial class Scenes
 		menu.objectsAuction = Kit.Make<MenuScene3D>("objectsAuction", map.transform);
 		menu.objectsCharactor = Kit.Make<MenuScene3D>("objectsCharactor", map.transform);
 		menu.objectsShop = Kit.Make<MenuScene3D>("objectsShop", map.transform);
+		menu.menuStageSelect.areaInfoList = MapAreas(menu.objectsMap.transform);
 
 		// Rows and screens of the popups the menu opens.
 		Kit.Prefab<MenuMenu>().prefabSupportForm = Kit.Prefab(typeof(Support));
 		Kit.Prefab<LoginBonus>().prefabLoginbonusItem = Kit.Prefab(typeof(LoginBonusItem));
+		QuestRow(Kit.Prefab<InGameQuest>());
+		SupportForm(Kit.Prefab<Support>());
 
 		// The popup layer is drawn over the sections and the header (the last child of the canvas).
 		popup.transform.SetParent(canvas.transform, false);
@@ -79,26 +82,70 @@ public static partial class Scenes
 			.On("in", "Base Layer.in", "Base Layer.stay_out", true);
 	}
 
-	// The home map: the area banner, the arrows, and a piece for each stage of the map.
+	// The home map: the area banner, the arrows (each button also pages the map), and the stage
+	// piece MenuStageSelect puts over each stage node.
 	static MenuStageSelect MenuStageSelect(Transform parent)
 	{
 		MenuStageSelect select = Kit.Make<MenuStageSelect>("MenuStageSelect", parent);
-		StageSelectArea area = Kit.Make<StageSelectArea>("StageSelectArea", select.transform);
-		area.gameObject.AddComponent<Animator>().runtimeAnimatorController = new RuntimeAnimatorController()
+		select.stageSelectArea.gameObject.AddComponent<Animator>().runtimeAnimatorController = new RuntimeAnimatorController()
 			.State("Base Layer.hide")
 			.State("Base Layer.show")
 			.On("in", "Base Layer.show", null, true)
 			.On("in", "Base Layer.hide", null, false);
-		StageSelectArrow arrow = Kit.Make<StageSelectArrow>("StageSelectArrow", select.transform);
+		StageSelectArrow arrow = select.stageSelectArrow;
 		arrow.gameObject.AddComponent<Animator>();
-		foreach (object[] s in MenuStages) {
-			StageSelectPiece piece = Kit.Make<StageSelectPiece>("StageSelectPiece_" + s[0] + "_" + s[1] + "_" + s[2], select.transform, typeof(Button));
-			piece.worldId = (int)s[0];
-			piece.areaId = (int)s[1];
-			piece.stageId = (int)s[2];
-			piece.textStageName.text = (string)s[3];
-		}
+		arrow.buttonPrev.onClick.AddListener(arrow.OnClickPrev);
+		arrow.buttonPrev.onClick.AddListener(select.OnPrevArea);
+		arrow.buttonNext.onClick.AddListener(arrow.OnClickNext);
+		arrow.buttonNext.onClick.AddListener(select.OnNextArea);
+		select.prefabStageSelectPiece.gameObject.AddComponent<Button>();
 		return select;
+	}
+
+	// The areas on the 3D map, each with a node (in front of the map's camera) for each of its stages.
+	static MenuAreaInfo[] MapAreas(Transform map)
+	{
+		MenuAreaInfo[] areas = new MenuAreaInfo[MenuAreas.Length];
+		for (int i = 0; i < areas.Length; i++) {
+			int[] a = MenuAreas[i];
+			MenuAreaInfo area = Kit.Make<MenuAreaInfo>("Area_" + a[0] + "_" + a[1], map);
+			area.worldId = a[0];
+			area.areaId = a[1];
+			area.StatgeNodes = new GameObject[a.Length - 2];
+			for (int n = 2; n < a.Length; n++) {
+				StageIconNode node = Kit.Make<StageIconNode>("Stage_" + a[n], area.transform);
+				node.stageId = a[n];
+				node.transform.localPosition = new Vector3(-2f + 2f * (n - 2), 0f, 10f);
+				area.StatgeNodes[n - 2] = node.gameObject;
+			}
+			areas[i] = area;
+		}
+		return areas;
+	}
+
+	// The quest list's row: four reward slots, each a frame holding the icon and the completion mark.
+	static void QuestRow(InGameQuest list)
+	{
+		InGameQuestItem row = Kit.Prefab<InGameQuestItem>();
+		list.prefabInGameQuestItem = row.gameObject;
+		row.iconReward = new Image[4];
+		row.iconRewardBG = new Image[4];
+		row.iconRewardCmpl = new Image[4];
+		for (int i = 0; i < 4; i++) {
+			row.iconRewardBG[i] = Kit.Make<Image>("iconRewardBG" + i, row.transform);
+			row.iconReward[i] = Kit.Make<Image>("iconReward", row.iconRewardBG[i].transform);
+			row.iconRewardCmpl[i] = Kit.Make<Image>("iconRewardCmpl", row.iconRewardBG[i].transform);
+		}
+	}
+
+	// The support form's inquiry types: toggles named "1" to "4" in one group, the first on.
+	static void SupportForm(Support form)
+	{
+		for (int i = 1; i <= 4; i++) {
+			Toggle t = Kit.Make<Toggle>(i.ToString(), form.InquiryType.transform);
+			t.group = form.InquiryType;
+			t.isOn = i == 1;
+		}
 	}
 
 	// The character on the map: two models it swaps between while one loads.

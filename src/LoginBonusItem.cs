@@ -62,10 +62,10 @@ public class LoginBonusItem : MonoBehaviour
                 break;
         }
 
-        // This alpha is set only on a local copy of the colour and never assigned back, so the
-        // icon does not change.
+        // Days received before today (loginType 1) draw the get icon at half alpha.
         Color c = this.iconGet.color;
         c.a = data.loginType == 1 ? 0.5f : 1f;
+        this.iconGet.color = c;
         iconGet.gameObject.SetActive(false);
         iconGetEff.gameObject.SetActive(false);
 
