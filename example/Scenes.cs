@@ -30,7 +30,10 @@ public static partial class Scenes
 		Kit.Make<AudioManager>("AudioManager");
 		Kit.Make<AssetDataBank>("AssetDataBank");
 		StartScreen curtain = Kit.Make<StartScreen>("StartScreen");
-		curtain.content.AddComponent<Animator>().runtimeAnimatorController = Curtain();
+		Animator curtainAnimator = curtain.content.AddComponent<Animator>();
+		curtainAnimator.runtimeAnimatorController = Curtain();
+		// The curtain also closes over a paused run (retire), so it runs on unscaled time.
+		curtainAnimator.updateMode = AnimatorUpdateMode.UnscaledTime;
 		Kit.Make<start>("start");
 	}
 

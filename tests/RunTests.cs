@@ -197,9 +197,7 @@ public class RunTests : GameTest
 		Host.RunFrames(10);
 		Assert.True(game.player.GetMileage() > mileage);
 
-		// Retire leaves while the run is still paused (timeScale 0): the boot scene's curtain runs on
-		// unscaled time, as the game needs it to (see the report; the boot builder should set this).
-		StartScreen.Instance.content.GetComponent<Animator>().updateMode = AnimatorUpdateMode.UnscaledTime;
+		// Retire leaves while the run is still paused (timeScale 0): the curtain runs on unscaled time.
 		game.inGameUI.OnPause();
 		Find<InGamePause>().OnRetire();
 		Find<DialogOKCancel>().OnOK();
