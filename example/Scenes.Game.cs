@@ -1,7 +1,8 @@
 // The host's builder for the game scene: the controller with its HUD, dialogs and popup prefabs, the
 // camera rig, touch input, the runner with its two bodies, and the assets the run loads: the quest
-// prefabs (bundle "quest", asset Quest_%03d), the runner's skeletons and models, and the prefabs the
-// animals' throw tables name (Resources "Blocker/", "Item/").
+// prefabs (bundle "quest", asset Quest_%03d) and the prefabs the animals' throw tables name
+// (Resources "Blocker/", "Item/"). The character models (skeletons, model table, model and costume
+// pieces) are the boot scene's, as the menu dresses its character from them too.
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.Events;
@@ -16,9 +17,6 @@ public static partial class Scenes
 
 		TouchInput touch = Kit.Make<TouchInput>("TouchInput");
 		touch.enableFlickDetector = true;
-
-		ChrCustom_Table_Holder models = Kit.Make<ChrCustom_Table_Holder>("ChrCustom_Table_Holder");
-		models.table = GameScene.ModelTable();
 
 		Kit.Share(GameScene.CameraRig());
 		Kit.Share(GameScene.Runner());
@@ -169,6 +167,17 @@ public static partial class Scenes
 		internal static void RegisterRunAssets()
 		{
 			if (Resources.Load<QuestInfo>("quest/Quest_001") != null) return;
+			Host.RegisterAsset("Blocker/Blocker_Rock", Blocker("Blocker_Rock"));
+			Host.RegisterAsset("Item/Item_710003", StageItem(710003, 10));
+			for (int questId = 1; questId <= 4; questId++)
+				Host.RegisterAsset("quest/Quest_" + questId.ToString("D3"), Quest(questId));
+		}
+
+		// The character models every scene dresses from: the skeletons (Resources) and the model and
+		// costume pieces (bundles charactor_<id>, costume_<id>), once per host.
+		internal static void RegisterModelAssets()
+		{
+			if (Resources.Load<GameObject>("fem_base_skin") != null) return;
 			Host.RegisterAsset("fem_base_skin", Skeleton("fem_base_skin"));
 			Host.RegisterAsset("male_base_skin", Skeleton("male_base_skin"));
 			foreach (ChrCustom_Table_Holder.PlyPreset p in ModelTable().plyPresetList)
@@ -177,13 +186,10 @@ public static partial class Scenes
 				foreach (string id in new[] { c.headID, c.bodyID, c.legID })
 					if (id != "") Host.RegisterAsset("costume_" + id + "/cos_" + id, Piece("cos_" + id));
 			}
-			Host.RegisterAsset("Blocker/Blocker_Rock", Blocker("Blocker_Rock"));
-			Host.RegisterAsset("Item/Item_710003", StageItem(710003, 10));
-			for (int questId = 1; questId <= 4; questId++)
-				Host.RegisterAsset("quest/Quest_" + questId.ToString("D3"), Quest(questId));
 		}
 
-		// Animator controllers the bodies run: the states the actions wait for and the triggers they set.
+		// Animator controllers the bodies run: the states the actions wait for and the triggers they set
+		// (the runner's skeleton also stands in the menu).
 		static RuntimeAnimatorController RunnerBody()
 		{
 			return new RuntimeAnimatorController()
@@ -208,7 +214,12 @@ public static partial class Scenes
 				.On("Touch_trigger", "Base Layer.Touch_State")
 				.On("Spell_trigger", "Base Layer.Spell_State")
 				.On("Win_trigger", "Base Layer.Win_State")
-				.On("Loose_trigger", "Base Layer.Lose_State");
+				.On("Loose_trigger", "Base Layer.Lose_State")
+				// In the menu: the standing pose, and the level-up motion.
+				.State("Base Layer.Menu_Idle")
+				.State("Base Layer.Menu_LevelUp", null, 2f, "Base Layer.Menu_Idle")
+				.On("Menu_bool", "Base Layer.Menu_Idle", "Base Layer.IDLE_state01", true)
+				.On("Menu_Chr_LevelUp_trigger", "Base Layer.Menu_LevelUp");
 		}
 
 		static RuntimeAnimatorController AnimalBody()

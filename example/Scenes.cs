@@ -27,6 +27,10 @@ public static partial class Scenes
 		Client client = main.gameObject.AddComponent<Client>();
 		client.serverURL = server + "/syvolia";
 		Kit.Make<Indicator>("Indicator", main.transform);
+		// The character model table (kept with Main) and the models it names, for the menu and the run.
+		ChrCustom_Table_Holder models = Kit.Make<ChrCustom_Table_Holder>("ChrCustom_Table_Holder", main.transform);
+		models.table = GameScene.ModelTable();
+		GameScene.RegisterModelAssets();
 		Kit.Make<AudioManager>("AudioManager");
 		Kit.Make<AssetDataBank>("AssetDataBank");
 		StartScreen curtain = Kit.Make<StartScreen>("StartScreen");
