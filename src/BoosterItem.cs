@@ -30,7 +30,8 @@ public class BoosterItem : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Fills the slot from the booster master; an unknown id leaves cost 0 and no description.
+	/// Fills the slot from the booster master; an unknown id leaves cost 0 and no description. The cost
+	/// is shown as stored (negative, e.g. -150: MenuGameSelect adds it to the magic power).
 	/// </summary>
 	public void Setdata(int boosterItemId)
 	{

@@ -10,7 +10,8 @@ namespace GameServer
 	public partial class Server
 	{
 		/// <summary>Opens a run: the quest must be open and the character owned; spends the quest's AP and,
-		/// for each booster, one owned copy or else its magicCost (negative) from the magic power.
+		/// for each booster, one owned copy or else its magicCost from the magic power (magicCost is stored
+		/// negative: the item-select page adds it to the balance, prepaidMagicPower = magicPower, and refuses below 0).
 		/// isRetry with a run of this quest still open answers that run again without spending.</summary>
 		JsonObject BeginRunGame(JsonObject req)
 		{
