@@ -84,11 +84,6 @@ public class CostumeTests : GameTest
 		return ((Text)dialog.GetType().GetField("text").GetValue(dialog)).text;
 	}
 
-	static void NoErrors()
-	{
-		Assert.DoesNotContain(Host.log, l => l.StartsWith("[error]"));
-	}
-
 	// J22: the section shows the active character's status, its worn costumes and the costume list
 	// (what it cannot wear disabled, sortable); detail and a long tap on a worn slot open their
 	// popups; the arrows page through the owned characters.

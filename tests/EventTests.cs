@@ -126,7 +126,7 @@ public class EventTests : GameTest
 	[Fact]
 	public void CameraTakesItsPresetFromTheRunnersState()
 	{
-		GameSceneController game = Run(3);
+		GameSceneController game = StartRun(3);
 		camera_game_script cam = game.cameraControl;
 		camera_game_script.CameraEntry[] presets = cam.cameraPreset;
 		particle_emission speedLines = cam.screen_Particle[0].GetComponentInChildren<particle_emission>();
@@ -158,7 +158,7 @@ public class EventTests : GameTest
 	[Fact]
 	public void CourseObjectsLieOnTheSplineAndAJunctionSwitchesTheRunner()
 	{
-		GameSceneController game = Run(3, course => {
+		GameSceneController game = StartRun(3, null, course => {
 			// A straight branch leaving the course at z 120 at 45 degrees, a marker on it, a junction
 			// on the course where the branch starts.
 			Spline branch = Piece<Spline>("Branch", course.transform.parent);
@@ -205,21 +205,6 @@ public class EventTests : GameTest
 		ev.OnTouchUp();
 	}
 
-	// The menu, then a run of the quest as the item-select page starts it; course (when given) adds to
-	// the quest's course asset what its map holds, before the run loads it.
-	GameSceneController Run(int questId, Action<GameObject> course = null)
-	{
-		Menu();
-		GameData data = GameData.Instance;
-		data.selectedCharactorSno = data._userData.characterSerialNo;
-		data.selectedCharactor = data._userInfo.userCharacterList.FindBySerialNo(data.selectedCharactorSno);
-		Assert.True(Main.Instance.BeginRungame(questId, false));
-		Until(() => Host.loadedScene == "game");
-		if (course != null) course(Resources.Load<QuestInfo>("quest/Quest_" + questId.ToString("D3")).transform.Find("Course").gameObject);
-		Until(() => Find<GameSceneController>() != null && Find<GameSceneController>().phase == GameSceneController.PHASE.PLAY);
-		return Find<GameSceneController>();
-	}
-
 	// A new part of an asset (it gets no messages until an instance of the asset is made).
 	static T Piece<T>(string name, Transform parent) where T : Component
 	{
@@ -231,22 +216,5 @@ public class EventTests : GameTest
 	static void Near(Vector3 expected, Vector3 actual, float within = 0.01f)
 	{
 		Assert.True((expected - actual).magnitude < within, "expected " + expected + ", was " + actual);
-	}
-
-	static void FlickUp()
-	{
-		TouchInput input = Find<TouchInput>();
-		PointerEventData e = new PointerEventData(null) { pointerId = 1, position = new Vector2(360f, 640f) };
-		input.OnPointerDown(e);
-		input.OnBeginDrag(e);
-		e.position = new Vector2(360f, 740f);
-		input.OnDrag(e);
-		input.OnEndDrag(e);
-		input.OnPointerUp(e);
-	}
-
-	static void Until(Func<bool> done, int frames = 5000)
-	{
-		Assert.True(Host.RunUntil(done, frames), string.Join("\n", Host.log.Skip(Math.Max(0, Host.log.Count - 30))));
 	}
 }

@@ -24,14 +24,6 @@ public class FriendTests : GameTest
 	}
 
 	// A user made through the server as the game makes one (device key, then the user).
-	string NewUser(string name)
-	{
-		lock (server.Sync) {
-			string key = server.Dispatch("createDeviceKey", new JsonObject()).S("deviceKey");
-			return server.Dispatch("createUser", new JsonObject { ["deviceKey"] = key, ["playerName"] = name, ["langType"] = 1 }).S("userId");
-		}
-	}
-
 	// Another user's session, as on another device: the game starts afresh (host, static singletons,
 	// a PlayerPrefs file of its own) against the same server, and that user logs in up to the menu.
 	MenuSceneController OtherDevice(string userId)
@@ -75,9 +67,10 @@ public class FriendTests : GameTest
 		return badge.activeSelf ? badge.GetComponentInChildren<Text>().text : null;
 	}
 
-	static void NoErrors()
+	// No error logged and no error dialog up.
+	static void Clean()
 	{
-		Assert.DoesNotContain(Host.log, l => l.StartsWith("[error]"));
+		NoErrors();
 		Assert.Null(Find<DialogNetError>());
 	}
 
@@ -101,7 +94,7 @@ public class FriendTests : GameTest
 		Assert.Equal(Second, (string)apply["targetUserId"]);
 		Assert.Equal("フレンド申請済みです", search.textStatus.text);
 		Assert.False(search.buttonApplication.gameObject.activeSelf);
-		NoErrors();
+		Clean();
 
 		// The second user: the request badge counts it; approving makes both friends.
 		MenuSceneController menu = OtherDevice(Second);
@@ -131,7 +124,7 @@ public class FriendTests : GameTest
 		Assert.Null(Find<FriendMailCreate>());
 		Assert.Equal("メールを送信しました", Find<DialogOK>().text.text);
 		Find<DialogOK>().OnOK();
-		NoErrors();
+		Clean();
 
 		// Main again: the new mail is unread beside the seeded one; reading it shows its body.
 		menu = OtherDevice(Main);
@@ -176,7 +169,7 @@ public class FriendTests : GameTest
 		Assert.Empty(Rows<FriendListItem>(friend.menuFriendList.scrollRect));
 		Assert.True(friend.menuFriendList.textEmpty.gameObject.activeSelf);
 		Assert.False(Friends(Main, Second) || Friends(Second, Main));
-		NoErrors();
+		Clean();
 	}
 
 	// Search: the id is padded to 9 digits; an unknown id finds nobody; one's own id is shown but
@@ -199,7 +192,7 @@ public class FriendTests : GameTest
 		Assert.True(search.itemResult.activeSelf);
 		Assert.Equal("あなた自身です", search.textStatus.text);
 		Assert.False(search.buttonApplication.gameObject.activeSelf);
-		NoErrors();
+		Clean();
 	}
 
 	// A request made after login reaches the badge when the section opens (getFriendInfo); declining
@@ -221,7 +214,7 @@ public class FriendTests : GameTest
 		Assert.Empty(Rows<FriendApprovalListItem>(friend.menuFriendApproval.scrollRect));
 		lock (server.Sync) Assert.Empty((JsonArray)User(Main)["applications"]);
 		Assert.False(Friends(Main, Second) || Friends(Second, Main));
-		NoErrors();
+		Clean();
 	}
 
 	// A full friend list refuses an application: the server's message shows and nothing is sent on.
@@ -290,6 +283,6 @@ public class FriendTests : GameTest
 		Host.Frame();
 		Assert.True(finished);
 		Assert.Null(Find<InGameFriend>());
-		NoErrors();
+		Clean();
 	}
 }

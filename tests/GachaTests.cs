@@ -52,11 +52,6 @@ public class GachaTests : GameTest
 	// What a costume id shows as on a card.
 	static string Name(int costumeId) { return MasterData.Instance.mstCostumeList.FindById(costumeId).costumeName; }
 
-	static void NoErrors()
-	{
-		Assert.DoesNotContain(Host.log, l => l.StartsWith("[error]"));
-	}
-
 	// Show puts up the female and male banners with the single and ten-draw costs of their rows.
 	// A single draw: the confirmation shows the crystals before and after, OK sends gacha and slides
 	// the header out, the production plays, then the card of the drawn costume (marked new unless the

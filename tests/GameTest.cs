@@ -3,8 +3,10 @@
 // stand-in started in-process on a free loopback port.
 using System;
 using System.IO;
+using System.Linq;
 using System.Reflection;
 using System.Text.Json.Nodes;
+using GameServer;
 using UnityEngine;
 using Xunit;
 
@@ -89,4 +91,77 @@ public abstract class GameTest : IDisposable
 	}
 
 	protected static T Find<T>() where T : UnityEngine.Object { return UnityEngine.Object.FindObjectOfType<T>(); }
+
+	// Runs frames until done; on failure shows the end of the game's log.
+	protected static void Until(Func<bool> done, int frames = 5000)
+	{
+		Assert.True(Host.RunUntil(done, frames), string.Join("\n", Host.log.Skip(Math.Max(0, Host.log.Count - 30))));
+	}
+
+	protected static void NoErrors()
+	{
+		Assert.DoesNotContain(Host.log, l => l.StartsWith("[error]"));
+	}
+
+	// How many requests of that name the server received, and the last of them.
+	protected int Sent(string name)
+	{
+		lock (server.Sync) return server.Requests.Count(r => r.name == name);
+	}
+
+	protected JsonObject Request(string name)
+	{
+		lock (server.Sync) return server.Requests.Last(r => r.name == name).request;
+	}
+
+	protected JsonObject UserData(string userId = "100000001")
+	{
+		return (JsonObject)User(userId)["userData"];
+	}
+
+	// Changes a user's state on the server, as its own play would have.
+	protected void Prepare(Action<JsonObject> change, string userId = "100000001")
+	{
+		lock (server.Sync) change(server.Users[userId]);
+	}
+
+	// A user made by the server from its template (a new player), with no device holding its keys.
+	protected string NewUser(string name)
+	{
+		lock (server.Sync) {
+			string key = server.Dispatch("createDeviceKey", new JsonObject()).S("deviceKey");
+			return server.Dispatch("createUser", new JsonObject { ["deviceKey"] = key, ["playerName"] = name, ["langType"] = 1 }).S("userId");
+		}
+	}
+
+	// From the menu (past the tutorial), selects the own character (and the partner) as the item-select
+	// page does and starts the run; course (when given) adds to the quest's course asset what its map
+	// holds, before the run loads it.
+	protected GameSceneController StartRun(int questId, string partnerUserId = null, Action<GameObject> course = null)
+	{
+		Menu();
+		GameData data = GameData.Instance;
+		data.selectedCharactorSno = data._userData.characterSerialNo;
+		data.selectedCharactor = data._userInfo.userCharacterList.FindBySerialNo(data.selectedCharactorSno);
+		data.selectedPartner = partnerUserId == null ? null : data._userInfo.stagePartnerList.Find(p => p.partnerUserId == partnerUserId);
+		data.selectedBoosterItemList = null;
+		Assert.True(Main.Instance.BeginRungame(questId, false));
+		Until(() => Host.loadedScene == "game");
+		if (course != null) course(Resources.Load<QuestInfo>("quest/Quest_" + questId.ToString("D3")).transform.Find("Course").gameObject);
+		Until(() => Find<GameSceneController>() != null && Find<GameSceneController>().phase == GameSceneController.PHASE.PLAY);
+		return Find<GameSceneController>();
+	}
+
+	// A flick up on the run's touch panel.
+	protected static void FlickUp()
+	{
+		TouchInput input = Find<TouchInput>();
+		UnityEngine.EventSystems.PointerEventData e = new UnityEngine.EventSystems.PointerEventData(null) { pointerId = 1, position = new Vector2(360f, 640f) };
+		input.OnPointerDown(e);
+		input.OnBeginDrag(e);
+		e.position = new Vector2(360f, 740f);
+		input.OnDrag(e);
+		input.OnEndDrag(e);
+		input.OnPointerUp(e);
+	}
 }

@@ -13,21 +13,6 @@ public class MenuJobsTests : GameTest
 {
 	const string MainUser = "100000001";
 
-	static void NoErrors()
-	{
-		Assert.DoesNotContain(Host.log, l => l.StartsWith("[error]"));
-	}
-
-	JsonObject UserData(string userId = MainUser)
-	{
-		return (JsonObject)User(userId)["userData"];
-	}
-
-	int Sent(string name)
-	{
-		lock (server.Sync) return server.Requests.Count(r => r.name == name);
-	}
-
 	// Runs until the count-th message of that name was answered (the indicator is down again).
 	void Answered(string name, int count = 1)
 	{

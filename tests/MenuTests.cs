@@ -7,11 +7,6 @@ using Xunit;
 // J9: the menu scene, its header, its sections and the popup stack.
 public class MenuTests : GameTest
 {
-	static void NoErrors()
-	{
-		Assert.DoesNotContain(Host.log, l => l.StartsWith("[error]"));
-	}
-
 	// INIT -> HOME once the sounds are loaded: curtain open, the menu's BGM, and the header's
 	// counters from the userData the server sent.
 	[Fact]

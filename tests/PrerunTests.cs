@@ -203,38 +203,4 @@ public class PrerunTests : GameTest
 	{
 		return page.nodeMenuCharactorStatus.GetComponentInChildren<MenuCharactorStatus>();
 	}
-
-	// Another user, who shows up as a partner who is not a friend.
-	string NewUser(string name)
-	{
-		lock (server.Sync) {
-			string key = server.Dispatch("createDeviceKey", new JsonObject()).S("deviceKey");
-			return server.Dispatch("createUser", new JsonObject { ["deviceKey"] = key, ["playerName"] = name, ["langType"] = 1 }).S("userId");
-		}
-	}
-
-	void Prepare(Action<JsonObject> change, string userId = Main1)
-	{
-		lock (server.Sync) change(server.Users[userId]);
-	}
-
-	JsonObject UserData()
-	{
-		return (JsonObject)User(Main1)["userData"];
-	}
-
-	int Sent(string name)
-	{
-		lock (server.Sync) return server.Requests.Count(r => r.name == name);
-	}
-
-	JsonObject Request(string name)
-	{
-		lock (server.Sync) return server.Requests.Last(r => r.name == name).request;
-	}
-
-	static void Until(Func<bool> done)
-	{
-		Assert.True(Host.RunUntil(done));
-	}
 }

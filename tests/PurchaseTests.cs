@@ -36,11 +36,6 @@ public class PurchaseTests : GameTest
 		return UnityEngine.Object.FindObjectsOfType<DialogOK>().Any(d => d.text.text.Contains(text));
 	}
 
-	JsonObject Sent(string name)
-	{
-		lock (server.Sync) return server.Requests.Last(r => r.name == name).request;
-	}
-
 	JsonObject Transaction()
 	{
 		lock (server.Sync) return server.Purchases.Single();
@@ -60,9 +55,9 @@ public class PurchaseTests : GameTest
 		Buy(menu);
 		Assert.True(Host.RunUntil(() => Shown("購入はキャンセルされました。")));
 
-		Assert.Equal(GOODS, Sent("declarePurchase").I("goodsId"));
+		Assert.Equal(GOODS, Request("declarePurchase").I("goodsId"));
 		JsonObject tx = Transaction();
-		Assert.Equal(tx.L("purchaseTransactionId"), Sent("cancelPurchase").L("purchaseTransactionId"));
+		Assert.Equal(tx.L("purchaseTransactionId"), Request("cancelPurchase").L("purchaseTransactionId"));
 		Assert.Equal("cancelled", tx.S("status"));
 		Assert.DoesNotContain(server.Requests, r => r.name == "purchase");
 		Assert.Equal(100, User("100000001")["userData"].I("magicCrystal"));
@@ -84,7 +79,7 @@ public class PurchaseTests : GameTest
 		ShopMagicCrystalComp comp = Find<ShopMagicCrystalComp>();
 		Assert.Equal("100", comp.textBefore.text);
 		Assert.Equal("155", comp.textAfter.text);
-		JsonObject receipt = (JsonObject)Sent("purchase")["androidPurchase"];
+		JsonObject receipt = (JsonObject)Request("purchase")["androidPurchase"];
 		JsonObject tx = Transaction();
 		Assert.Equal(tx.L("purchaseTransactionId"), JsonNode.Parse(receipt.S("purchaseResultJson")).L("developerPayload"));
 		Assert.Equal(receipt.S("signature"), tx.S("signature"));
@@ -117,7 +112,7 @@ public class PurchaseTests : GameTest
 		Restart();
 		Menu();
 
-		JsonArray resent = Sent("login").A("androidPurchaseList");
+		JsonArray resent = Request("login").A("androidPurchaseList");
 		Assert.Equal(signature, Assert.Single(resent).S("signature"));
 		Assert.Equal("paid", Transaction().S("status"));
 		Assert.Equal(155, GameData.Instance._userData.magicCrystal);

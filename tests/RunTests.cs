@@ -286,27 +286,7 @@ public class RunTests : GameTest
 		Boot().OnTouchStart();
 	}
 
-	// From the menu (past the tutorial), selects the own character and the partner as the item-select
-	// page does, and starts the run.
-	GameSceneController StartRun(int questId, string partnerUserId = null)
-	{
-		Menu();
-		GameData data = GameData.Instance;
-		data.selectedCharactorSno = data._userData.characterSerialNo;
-		data.selectedCharactor = data._userInfo.userCharacterList.FindBySerialNo(data.selectedCharactorSno);
-		data.selectedPartner = partnerUserId == null ? null : data._userInfo.stagePartnerList.Find(p => p.partnerUserId == partnerUserId);
-		data.selectedBoosterItemList = null;
-		Assert.True(Main.Instance.BeginRungame(questId, false));
-		Until(() => Host.loadedScene == "game" && Game != null && Game.phase == PHASE.PLAY);
-		return Game;
-	}
-
 	// ---- the server's state ----
-
-	void Prepare(Action<JsonObject> change, string userId = Main1)
-	{
-		lock (server.Sync) change(server.Users[userId]);
-	}
 
 	static JsonObject Quest(JsonObject user, int questId)
 	{
@@ -323,17 +303,6 @@ public class RunTests : GameTest
 		user.A("userAreaList").Add(new JsonObject { ["areaId"] = areaId });
 	}
 
-	int Sent(string name)
-	{
-		lock (server.Sync) return server.Requests.Count(r => r.name == name);
-	}
-
-	// The last request of that name the server received.
-	JsonObject Request(string name)
-	{
-		lock (server.Sync) return server.Requests.Last(r => r.name == name).request;
-	}
-
 	// The score the server gave the last ended run.
 	JsonObject Ended()
 	{
@@ -341,11 +310,6 @@ public class RunTests : GameTest
 	}
 
 	// ---- playing ----
-
-	static void Until(Func<bool> done, int frames = 5000)
-	{
-		Assert.True(Host.RunUntil(done, frames));
-	}
 
 	static bool Watch(List<PHASE> phases)
 	{
@@ -390,18 +354,6 @@ public class RunTests : GameTest
 		TouchInput input = Find<TouchInput>();
 		PointerEventData e = Pointer();
 		input.OnPointerDown(e);
-		input.OnPointerUp(e);
-	}
-
-	static void FlickUp()
-	{
-		TouchInput input = Find<TouchInput>();
-		PointerEventData e = Pointer();
-		input.OnPointerDown(e);
-		input.OnBeginDrag(e);
-		e.position = new Vector2(360f, 740f);
-		input.OnDrag(e);
-		input.OnEndDrag(e);
 		input.OnPointerUp(e);
 	}
 }
