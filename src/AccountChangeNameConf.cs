@@ -47,6 +47,11 @@ public class AccountChangeNameConf : MonoBehaviour
 		}
 
 		Close();
+		OnNameChanged();
+	}
+
+	protected virtual void OnNameChanged()
+	{
 		MenuPopup.ShowAccountChangeNameComplete();
 	}
 }
