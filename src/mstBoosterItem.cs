@@ -1,7 +1,8 @@
 using UnityEngine;
 
 /// <summary>
-/// Booster item master row. magicCost is the magic power it takes for a run.
+/// Booster item master row. magicCost is the magic power it takes for a run, stored negative (the
+/// pre-run check adds it to the balance).
 /// </summary>
 public class mstBoosterItem : zenlara.IJsonBasedObject
 {
