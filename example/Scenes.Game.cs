@@ -91,7 +91,8 @@ public static partial class Scenes
 		// ---- the runner ----
 
 		// The runner: two bodies (own character, partner) dressed by chr_customize_script, each with its
-		// hit, tackle, sliding, stomping and touch triggers wired to Player's handlers.
+		// hit, tackle, sliding, stomping and touch triggers wired to Player's handlers (attached to the
+		// skeleton's hips once it is loaded, so they move with its physics body).
 		internal static Player Runner()
 		{
 			GameObject root = Node("Player");
@@ -109,11 +110,14 @@ public static partial class Scenes
 				chr.instantiateTargetNode = body;
 				chr.groupName = "Skins" + i;
 				player.chr_customize[i] = chr;
-				player.collisionHit[i] = Trigger("Hit" + i, body, ColliderObject.TYPE.HIT, player.OnHitCollisionTrigerEnter, player.OnHitCollisionTrigerExit, true);
-				player.collisionAttackForward[i] = Trigger("AttackForward" + i, body, ColliderObject.TYPE.ATTACK, player.OnAttackCollisionTrigerEnter, null, false);
-				player.collisionAttackSliding[i] = Trigger("AttackSliding" + i, body, ColliderObject.TYPE.ATTACK, player.OnAttackCollisionTrigerEnter, null, false);
-				player.collisionAttackStomping[i] = Trigger("AttackStomping" + i, body, ColliderObject.TYPE.ATTACK, player.OnStompingAttackCollisionTrigerEnter, null, false);
-				Trigger("Touch" + i, body, ColliderObject.TYPE.HIT, player.OnTouchCollisionTrigerEnter, null, true);
+				// The body itself; the tackle reaches ahead, the stomp below, the touch furthest ahead.
+				player.collisionHit[i] = Trigger("Hit" + i, body, 0f, 0f, 0.4f, 1.6f, ColliderObject.TYPE.HIT, player.OnHitCollisionTrigerEnter, player.OnHitCollisionTrigerExit, true);
+				player.collisionAttackForward[i] = Trigger("AttackForward" + i, body, 1f, 0f, 0.7f, 1.6f, ColliderObject.TYPE.ATTACK, player.OnAttackCollisionTrigerEnter, null, false);
+				player.collisionAttackSliding[i] = Trigger("AttackSliding" + i, body, 0.6f, -0.5f, 0.5f, 1f, ColliderObject.TYPE.ATTACK, player.OnAttackCollisionTrigerEnter, null, false);
+				player.collisionAttackStomping[i] = Trigger("AttackStomping" + i, body, 0f, -0.8f, 0.6f, 1.2f, ColliderObject.TYPE.ATTACK, player.OnStompingAttackCollisionTrigerEnter, null, false);
+				Collider touch = Trigger("Touch" + i, body, 1.2f, 0f, 1f, 2f, ColliderObject.TYPE.HIT, player.OnTouchCollisionTrigerEnter, null, true);
+				Collider[] triggers = { player.collisionHit[i], player.collisionAttackForward[i], player.collisionAttackSliding[i], player.collisionAttackStomping[i], touch };
+				chr.Attachments = System.Array.ConvertAll(triggers, t => new chr_customize_script.Attachment { obj = t.gameObject, jointName = "_base_joint/hips" });
 			}
 			// Eggs of four sizes, then the magic crystal.
 			player.prefabDropItems = new DroppedItem[5];
@@ -126,11 +130,12 @@ public static partial class Scenes
 			return player;
 		}
 
-		// A player trigger: its collider, its owner tag and the events the engine's contacts raise.
-		static Collider Trigger(string name, GameObject parent, ColliderObject.TYPE type, UnityAction<Collider> enter, UnityAction<Collider> exit, bool enabled)
+		// A player trigger (its capsule forward and up from the hips): its collider, its owner tag and the
+		// events the engine's contacts raise.
+		static Collider Trigger(string name, GameObject parent, float forward, float up, float radius, float height, ColliderObject.TYPE type, UnityAction<Collider> enter, UnityAction<Collider> exit, bool enabled)
 		{
 			GameObject go = Node(name, parent, 0f, 1f, 0f);
-			CapsuleCollider col = Add<CapsuleCollider>(go);
+			CapsuleCollider col = Capsule(go, new Vector3(0f, up, forward), radius, height);
 			col.enabled = enabled;
 			ColliderObject tag = Add<ColliderObject>(go);
 			tag.owner = ColliderObject.OWNER.PLAYER;
@@ -139,6 +144,40 @@ public static partial class Scenes
 			events.onTriggerEnter.AddListener(enter);
 			if (exit != null) events.onTriggerExit.AddListener(exit);
 			return col;
+		}
+
+		static CapsuleCollider Capsule(GameObject go, Vector3 center, float radius, float height)
+		{
+			CapsuleCollider col = Add<CapsuleCollider>(go);
+			col.center = center;
+			col.radius = radius;
+			col.height = height;
+			return col;
+		}
+
+		// The courses' floor layer, as the characters' floor masks and the course objects' ground masks
+		// name it.
+		static int FloorMask { get { return LayerMask.GetMask("Floor_Obstacle"); } }
+
+		// A floor (box) on the floor layer, its top at y 0 unless center says otherwise.
+		static GameObject Floor(string name, GameObject parent, Vector3 center, Vector3 size)
+		{
+			GameObject go = Node(name, parent);
+			go.layer = LayerMask.NameToLayer("Floor_Obstacle");
+			BoxCollider box = Add<BoxCollider>(go);
+			box.center = center;
+			box.size = size;
+			return go;
+		}
+
+		// A box trigger standing on the course (events, areas, gimmicks), on the layer that the floor
+		// rays and the animals' probes leave out.
+		static void Area(GameObject go, float width, float height, float length)
+		{
+			go.layer = LayerMask.NameToLayer("Ignore Raycast");
+			BoxCollider box = Add<BoxCollider>(go);
+			box.center = new Vector3(0f, height * 0.5f, 0f);
+			box.size = new Vector3(width, height, length);
 		}
 
 		// Character models: the skeleton by gender, the model and the costume pieces from their bundles.
@@ -265,11 +304,12 @@ public static partial class Scenes
 			GameObject root = Node(name);
 			Add<Animator>(root).runtimeAnimatorController = RunnerBody();
 			Add<Rigidbody>(root);
-			Add<CapsuleCollider>(root);
+			Capsule(root, new Vector3(0f, 0.9f, 0f), 0.3f, 1.8f);
 			GameObject joint = Node("_base_joint", root);
 			Node("hips", joint, 0f, 1f, 0f);
 			Mesh(Node("mesh", root));
 			PlayerAction action = Add<PlayerAction>(root);
+			action.floorMask = FloorMask;
 			action.base_joint = joint;
 			action.effectNode = Node("effects", root, 0f, 1f, 0f).transform;
 			action.prefabEffectShield = Effect("efx_shield");
@@ -301,13 +341,14 @@ public static partial class Scenes
 
 		// ---- quests ----
 
-		// The quest asset: course spline, start, enemy and what the clear condition needs.
+		// The quest asset: course spline and its ground, start, enemy and what the clear condition needs.
 		static GameObject Quest(int questId)
 		{
 			GameObject root = Node("Quest_" + questId.ToString("D3"));
 			QuestInfo quest = Add<QuestInfo>(root);
 			Spline course = Add<Spline>(Node("Course", root));
 			for (int i = 0; i <= 4; i++) Add<SplineNode>(Node("Node" + i, course.gameObject, 0f, 0f, 1000f * i));
+			Floor("Ground", course.gameObject, new Vector3(0f, -0.5f, 2000f), new Vector3(12f, 1f, 4010f));
 			quest.StartSpline = course;
 			quest.StartSplineName = course.name;
 			quest.StartOffset = 0f;
@@ -322,7 +363,7 @@ public static partial class Scenes
 			jump.evt = MAP_EVENT.ACTION_JUMP_0;
 			jump.paramN = 1;
 			jump.paramF = 7f;
-			Add<CapsuleCollider>(jump.gameObject);
+			Area(jump.gameObject, 12f, 2f, 2f);
 			switch (questId) {
 			case 1:
 				// The first run is the tutorial: every hint, a slow animal that runs off a short way.
@@ -330,13 +371,16 @@ public static partial class Scenes
 				quest.prefabAnimal = Animal("Animal_901000", 901000, new float[] { 5f }, new float[] { 6f }, 15f);
 				break;
 			case 2:
-				// A chase: the animal runs nearly as fast as the runner and throws rocks; rocks lie on the way.
-				quest.prefabAnimal = Animal("Animal_901001", 901001, new float[] { 10f }, new float[] { 12f }, 30f);
+				// A chase: the animal is slower than the runner, but near it only a held boost (long tap)
+				// closes in to touch; rocks lie on the way.
+				quest.prefabAnimal = Animal("Animal_901001", 901001, new float[] { 8f }, new float[] { 11.2f }, 12f);
 				for (int i = 0; i < 2; i++) {
 					GameObject rock = Blocker("Rock" + i);
 					rock.transform.SetParent(course.transform, false);
 					rock.transform.localPosition = new Vector3(0f, 0f, 300f + 40f * i);
 				}
+				// The animal jumps as it crosses this line.
+				Add<CourseEventAnimalJump>(Node("AnimalJump", course.gameObject, 0f, 0f, 60f));
 				break;
 			case 3:
 				// Slimes (the quest's target) along the course, no animal.
@@ -347,6 +391,7 @@ public static partial class Scenes
 					slime.transform.SetParent(course.transform, false);
 					slime.transform.localPosition = new Vector3(2f * (i % 3 - 1), 0f, 150f + 60f * i);
 				}
+				CourseObjects(root, course);
 				break;
 			case 4:
 				quest.prefabBoss = Boss();
@@ -356,9 +401,75 @@ public static partial class Scenes
 			return root;
 		}
 
+		// Quest 3's gimmicks (side lanes, then across the course), key items, a slime that comes out as
+		// the runner nears, and a junction onto a second course.
+		static void CourseObjects(GameObject root, Spline course)
+		{
+			GameObject speedUp = Node("SpeedUp", course.gameObject, 2f, 0f, 40f);
+			Area(speedUp, 2f, 0.5f, 2f);
+			Add<Gimmick_speedup_0>(speedUp);
+
+			// The jump pad: its trigger, the animated mesh, and the floor that stands in while it plays.
+			Gimmick_Jump_0 pad = Add<Gimmick_Jump_0>(Node("JumpPad", course.gameObject, -2f, 0f, 80f));
+			Area(pad.gameObject, 2f, 0.5f, 2f);
+			GameObject mesh = Node("mesh", pad.gameObject);
+			Add<MeshCollider>(mesh);
+			Add<Animation>(mesh).clip = Resources.Load<AnimationClip>("gimmick_jump_0");
+			pad.virtualFloor = Floor("VirtualFloor", pad.gameObject, new Vector3(0f, -0.25f, 0f), new Vector3(2f, 0.5f, 2f));
+
+			// Two key items in the left lane, placed by markers.
+			KeyItemGenerator keys = Add<KeyItemGenerator>(Node("KeyItems", course.gameObject));
+			for (int i = 0; i < 2; i++) OnCourse(Node("Marker" + i, keys.gameObject, -4f, 0f, 480f + 10f * i), course, -2);
+			GameObject item = Node("KeyItem");
+			Capsule(item, new Vector3(0f, 0.5f, 0f), 0.4f, 1f);
+			KeyItem key = Add<KeyItem>(item);
+			key.attack = 1;
+			key.soundHit = "rq_se_030";
+			key.objectPrefab = Effect("KeyItem_model");
+			Host.MakePrefab(item);
+			Kit.Set(keys, "prefabItem", item);
+
+			GameObject dirt = Node("Dirt", course.gameObject, 0f, 0f, 540f);
+			Area(dirt, 12f, 0.5f, 40f);
+			Add<Gimmick_dirt_0>(dirt);
+
+			ObjectGenerator spawner = Add<ObjectGenerator>(OnCourse(Node("Spawner", course.gameObject, 0f, 0f, 600f), course, 0));
+			spawner.prefab = Monster(920001, "Slime");
+			Host.MakePrefab(spawner.prefab);
+			spawner.playSpawnSound = true;
+			spawner.enableApeear = true;
+			spawner.distanceAppear = 40f;
+			spawner.enableDisapeear = true;
+			spawner.distanceDisppear = -5f;
+
+			// The second course leaves at z 650, 45 degrees to the right, on a ground of its own.
+			const float diagonal = 0.7071f;
+			Spline second = Add<Spline>(Node("Course2", root));
+			for (int i = 0; i <= 3; i++) Add<SplineNode>(Node("Node" + i, second.gameObject, 1000f * i * diagonal, 0f, 650f + 1000f * i * diagonal));
+			GameObject ground = Floor("Ground", second.gameObject, new Vector3(0f, -0.5f, 0f), new Vector3(12f, 1f, 3010f));
+			ground.transform.localPosition = new Vector3(1500f * diagonal, 0f, 650f + 1500f * diagonal);
+			ground.transform.localRotation = Quaternion.Euler(0f, 45f, 0f);
+			CourseJunction junction = Add<CourseJunction>(Node("Junction", course.gameObject, 0f, 0f, 650f));
+			Area(junction.gameObject, 12f, 2f, 2f);
+			junction.splineBefore = course;
+			junction.splineAfter = second;
+		}
+
+		// A course object's place on the course (as the editor left it): position, lane, on the ground.
+		static GameObject OnCourse(GameObject go, Spline course, int lane)
+		{
+			PositioningOnSpline at = Add<PositioningOnSpline>(go);
+			at.spline = course;
+			at.position = go.transform.localPosition.z / 4000f;
+			at.lane = lane;
+			at.onGround = true;
+			at.maskGound = FloorMask;
+			return go;
+		}
+
 		static void Trick(GameObject go)
 		{
-			Add<CapsuleCollider>(go);
+			Area(go, 12f, 2f, 20f);
 			ColliderObject tag = Add<ColliderObject>(go);
 			tag.owner = ColliderObject.OWNER.BLOCKER;
 			tag.type = ColliderObject.TYPE.TRICK;
@@ -391,14 +502,17 @@ public static partial class Scenes
 			animal.prefabBullet = Add<MonsterBullet>(bullet);
 			Host.MakePrefab(bullet);
 
+			Kit.Set(animal, "probeMask", (LayerMask)LayerMask.GetMask("Default"));
+
 			GameObject body = Node("body", root);
 			Add<Animator>(body).runtimeAnimatorController = AnimalBody();
 			Add<Rigidbody>(body);
-			Add<CapsuleCollider>(body);
+			Capsule(body, new Vector3(0f, 0.5f, 0f), 0.5f, 1f);
 			ColliderObject tag = Add<ColliderObject>(body);
 			tag.owner = ColliderObject.OWNER.ANIMAL;
 			tag.type = ColliderObject.TYPE.HIT;
 			animal.charactor = animalId == 901000 ? (CharactorAction)Add<Animal_901000_Action>(body) : Add<AnimalAction>(body);
+			animal.charactor.floorMask = FloorMask;
 			Mesh(Node("mesh", body));
 			Host.MakePrefab(root);
 			return animal;
@@ -415,10 +529,11 @@ public static partial class Scenes
 			boss.onPlayfocusTarget = Node("PlayFocus", root, 0f, 3f, 0f);
 			boss.onDemofocusTarget = Node("DemoCamera", root, 2f, 3f, -6f);
 			boss.demoCameraAnimation = Resources.Load<AnimationClip>("boss_910000_demo");
+			Kit.Set(boss, "floorMask", (LayerMask)FloorMask);
 
 			GameObject seed = Node("Boss_910000_Seed");
 			Add<Rigidbody>(seed);
-			Add<CapsuleCollider>(seed);
+			Capsule(seed, Vector3.zero, 0.3f, 0.6f);
 			Boss_910000_Attack_Seed seedObject = Add<Boss_910000_Attack_Seed>(seed);
 			seedObject.type = ObjectBase.TYPE.BULLET;
 			seedObject.attack = 20;
@@ -432,11 +547,12 @@ public static partial class Scenes
 			GameObject body = Node("body", root);
 			body.transform.localScale = new Vector3(3f, 3f, 3f);
 			Add<Animator>(body).runtimeAnimatorController = BossBody();
-			Add<CapsuleCollider>(body);
+			Capsule(body, new Vector3(0f, 1f, 0f), 0.5f, 2f);
 			ColliderObject tag = Add<ColliderObject>(body);
 			tag.owner = ColliderObject.OWNER.BOSS;
 			tag.type = ColliderObject.TYPE.HIT;
 			Boss_910000_Action action = Add<Boss_910000_Action>(body);
+			action.floorMask = FloorMask;
 			action.efx_lightning = Node("efx_lightning", body);
 			Mesh(Node("mesh", body));
 			boss.charactor = action;
@@ -447,7 +563,7 @@ public static partial class Scenes
 		static T Attack<T>(string name) where T : ObjectBase
 		{
 			GameObject go = Node(name);
-			Add<CapsuleCollider>(go);
+			Capsule(go, new Vector3(0f, 1f, 0f), 0.8f, 2f);
 			ColliderObject tag = Add<ColliderObject>(go);
 			tag.owner = ColliderObject.OWNER.BLOCKER;
 			tag.type = ColliderObject.TYPE.ATTACK;
@@ -463,7 +579,7 @@ public static partial class Scenes
 		static GameObject Monster(int monsterId, string name)
 		{
 			GameObject root = Node(name);
-			Add<CapsuleCollider>(root);
+			Capsule(root, new Vector3(0f, 0.5f, 0f), 0.5f, 1f);
 			ColliderObject tag = Add<ColliderObject>(root);
 			tag.owner = ColliderObject.OWNER.MONSTER;
 			tag.type = ColliderObject.TYPE.HIT;
@@ -486,7 +602,7 @@ public static partial class Scenes
 		{
 			// A rock in the way (a blocker hits as hard as its attack and damage say).
 			GameObject root = Node(name);
-			Add<CapsuleCollider>(root);
+			Capsule(root, new Vector3(0f, 0.6f, 0f), 0.6f, 1.2f);
 			ColliderObject tag = Add<ColliderObject>(root);
 			tag.owner = ColliderObject.OWNER.BLOCKER;
 			tag.type = ColliderObject.TYPE.HIT;
@@ -500,7 +616,7 @@ public static partial class Scenes
 		static GameObject StageItem(int stageItemId, int value)
 		{
 			GameObject root = Node("Item_" + stageItemId);
-			Add<CapsuleCollider>(root);
+			Capsule(root, new Vector3(0f, 0.5f, 0f), 0.4f, 1f);
 			ObjectBase item = Add<ObjectBase>(root);
 			item.type = ObjectBase.TYPE.STAGE_ITEM;
 			item.id = stageItemId;

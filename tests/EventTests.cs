@@ -172,7 +172,7 @@ public class EventTests : GameTest
 			child.positionOffset = 10f;
 			child.positionOffsetIsMeter = true;
 			child.lane = 1;
-			PositioningOnSpline at = Piece<PositioningOnSpline>("Junction", course.transform);
+			PositioningOnSpline at = Piece<PositioningOnSpline>("Fork", course.transform);
 			at.spline = course.GetComponent<Spline>();
 			at.position = 120f / 4000f;
 			CourseJunction junction = at.gameObject.AddComponent<CourseJunction>();
@@ -185,7 +185,7 @@ public class EventTests : GameTest
 		Quaternion along = Quaternion.Euler(0f, 45f, 0f);
 		Near(new Vector3(40f, 0f, 160f) + along * new Vector3(-lane, 0.5f, 0f), quest.Find("Marker").position);
 		Near(new Vector3(40f, 0f, 160f) + along * new Vector3(0f, 0f, 10f), quest.Find("Marker/Next").position);
-		Near(new Vector3(0f, 0f, 120f), quest.Find("Course/Junction").position);
+		Near(new Vector3(0f, 0f, 120f), quest.Find("Course/Fork").position);
 
 		Spline branch = quest.Find("Branch").GetComponent<Spline>();
 		Until(() => game.player.spline == branch);

@@ -43,6 +43,7 @@ public abstract class GameTest : IDisposable
 			}
 		}
 		Main.currentScene = Main.SCENE.BOOT;
+		UnityStandardAssets.CrossPlatformInput.CrossPlatformInputManager.SetAxis("Horizontal", 0f);
 	}
 
 	public void Dispose()

@@ -5,17 +5,19 @@ using System.Text.Json.Nodes;
 using GameServer;
 using UnityEngine;
 using UnityEngine.EventSystems;
+using UnityStandardAssets.CrossPlatformInput;
 using Xunit;
 using PHASE = GameSceneController.PHASE;
 
-// The in-game run (J41-J48): started as the game starts it, played through TouchInput, with the
-// contacts the engine's physics would report delivered through the colliders' events.
+// The in-game run (J41-J48): started as the game starts it, played through TouchInput and the
+// device's steering axis; the runner meets what lies on its way through the engine's contacts.
 public class RunTests : GameTest
 {
 	const string Main1 = "100000001", Friend2 = "100000002";
 
-	// J41/J43/J48: the title starts quest 1's tutorial run; three touches catch the animal, the result
-	// shows the server's score, OK goes back to the menu, and the next login knows the clear.
+	// J41/J43/J48: the title starts quest 1's tutorial run; steering into the animal's lane, three touches
+	// catch it, the result shows the server's score, OK goes back to the menu, and the next login knows
+	// the clear.
 	[Fact]
 	public void Quest1TutorialRunCatchesTheAnimalAndClears()
 	{
@@ -31,10 +33,8 @@ public class RunTests : GameTest
 
 		game.tutrial.OnOK();
 		for (int touch = 1; touch <= 3; touch++) {
-			Until(() => Watch(phases) && game.isInPlay && game.GetDistanceType() == DISTANCE_TYPE.TOUCH && !game.animal.bEscaping);
-			Contact(Body(game.player, "Touch"), game.animal.charactor.GetComponent<Collider>());
-			Host.Frame();
-			Assert.Equal(touch + " / 3", game.inGameUI.text_target.text);
+			Steer(() => Lane(game.animal.charactor), () => Watch(phases) && game.inGameUI.text_target.text == touch + " / 3");
+			Assert.True(game.GetDistance() < game.GetComponent<Configration>().distanceTouch);
 		}
 		// The result counts up to the server's score, then offers OK.
 		Until(() => Watch(phases) && game.inGameResult.gameObject.activeSelf && game.inGameResult.text_score.text != "0");
@@ -85,16 +85,15 @@ public class RunTests : GameTest
 		Assert.True(game.cameraControl.isBossBattle);
 		Assert.Equal(1f, game.player.limitRight);
 
-		// The boss throws seeds from the middle lane; a tackle sends one back.
-		Until(() => Find<Boss_910000_Attack_Seed>() != null);
+		// The boss throws seeds from the middle lane; a tackle in the seed's lane just before it sends
+		// it back.
+		Boss_910000_Attack_Seed seed = null;
+		Until(() => (seed = Find<Boss_910000_Attack_Seed>()) != null);
+		Steer(() => Lane(seed), () => Ahead(seed) < 3f);
 		Tap();
-		Collider tackle = game.player.collisionAttackForward[game.player.currentPlayer];
-		Until(() => tackle.enabled);
-		Contact(tackle, Find<Boss_910000_Attack_Seed>().GetComponent<Collider>());
 		Until(() => boss.actionType == Boss_910000.ACTON_TYPE.STUN);
 
-		Contact(Body(game.player, "Touch"), boss.charactor.GetComponent<Collider>());
-		Assert.Equal(PHASE.DEMO, game.phase);
+		Steer(() => Lane(boss.charactor), () => game.phase == PHASE.DEMO);
 		Until(() => Sent("endRunGame") > 0);
 		JsonObject result = (JsonObject)Request("endRunGame")["gameResult"];
 		Assert.Equal(1, result["hitBossList"][0].I("cnt"));
@@ -123,32 +122,33 @@ public class RunTests : GameTest
 		Assert.Equal(11, User(Main1)["userData"].I("rank"));
 	}
 
-	// J42/J45: course objects. A jump or slide inside a trick area counts a trick when the area is
-	// left; a jump event makes the runner jump with the event's power.
+	// J42/J45: course events on quest 2. The animal jumps as it crosses its jump line; a jump inside
+	// a trick area counts a trick when the area is left; a jump event makes the runner jump with the
+	// event's power.
 	[Fact]
-	public void TrickAreaAndJumpEvent()
+	public void TrickAreaAndJumpEvents()
 	{
-		FirstRun();
-		Until(() => Game != null && Game.phase == PHASE.HALT);
-		GameSceneController game = Game;
-		game.tutrial.OnOK();
-		Until(() => game.isInPlay);
-		Collider hit = Body(game.player, "Hit");
-		Collider trickArea = game.quest.transform.Find("Course/TrickArea").GetComponent<Collider>();
-		Contact(hit, trickArea);
+		GameSceneController game = StartRun(2);
+		Transform course = game.quest.transform.Find("Course");
+		Rigidbody animal = game.animal.charactor.GetComponent<Rigidbody>();
+		Until(() => animal.velocity.y > 0f);
+		Assert.Equal(course.Find("AnimalJump").GetComponent<CourseEventAnimalJump>().jumpPower, animal.velocity.y);
+		Assert.InRange(game.animal.GetMileage(), 60f, 61f);
+
+		Until(() => Ahead(course.Find("TrickArea")) < 0f);
 		FlickUp();
 		Host.Frame();
-		Leave(hit, trickArea);
-		Assert.Equal(1, game.trickCount);
+		Assert.Equal(0, game.trickCount);
+		Until(() => game.trickCount == 1);
+		Assert.InRange(Ahead(course.Find("TrickArea")), -11f, -10f);
 
 		PlayerAction body = game.player.currentPlayerAction;
 		Until(() => !body.IsJumping());
-		MapEvent jump = game.quest.transform.Find("Course/JumpEvent").GetComponent<MapEvent>();
-		Send(jump, "OnTriggerEnter", hit);
+		Until(() => body.IsJumping());
+		Assert.InRange(Ahead(course.Find("JumpEvent")), 0f, 3.5f);
 		Host.Frame();
 		// The event's power (7), less one step of gravity.
 		Assert.InRange(body.GetComponent<Rigidbody>().velocity.y, 6.5f, 7f);
-		Assert.True(body.IsJumping());
 	}
 
 	// J42: the magic button casts the character's magic once its gauge is full; the shield (510000)
@@ -158,19 +158,90 @@ public class RunTests : GameTest
 	{
 		GameSceneController game = StartRun(2);
 		Player player = game.player;
-		Until(() => player.magicGuageP0 >= player.magicMaxP0);
+		// Cast as the runner nears the rocks that lie in its lane.
+		Transform rock0 = game.quest.transform.Find("Course/Rock0"), rock1 = game.quest.transform.Find("Course/Rock1");
+		Until(() => player.magicGuageP0 >= player.magicMaxP0 && Ahead(rock0) < 10f);
 		game.inGameUI.OnMagic();
 		Assert.True(player.playerParameters[0].isMagicShieldActive());
 		Assert.Equal(0f, player.playerParameters[0].magic_now);
 
-		Collider hit = Body(player, "Hit");
 		float speed = player.speed;
-		Contact(hit, game.quest.transform.Find("Course/Rock0").GetComponent<Collider>());
-		Assert.False(player.playerParameters[0].isMagicShieldActive());
-		Assert.Equal(speed, player.speed);
-		Contact(hit, game.quest.transform.Find("Course/Rock1").GetComponent<Collider>());
-		Assert.Equal(player.MinSpeed, player.speed);
-		Assert.Equal(1f, player.invincibleTimer);
+		Until(() => !player.playerParameters[0].isMagicShieldActive());
+		Assert.InRange(Ahead(rock0), 0f, 1f);
+		Assert.True(player.speed >= speed);
+		Until(() => player.invincibleTimer > 0f);
+		Assert.InRange(Ahead(rock1), 0f, 1f);
+		Assert.InRange(player.speed, player.MinSpeed, player.MinSpeed + 0.1f);
+	}
+
+	// J42: the switch button brings the partner in while the runner is on the ground, not again within
+	// half a second, and not in the air.
+	[Fact]
+	public void SwitchButtonBringsThePartnerIn()
+	{
+		GameSceneController game = StartRun(3, Friend2);
+		Player player = game.player;
+		game.inGameUI.OnSwitchPlayer();
+		Assert.Equal(1, player.currentPlayer);
+		Assert.Same(player.chr_customize[1].baseSkeleton.GetComponent<PlayerAction>(), player.currentPlayerAction);
+		Assert.True(player.collisionHit[1].gameObject.activeInHierarchy);
+		Assert.False(player.collisionHit[0].gameObject.activeInHierarchy);
+		game.inGameUI.OnSwitchPlayer();
+		Assert.Equal(1, player.currentPlayer);
+
+		// Off the ground for the step after a jump's push; back on it, the own character comes back.
+		Host.RunFrames(30);
+		FlickUp();
+		Host.Frame();
+		game.inGameUI.OnSwitchPlayer();
+		Assert.Equal(1, player.currentPlayer);
+		Host.Frame();
+		game.inGameUI.OnSwitchPlayer();
+		Assert.Equal(0, player.currentPlayer);
+	}
+
+	// J45: quest 3's course objects act on the runner who plays through them: the speed-up pad (a dash
+	// past full speed), the jump pad (a jump of its power, its floor standing in), the key items in the
+	// left lane (the slimes passed by), the dirt (slower going), the slime that comes out as the runner
+	// nears (a tackle beats it, counted for the quest) and the junction onto the second course.
+	[Fact]
+	public void CourseObjectsActOnTheRunner()
+	{
+		GameSceneController game = StartRun(3);
+		Player player = game.player;
+		Transform course = game.quest.transform.Find("Course");
+		Steer(() => Lane(course.Find("SpeedUp")), () => player.speed > player.playerParameters[0].GetMaxSpeed() * 1.2f);
+		Assert.InRange(Ahead(course.Find("SpeedUp")), 0f, 3.5f);
+
+		Gimmick_Jump_0 pad = course.Find("JumpPad").GetComponent<Gimmick_Jump_0>();
+		Steer(() => Lane(pad), () => pad.virtualFloor.activeSelf);
+		Host.Frame();
+		Assert.InRange(player.currentPlayerAction.GetComponent<Rigidbody>().velocity.y, pad.jumpPower - 0.5f, pad.jumpPower);
+		Assert.True(player.currentPlayerAction.IsJumping());
+
+		Steer(() => -4f, () => game.winKeyItemCount == 2);
+		Assert.Equal(0, game.winCount);
+
+		// In the dirt the runner covers less than its speed.
+		Until(() => Ahead(course.Find("Dirt")) < 10f);
+		float mileage = player.GetMileage(), speed = player.speed;
+		Host.RunFrames(10);
+		Assert.True(player.GetMileage() - mileage < speed * 10 * Host.frameTime * 0.95f);
+
+		// The slime appears 40 ahead; a tap as it comes near beats it.
+		ObjectGenerator spawner = course.Find("Spawner").GetComponent<ObjectGenerator>();
+		Assert.Null(spawner.GetComponentInChildren<MonsterBase>());
+		MonsterBase slime = null;
+		Until(() => (slime = spawner.GetComponentInChildren<MonsterBase>()) != null);
+		Assert.InRange(Ahead(slime), 39f, 41f);
+		Steer(() => Lane(slime), () => Ahead(slime) < 3f);
+		Tap();
+		Until(() => game.winCount == 1);
+		Assert.True(slime.isDead);
+
+		Spline second = game.quest.transform.Find("Course2").GetComponent<Spline>();
+		Until(() => player.spline == second);
+		Assert.InRange(player.GetMileage(), 645f, 655f);
 	}
 
 	// J46: pause stops the run; continue resumes it after the 3 s countdown; retire (confirmed) sends
@@ -319,29 +390,21 @@ public class RunTests : GameTest
 		return true;
 	}
 
-	// A trigger of the runner's current body (Hit, AttackForward, Touch, ...).
-	static Collider Body(Player player, string name)
-	{
-		return player.chr_customize[player.currentPlayer].transform.Find(name + player.currentPlayer).GetComponent<Collider>();
-	}
+	// Where something lies from the runner: sideways, and ahead.
+	static float Lane(Component c) { return Find<Player>().transform.InverseTransformPoint(c.transform.position).x; }
+	static float Ahead(Component c) { return Find<Player>().transform.InverseTransformPoint(c.transform.position).z; }
 
-	// What the engine reports when two colliders meet: the trigger's events, if it is enabled.
-	static void Contact(Collider mine, Collider other)
+	// Runs frames as a player steers: the device's horizontal axis moves the runner toward the lane
+	// until done.
+	static void Steer(Func<float> lane, Func<bool> done, int frames = 5000)
 	{
-		Assert.True(mine.enabled);
-		mine.GetComponent<ColliderEventHandler>().onTriggerEnter.Invoke(other);
-	}
-
-	// A trigger message the engine sends to a behaviour on the collider's object (MapEvent, gimmicks).
-	static void Send(MonoBehaviour target, string message, Collider other)
-	{
-		target.GetType().GetMethod(message, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public
-			| System.Reflection.BindingFlags.NonPublic).Invoke(target, new object[] { other });
-	}
-
-	static void Leave(Collider mine, Collider other)
-	{
-		mine.GetComponent<ColliderEventHandler>().onTriggerExit.Invoke(other);
+		Player player = Find<Player>();
+		Until(() => {
+			float gap = lane() - player.currentPlayerAction.transform.localPosition.x;
+			CrossPlatformInputManager.SetAxis("Horizontal", Mathf.Clamp(gap * 5f, -1f, 1f));
+			return done();
+		}, frames);
+		CrossPlatformInputManager.SetAxis("Horizontal", 0f);
 	}
 
 	static PointerEventData Pointer()

@@ -1,6 +1,6 @@
 // Stand-in for the Unity engine's built-in components: Animator, Animation, AudioSource, Camera, Canvas,
 // Projector, renderers, colliders, Rigidbody, Cloth (plain: they keep the values set on them; nothing
-// is animated, played, rendered or simulated).
+// is animated, played, rendered or simulated; colliders give Physics their shapes).
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -307,20 +307,96 @@ namespace UnityEngine
 		public Sprite sprite { get { return m_Sprite; } set { m_Sprite = value; } }
 	}
 
+	// A collider's shape in world space: the points within radius of its core, a segment from
+	// center - axis to center + axis (a capsule) or a box (center, rotation, half size).
+	internal struct Shape
+	{
+		internal Vector3 center, axis, half;
+		internal Quaternion rotation;
+		internal float radius;
+		internal bool box;
+
+		// The point of the core nearest to p.
+		internal Vector3 Closest(Vector3 p)
+		{
+			if (!box) {
+				float len = axis.magnitude;
+				if (len < 1E-06f) return center;
+				float t = Mathf.Clamp(Vector3.Dot(p - center, axis) / len, -len, len);
+				return center + axis * (t / len);
+			}
+			Vector3 l = Quaternion.Inverse(rotation) * (p - center);
+			l = new Vector3(Mathf.Clamp(l.x, -half.x, half.x), Mathf.Clamp(l.y, -half.y, half.y), Mathf.Clamp(l.z, -half.z, half.z));
+			return center + rotation * l;
+		}
+
+		// How far p lies outside the shape (negative inside).
+		internal float Distance(Vector3 p) { return (p - Closest(p)).magnitude - radius; }
+
+		// The radius of a sphere around center that holds the whole shape.
+		internal float bound { get { return (box ? half.magnitude : axis.magnitude) + radius; } }
+	}
+
+	// Takes part in the stand-in's physics (Physics) while enabled on an active object in a scene.
 	public class Collider : Component
 	{
 		[SerializeField] bool m_Enabled = true;
 		public bool enabled { get { return m_Enabled; } set { m_Enabled = value; } }
+
+		internal bool live { get { return m_Enabled && !m_Destroyed && m_GameObject.inScene && m_GameObject.activeInHierarchy; } }
+
+		// The Rigidbody this collider moves with: the nearest one on its object or above it.
+		internal Rigidbody body {
+			get {
+				for (Transform t = transform; t != null; t = t.m_Parent) {
+					Rigidbody r = t.m_GameObject.GetComponent<Rigidbody>();
+					if (r != null) return r;
+				}
+				return null;
+			}
+		}
+
+		// False for a collider with no shape of its own.
+		internal virtual bool GetShape(out Shape shape) { shape = new Shape(); return false; }
 	}
 
+	// Upright (along its object's y axis); the radius scales with the larger of x and z.
 	public class CapsuleCollider : Collider
 	{
+		[SerializeField] float m_Radius = 0.5f;
 		[SerializeField] float m_Height = 2f;
 		[SerializeField] Vector3 m_Center;
+		public float radius { get { return m_Radius; } set { m_Radius = value; } }
 		public float height { get { return m_Height; } set { m_Height = value; } }
 		public Vector3 center { get { return m_Center; } set { m_Center = value; } }
+
+		internal override bool GetShape(out Shape shape)
+		{
+			Vector3 s = transform.lossyScale;
+			float r = m_Radius * Math.Max(Math.Abs(s.x), Math.Abs(s.z));
+			float half = Math.Max(m_Height * Math.Abs(s.y) * 0.5f - r, 0f);
+			shape = new Shape { center = transform.TransformPoint(m_Center), axis = transform.rotation * new Vector3(0f, half, 0f), radius = r };
+			return true;
+		}
 	}
 
+	public class BoxCollider : Collider
+	{
+		[SerializeField] Vector3 m_Center;
+		[SerializeField] Vector3 m_Size = Vector3.one;
+		public Vector3 center { get { return m_Center; } set { m_Center = value; } }
+		public Vector3 size { get { return m_Size; } set { m_Size = value; } }
+
+		internal override bool GetShape(out Shape shape)
+		{
+			Vector3 h = Vector3.Scale(m_Size, transform.lossyScale) * 0.5f;
+			shape = new Shape { box = true, center = transform.TransformPoint(m_Center), rotation = transform.rotation,
+				half = new Vector3(Math.Abs(h.x), Math.Abs(h.y), Math.Abs(h.z)) };
+			return true;
+		}
+	}
+
+	// Its mesh is a blank placeholder, so it has no shape and touches nothing.
 	public class MeshCollider : Collider { }
 
 	public class Collision { }

@@ -31,6 +31,7 @@ namespace UnityEngine
 			m_Components.Add(c);
 			var mb = c as MonoBehaviour;
 			if (mb != null) Engine.Register(mb);
+			if (c is Collider) Engine.Register((Collider)c);
 		}
 
 		public Transform transform { get { return m_Transform; } }

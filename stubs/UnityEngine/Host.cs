@@ -47,6 +47,7 @@ namespace UnityEngine
 	sealed class Messages
 	{
 		internal MethodInfo Awake, OnEnable, Start, Update, FixedUpdate, LateUpdate, OnDisable, OnDestroy;
+		internal MethodInfo OnTriggerEnter, OnTriggerStay, OnTriggerExit;
 		static readonly Dictionary<Type, Messages> cache = new Dictionary<Type, Messages>();
 
 		internal static Messages Of(MonoBehaviour mb)
@@ -59,16 +60,18 @@ namespace UnityEngine
 					Awake = Find(t, "Awake"), OnEnable = Find(t, "OnEnable"), Start = Find(t, "Start"),
 					Update = Find(t, "Update"), FixedUpdate = Find(t, "FixedUpdate"), LateUpdate = Find(t, "LateUpdate"),
 					OnDisable = Find(t, "OnDisable"), OnDestroy = Find(t, "OnDestroy"),
+					OnTriggerEnter = Find(t, "OnTriggerEnter", typeof(Collider)), OnTriggerStay = Find(t, "OnTriggerStay", typeof(Collider)),
+					OnTriggerExit = Find(t, "OnTriggerExit", typeof(Collider)),
 				};
 				cache[t] = m;
 			}
 			return mb.m_Messages = m;
 		}
 
-		static MethodInfo Find(Type t, string name)
+		static MethodInfo Find(Type t, string name, params Type[] parameters)
 		{
 			for (Type k = t; k != null && k != typeof(MonoBehaviour); k = k.BaseType) {
-				MethodInfo m = k.GetMethod(name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly, null, Type.EmptyTypes, null);
+				MethodInfo m = k.GetMethod(name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly, null, parameters, null);
 				if (m != null) return m;
 			}
 			return null;
@@ -82,6 +85,7 @@ namespace UnityEngine
 		static readonly List<MonoBehaviour> behaviours = new List<MonoBehaviour>();
 		static readonly List<Object> pendingDestroy = new List<Object>();
 		internal static readonly Dictionary<string, Object> assets = new Dictionary<string, Object>();
+		internal static readonly List<Collider> colliders = new List<Collider>();
 
 		static int building;          // > 0 while a scene builder runs: Awake/OnEnable wait for it
 		static bool loading;
@@ -98,6 +102,7 @@ namespace UnityEngine
 
 		internal static void Register(GameObject go) { objects.Add(go); }
 		internal static void Register(MonoBehaviour mb) { behaviours.Add(mb); }
+		internal static void Register(Collider c) { colliders.Add(c); }
 
 		internal static IEnumerable<GameObject> SceneObjects()
 		{
@@ -135,6 +140,22 @@ namespace UnityEngine
 				if (routine != null) Coroutines.Start(mb, routine);
 			} catch (TargetInvocationException e) {
 				LogException(e.InnerException);
+			}
+		}
+
+		// A trigger message goes to every script on the collider's object, enabled or not (as Unity does).
+		internal static void SendTrigger(Collider target, Func<Messages, MethodInfo> which, Collider other)
+		{
+			foreach (Component c in target.m_GameObject.m_Components.ToArray()) {
+				var mb = c as MonoBehaviour;
+				if (mb == null || mb.m_Destroyed) continue;
+				MethodInfo method = which(Messages.Of(mb));
+				if (method == null) continue;
+				try {
+					method.Invoke(mb, new object[] { other });
+				} catch (TargetInvocationException e) {
+					LogException(e.InnerException);
+				}
 			}
 		}
 
@@ -268,6 +289,7 @@ namespace UnityEngine
 		{
 			objects.RemoveAll(g => g.m_Destroyed);
 			behaviours.RemoveAll(b => b.m_Destroyed);
+			colliders.RemoveAll(c => c.m_Destroyed);
 		}
 
 		internal static void DontDestroyOnLoad(Object target)
@@ -377,6 +399,7 @@ namespace UnityEngine
 					while (fixedAccum >= fixedDeltaTime - 1e-6) {
 						fixedAccum -= fixedDeltaTime;
 						SendAll(m => m.FixedUpdate);
+						Physics.Step();
 					}
 				} finally {
 					inFixedUpdate = false;
@@ -425,6 +448,7 @@ namespace UnityEngine
 				if (go.m_Transform.m_Parent == null && !go.m_Destroyed) DestroyImmediate(go);
 			objects.Clear();
 			behaviours.Clear();
+			colliders.Clear();
 			pendingDestroy.Clear();
 			Coroutines.Clear();
 			assets.Clear();

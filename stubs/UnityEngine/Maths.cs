@@ -407,7 +407,7 @@ namespace UnityEngine
 		static readonly Dictionary<string, int> layers = new Dictionary<string, int> {
 			{ "Default", 0 }, { "TransparentFX", 1 }, { "Ignore Raycast", 2 }, { "Water", 4 }, { "UI", 5 },
 		};
-		internal static int NameToLayer(string name)
+		public static int NameToLayer(string name)
 		{
 			if (string.IsNullOrEmpty(name)) return -1;
 			lock (layers) {

@@ -1,6 +1,6 @@
 // Stand-in for the Unity engine's static services: Application, Time, Debug, Physics, PlayerPrefs,
 // Screen, SystemInfo, RenderSettings, Gizmos, AudioSettings (plain: simulated time, a JSON prefs file,
-// physics that finds nothing, gizmos that draw nothing).
+// trigger contacts and queries without forces, gizmos that draw nothing).
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -76,24 +76,117 @@ namespace UnityEngine
 		public static void Break() { Write("[break]"); }
 	}
 
+	// No forces are solved and nothing is moved: contacts and queries are read from the colliders'
+	// shapes where the scripts have put them.
 	public static class Physics
 	{
 		internal static readonly Vector3 defaultGravity = new Vector3(0f, -9.81f, 0f);
 		public static Vector3 gravity { get; set; } = defaultGravity;
 
-		// Nothing is solved here: rays hit nothing, spheres overlap nothing.
+		// The nearest hit along the ray (marched by the distance to each shape); a ray that starts
+		// inside a collider does not hit it.
 		public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance, int layerMask)
 		{
 			hitInfo = new RaycastHit();
-			return false;
+			bool hit = false;
+			foreach (var (_, s) in Shapes(layerMask)) {
+				float t = 0f, d = s.Distance(ray.m_Origin);
+				if (d <= 0f) continue;
+				for (int i = 0; i < 64 && t <= maxDistance && (!hit || t < hitInfo.distance); i++) {
+					if (d < 1E-04f) {
+						hit = true;
+						hitInfo.distance = t;
+						hitInfo.point = ray.m_Origin + ray.m_Direction * t;
+						break;
+					}
+					t += d;
+					d = s.Distance(ray.m_Origin + ray.m_Direction * t);
+				}
+			}
+			return hit;
 		}
 		public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float maxDistance, int layerMask)
 		{
-			hitInfo = new RaycastHit();
+			return Raycast(new Ray(origin, direction), out hitInfo, maxDistance, layerMask);
+		}
+
+		public static Collider[] OverlapSphere(Vector3 position, float radius, int layerMask)
+		{
+			var found = new List<Collider>();
+			foreach (var (c, s) in Shapes(layerMask))
+				if (s.Distance(position) <= radius) found.Add(c);
+			return found.ToArray();
+		}
+		// Every collider is a trigger here, so queryTriggerInteraction changes nothing.
+		public static Collider[] OverlapSphere(Vector3 position, float radius, int layerMask, QueryTriggerInteraction queryTriggerInteraction)
+		{
+			return OverlapSphere(position, radius, layerMask);
+		}
+
+		// The colliders that take part, on the layers of the mask, with their shapes.
+		static IEnumerable<(Collider, Shape)> Shapes(int layerMask)
+		{
+			foreach (Collider c in Engine.colliders) {
+				Shape s;
+				if ((layerMask & (1 << c.gameObject.layer)) != 0 && c.live && c.GetShape(out s)) yield return (c, s);
+			}
+		}
+
+		// ---- contacts ----
+
+		static HashSet<(Collider, Collider)> touching = new HashSet<(Collider, Collider)>();
+
+		internal static void Reset() { touching.Clear(); }
+
+		// After each physics step: pairs of colliders that overlap, one of them under a Rigidbody
+		// and not both under the same one, get OnTriggerEnter, then OnTriggerStay while they
+		// overlap, and OnTriggerExit when they part (not when one stops taking part), on both.
+		internal static void Step()
+		{
+			var live = new List<(Collider c, Rigidbody body, Shape shape)>();
+			foreach (var (c, s) in Shapes(~0)) live.Add((c, c.body, s));
+			var now = new List<(Collider, Collider)>();
+			for (int i = 0; i < live.Count; i++)
+				for (int j = i + 1; j < live.Count; j++) {
+					var a = live[i];
+					var b = live[j];
+					if ((object)a.body == b.body) continue;
+					if ((a.shape.center - b.shape.center).magnitude > a.shape.bound + b.shape.bound) continue;
+					if (Overlap(a.shape, b.shape)) now.Add((a.c, b.c));
+				}
+			var was = touching;
+			touching = new HashSet<(Collider, Collider)>();
+			foreach (var pair in now) {
+				if (!pair.Item1.live || !pair.Item2.live) continue;
+				touching.Add(pair);
+				if (was.Contains(pair)) Send(pair, m => m.OnTriggerStay);
+				else Send(pair, m => m.OnTriggerEnter);
+			}
+			foreach (var pair in was)
+				if (!touching.Contains(pair) && pair.Item1.live && pair.Item2.live) Send(pair, m => m.OnTriggerExit);
+		}
+
+		static void Send((Collider, Collider) pair, Func<Messages, System.Reflection.MethodInfo> which)
+		{
+			Engine.SendTrigger(pair.Item1, which, pair.Item2);
+			if (pair.Item1.live && pair.Item2.live) Engine.SendTrigger(pair.Item2, which, pair.Item1);
+		}
+
+		// Alternating projections between the two cores close in on their nearest points.
+		static bool Overlap(Shape a, Shape b)
+		{
+			float reach = a.radius + b.radius, last = float.MaxValue;
+			Vector3 pa = a.Closest(b.Closest(a.center));
+			for (int i = 0; i < 32; i++) {
+				Vector3 pb = b.Closest(pa);
+				float d = (pa - pb).magnitude;
+				if (d <= reach) return true;
+				if (last - d < 1E-04f) return false;
+				last = d;
+				pa = a.Closest(pb);
+			}
 			return false;
 		}
-		public static Collider[] OverlapSphere(Vector3 position, float radius, int layerMask) { return new Collider[0]; }
-		public static Collider[] OverlapSphere(Vector3 position, float radius, int layerMask, QueryTriggerInteraction queryTriggerInteraction) { return new Collider[0]; }
 	}
 
 	// Kept in memory and written to Host.prefsPath (a JSON object of ints and strings) on every Set.
@@ -220,6 +313,7 @@ namespace UnityEngine
 		internal static void Reset()
 		{
 			Physics.gravity = Physics.defaultGravity;
+			Physics.Reset();
 			Screen.sleepTimeout = -2;
 			RenderSettings.skybox = null;
 			Gizmos.color = Color.white;
