@@ -73,6 +73,7 @@ public static partial class Scenes
 		popup.prefabRecoverActionPoint = Kit.Prefab(typeof(RecoverActionPoint));
 		popup.prefabLoginBonus = Kit.Prefab(typeof(LoginBonus));
 		popup.prefabPresentBox = Kit.Prefab(typeof(PresentBox));
+		popup.prefabMission = Kit.Prefab(typeof(Mission));
 		popup.prefabInGameQuest = Kit.Prefab(typeof(InGameQuest));
 		popup.prefabPlayerNameInput = Kit.Prefab(typeof(PlayerNameInput));
 		popup.prefabPlayerNameInputConf = Kit.Prefab(typeof(PlayerNameInputConf));
@@ -87,7 +88,6 @@ public static partial class Scenes
 		popup.prefabCharacterSelect = Kit.Prefab(typeof(CharacterSelect));
 		popup.prefabCharacterUnlock = Kit.Prefab(typeof(CharacterUnlock));
 		// Screens whose prefab holds no class of the game's own: plain panels.
-		popup.prefabMission = Kit.Prefab("Mission");
 		popup.prefabAccountIDConfirm = Kit.Prefab("AccountIDConfirm");
 		popup.prefabAccountChangeName = Kit.Prefab("AccountChangeName");
 		popup.prefabAccountChangeNameComplete = Kit.Prefab("AccountChangeNameComplete");

@@ -37,6 +37,7 @@ public class MasterData
 	public mstCostumeGrowthTypeList mstCostumeGrowthTypeList;
 	public mstCostumePlusList mstCostumePlusList;
 	public mstGachaList mstGachaList;
+	public mstMissionList mstMissionList;
 	public mstQuestList mstQuestList;
 	public mstQuestClearConditionTypeList mstQuestClearConditionTypeList;
 	public mstShopCrystalList mstShopCrystalList;
@@ -69,6 +70,7 @@ public class MasterData
 		mstCostumeGrowthTypeList = new mstCostumeGrowthTypeList();
 		mstCostumePlusList = new mstCostumePlusList();
 		mstGachaList = new mstGachaList();
+		mstMissionList = new mstMissionList();
 		mstQuestList = new mstQuestList();
 		mstQuestClearConditionTypeList = new mstQuestClearConditionTypeList();
 		mstShopCrystalList = new mstShopCrystalList();
@@ -86,6 +88,7 @@ public class MasterData
 		mstList.Add(mstCostumeGrowthTypeList);
 		mstList.Add(mstCostumePlusList);
 		mstList.Add(mstGachaList);
+		mstList.Add(mstMissionList);
 		mstList.Add(mstQuestList);
 		mstList.Add(mstQuestClearConditionTypeList);
 		mstList.Add(mstShopCrystalList);

@@ -188,32 +188,26 @@ public class MenuJobsTests : GameTest
 		NoErrors();
 	}
 
-	// J17: no screen opens the missions, so the test calls Client as that screen would:
-	// getMissionInfo brings the mission lists, and receiveMissionReward pays a finished daily
-	// (by missionSeq) or normal (by missionId) mission and marks it received.
+	// J17: the mission screen lists the missions from the user's state (quests cleared: the normal
+	// "first clear" is achieved); receiving pays it, and a second receive of the same mission (a second
+	// tap on its row before the list follows) is refused by the server with its dialog.
 	[Fact]
-	public void MissionInfoAndRewardsReachTheServer()
+	public void SecondReceiveOfAMissionIsRefused()
 	{
 		Menu();
-		lock (server.Sync) {
-			JsonObject daily = (JsonObject)((JsonArray)User(MainUser)["userMissionDailyList"])[1];
-			daily["progressValue"] = 3;
-			daily["status"] = 1;
-		}
-		Protocol reply;
-		Assert.Equal(Client.RESULTTYPE.SUCCESS, Call(Client.Instance.GetMissionInfo, out reply));
-		userMissionDaily second = GameData.Instance._userInfo.userMissionDailyList[1];
-		Assert.Equal(3, second.progressValue);
-		Assert.Equal(1, second.status);
-		Assert.Equal(1, GameData.Instance._userInfo.userMissionNormalList[0].status);
+		MenuPopup.Instance.ShowMission();
+		Answered("getMissionInfo");
+		MissionItem first = Find<Mission>().gridNormal.GetComponentsInChildren<MissionItem>()[0];
+		Assert.Equal("はじめてのクリア", first.textName.text);
+		Assert.True(first.buttonReceive.activeSelf);
 
-		Assert.Equal(Client.RESULTTYPE.SUCCESS, Call(cb => Client.Instance.ReceiveMissionReward(2, 2, cb), out reply));
-		Assert.Equal(2, GameData.Instance._userInfo.userMissionDailyList[1].status);
-		Assert.Equal(20000 + 500, GameData.Instance._userData.magicPower);
-		Assert.Equal(Client.RESULTTYPE.SUCCESS, Call(cb => Client.Instance.ReceiveMissionReward(0, 101, cb), out reply));
-		Assert.Equal(2, GameData.Instance._userInfo.userMissionNormalList[0].status);
+		first.OnReceive();
+		Answered("receiveMissionReward");
+		first.OnReceive();
+		Answered("receiveMissionReward", 2);
+		Assert.Contains("受け取れる報酬がありません", Find<DialogNetError>().text.text);
 		Assert.Equal(100 + 10, GameData.Instance._userData.magicCrystal);
-		lock (server.Sync) Assert.Equal(2, User(MainUser)["userMissionDailyList"][1].I("status"));
+		lock (server.Sync) Assert.Equal(110, UserData().I("magicCrystal"));
 		NoErrors();
 	}
 

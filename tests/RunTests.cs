@@ -274,6 +274,47 @@ public class RunTests : GameTest
 		Assert.Equal(3, User(Main1)["userData"].I("magicCrystal"));
 	}
 
+	// J17: a quest cleared by play makes the daily "clear once" mission receivable. The mission screen
+	// (its help on the first visit) lists it; receiving pays its crystals, on the server and in the
+	// header, and it then shows as received.
+	[Fact]
+	public void ClearedQuestMakesTheDailyMissionReceivable()
+	{
+		GameSceneController game = StartRun(1);
+		for (int touch = 1; touch <= 3; touch++) {
+			Until(() => game.isInPlay && game.GetDistanceType() == DISTANCE_TYPE.TOUCH && !game.animal.bEscaping);
+			Contact(Body(game.player, "Touch"), game.animal.charactor.GetComponent<Collider>());
+			Host.Frame();
+		}
+		Until(() => game.inGameResult.buttonOK.gameObject.activeInHierarchy);
+		game.inGameResult.OnOK();
+		Until(() => Find<MenuSceneController>() != null && Find<MenuSceneController>().activeScene == MenuSceneController.SCENE.HOME);
+
+		MenuPopup.Instance.ShowMission();
+		Until(() => Sent("getMissionInfo") == 1 && !Indicator.Instance.show);
+		Assert.Contains("http://help.example/app/zenlara/view/help/mission.html", Host.openedURLs);
+		Mission screen = Find<Mission>();
+		MissionItem[] daily = screen.gridDaily.GetComponentsInChildren<MissionItem>();
+		Assert.Equal(new[] { "クエストを1回クリア", "クエストを3回クリア" }, daily.Select(m => m.textName.text));
+		Assert.Equal(new[] { "1 / 1", "1 / 3" }, daily.Select(m => m.textProgress.text));
+		Assert.Equal("本日23:59まで", daily[0].textLimit.text);
+		Assert.True(daily[0].buttonReceive.activeSelf);
+		Assert.False(daily[1].buttonReceive.activeSelf);
+
+		int crystal = GameData.Instance._userData.crystal;
+		daily[0].OnReceive();
+		Until(() => Sent("receiveMissionReward") == 1 && !Indicator.Instance.show);
+		Host.Frame();
+		daily = screen.gridDaily.GetComponentsInChildren<MissionItem>();
+		Assert.False(daily[0].buttonReceive.activeSelf);
+		Assert.True(daily[0].iconDone.activeSelf);
+		Assert.Equal((crystal + 50).ToString("#,0"), Find<MenuHeader>().textCrystal.text);
+		lock (server.Sync) Assert.Equal(crystal + 50, UserData().I("crystal"));
+		screen.OnClose();
+		Assert.Null(Find<Mission>());
+		NoErrors();
+	}
+
 	// ---- starting a run ----
 
 	GameSceneController Game { get { return Find<GameSceneController>(); } }

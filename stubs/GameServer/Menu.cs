@@ -1,5 +1,6 @@
 // Part of the plain stand-in for the game's server: menu messages (new flags, present box, missions,
 // action point, crystal shop).
+using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Text.Json.Nodes;
@@ -57,6 +58,33 @@ namespace GameServer
 		JsonObject GetMissionInfo(JsonObject req)
 		{
 			return Reply(Session(req));
+		}
+
+		/// <summary>The user's missions, one per mstMissionList row: missionType 1 daily (of the server's UTC
+		/// date; a new day starts them afresh), else normal. clearType 1 counts quest clears (a daily one
+		/// today's: clears adds a cleared run's), 2 the costumes held; clearParam1 is the target. Status 0
+		/// becomes 1 when progress reaches it, and 2 once received.</summary>
+		void Missions(JsonObject user, int clears)
+		{
+			int today = int.Parse(DateTime.UtcNow.ToString("yyyyMMdd"));
+			JsonArray daily = user.A("userMissionDailyList");
+			if (daily.OfType<JsonObject>().Any(m => m.I("targetDate") != today)) daily.Clear();
+			int cleared = user.A("userStageQuestList").OfType<JsonObject>().Sum(q => q.I("clearCnt"));
+			foreach (JsonObject mst in Master.A("mstMissionList").OfType<JsonObject>()) {
+				bool isDaily = mst.I("missionType") == 1;
+				JsonArray list = isDaily ? daily : user.A("userMissionNormalList");
+				JsonObject m = list.Find("missionId", mst.I("missionId"));
+				if (m == null) {
+					m = new JsonObject { ["missionId"] = mst.I("missionId"), ["progressValue"] = 0, ["targetValue"] = mst.I("clearParam1"), ["status"] = 0 };
+					if (isDaily) { m["missionSeq"] = NextSeq(); m["targetDate"] = today; m["receiveLimitMsg"] = "本日23:59まで"; }
+					list.Add(m);
+				}
+				int progress = m.I("progressValue");
+				if (mst.I("clearType") == 1) progress = isDaily ? progress + clears : cleared;
+				else if (mst.I("clearType") == 2) progress = user.A("userCostumeList").Count;
+				m["progressValue"] = Math.Min(progress, m.I("targetValue"));
+				if (m.I("status") == 0 && progress >= m.I("targetValue")) m["status"] = 1;
+			}
 		}
 
 		/// <summary>missionSeq != 0 picks a daily mission, else missionId a normal one; status 1 -> 2 and

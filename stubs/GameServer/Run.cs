@@ -150,6 +150,7 @@ namespace GameServer
 			d["exp"] = exp;
 			d.Inc("magicPower", magicPower);
 			userQuest.Inc("clearCnt", 1);
+			Missions(user, 1);
 			bool best = score > userQuest.I("highScore");
 			if (best) userQuest["highScore"] = score;
 			int openStageId = OpenQuests(user, quest);

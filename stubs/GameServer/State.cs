@@ -215,7 +215,7 @@ namespace GameServer
 		}
 
 		/// <summary>Fills the derived fields before a user is sent: costume bonuses and isEquip, character
-		/// stats (level growth + worn costume bonuses), rank limits, friendCnt, mailAddress.</summary>
+		/// stats (level growth + worn costume bonuses), rank limits, friendCnt, mailAddress, missions.</summary>
 		void Refresh(JsonObject user)
 		{
 			JsonObject d = (JsonObject)user["userData"];
@@ -229,6 +229,7 @@ namespace GameServer
 			d["prepaymentMagicPower"] = 0;
 			d["mailAddress"] = user["account"] is JsonObject account ? account.S("mailAddress") : "";
 			d["isInited"] = true;
+			Missions(user, 0);
 			foreach (JsonObject c in user.A("userCostumeList").OfType<JsonObject>()) {
 				JsonObject mst = Mst("mstCostumeList", "costumeId", c.I("costumeId")) ?? new JsonObject();
 				foreach (string s in stats) {
