@@ -15,10 +15,12 @@ public class AuctionBidDetail : MonoBehaviour
 	public Text textDate;
 
 	private MenuPopup.OnFinishDelegate onFinish;
+	private auctionPut item;
 
 	public void SetData(auctionPut item, MenuPopup.OnFinishDelegate onFinish)
 	{
 		this.onFinish = onFinish;
+		this.item = item;
 
 		mstCostume costume = MasterData.Instance.mstCostumeList.FindById(item.costumeId);
 		// Only plusType 2 shows the costume's maxPlus.
@@ -43,6 +45,12 @@ public class AuctionBidDetail : MonoBehaviour
 		AudioManager.Instance.PlayButtonSE();
 		Close();
 		if (onFinish != null) onFinish(1);
+	}
+
+	public void OnHistory()
+	{
+		AudioManager.Instance.PlayButtonSE();
+		MenuPopup.Instance.ShowAuctionDetailHistory(item.costumeId, item.plusType);
 	}
 
 	public void OnCancel()

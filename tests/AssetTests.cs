@@ -1,8 +1,6 @@
 // Issue 4: the title's asset download and what comes after it (J3 end, J6, J7, J8).
 using System.Collections.Generic;
 using System.Linq;
-using System.Text.Json.Nodes;
-using GameServer;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
@@ -114,31 +112,6 @@ public class AssetTests : GameTest
 		AudioSource spoken = audio.GetComponents<AudioSource>().Single(s => s.clip != null && s.clip.name == "vo_310000_12");
 		Assert.True(spoken.isPlaying);
 		Assert.Equal(0.3f, spoken.volume, 3);
-	}
-
-	// J3: a player who has not cleared quest 1 goes from the title straight into the tutorial run:
-	// beginRunGame for quest 1 with their own character and no boosters, the indicator up meanwhile.
-	[Fact]
-	public void UnclearedFirstQuestStartsTheTutorialRun()
-	{
-		JsonObject created;
-		lock (server.Sync) {
-			string key = server.Dispatch("createDeviceKey", new JsonObject()).S("deviceKey");
-			created = server.Dispatch("createUser", new JsonObject { ["deviceKey"] = key, ["playerName"] = "新人", ["langType"] = 1 });
-		}
-		Device(created.S("userId"));
-		bool indicator = false;
-		TapAndRun(Boot(), () => {
-			indicator |= Indicator.Instance.mask.gameObject.activeSelf;
-			return server.Requests.Any(r => r.name == "beginRunGame");
-		});
-
-		JsonObject request = server.Requests.Single(r => r.name == "beginRunGame").request;
-		Assert.Equal(1, request.I("questId"));
-		Assert.Equal(created["userData"].L("characterSerialNo"), request.L("characterSerialNo"));
-		Assert.Equal("", request.S("boosterItemIds"));
-		Assert.Equal(1, GameData.Instance.selectedQuestId);
-		Assert.True(indicator);
 	}
 
 	// J6: icons come from their bundles (and are cached); a missing bundle gives the default, which

@@ -246,16 +246,19 @@ public class AuctionTests : GameTest
 		Assert.Equal("120", rows[2].textValue.text);
 	}
 
-	// J34: the win history of a costume asks getAuctionWinHistory and lists its prices, newest first;
-	// the list sorts LOW as the lowest price first and HIGH as the highest (JOBS §12 item 19).
+	// J34: a listing's detail on the bid page opens the win history of its costume, which asks
+	// getAuctionWinHistory and lists its prices, newest first; the list sorts LOW as the lowest price
+	// first and HIGH as the highest (JOBS §12 item 19).
 	[Fact]
 	public void WinHistoryListsThePricesOfACostume()
 	{
-		Auction();
-		MenuPopup.Instance.ShowAuctionDetailHistory(210004, 0);
+		MenuAuction auction = Auction();
+		Rows<AuctionBidItem>(auction.auctionPageBid.scrollView).Single(r => ((auctionPut)Kit.Get(r, "data")).costumeId == 210004).OnClick();
+		Find<AuctionBidDetail>().OnHistory();
 		AuctionDetailHistory history = Find<AuctionDetailHistory>();
 		Assert.True(Host.RunUntil(() => server.Requests.Any(r => r.name == "getAuctionWinHistory") && !Indicator.Instance.show));
 
+		Assert.Equal(210004, Request("getAuctionWinHistory").I("costumeId"));
 		Assert.Equal("星のティアラ", history.textName.text);
 		Text[] rows = history.scrollView.content.GetComponentsInChildren<Text>();
 		Assert.Equal(2, rows.Length);

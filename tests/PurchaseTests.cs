@@ -41,9 +41,6 @@ public class PurchaseTests : GameTest
 		lock (server.Sync) return server.Purchases.Single();
 	}
 
-	// The game is closed and started again on the same device: a new process (host and static state),
-	// the same PlayerPrefs file and server.
-
 	// The store answers unpaid: the declared purchase is cancelled on the server, nothing is credited,
 	// and the shop says the purchase was cancelled.
 	[Fact]

@@ -38,13 +38,6 @@ namespace UnityEngine
 			Debug.LogError("Coroutine '" + methodName + "' couldn't be started!");
 			return null;
 		}
-
-		public void StopCoroutine(Coroutine routine)
-		{
-			if (routine != null && routine.m_Owner == this) Coroutines.Stop(routine);
-		}
-
-		public void StopAllCoroutines() { Coroutines.StopAll(this); }
 	}
 
 	public class YieldInstruction { }
