@@ -31,7 +31,14 @@ public static partial class Scenes
 		ChrCustom_Table_Holder models = Kit.Make<ChrCustom_Table_Holder>("ChrCustom_Table_Holder", main.transform);
 		models.table = GameScene.ModelTable();
 		GameScene.RegisterModelAssets();
-		Kit.Make<AudioManager>("AudioManager");
+		// The local sounds the scene holds (blank clips, named as sound.json names them), for the title
+		// before any download.
+		AudioManager audio = Kit.Make<AudioManager>("AudioManager");
+		audio.buttonSE = new AudioClipInfo { audioClipName = "rq_se_001", audioClip = Resources.Load<AudioClip>("se/rq_se_001") };
+		audio.CancelSE = new AudioClipInfo { audioClipName = "rq_se_002", audioClip = Resources.Load<AudioClip>("se/rq_se_002") };
+		audio.bgmList.Add(new AudioBgmInfo { bgmName = "rq_bgm_main", bundleName = "sound", volume = 0.8f,
+			introClipName = "rq_bgm_main_intro", introClip = Resources.Load<AudioClip>("bgm/rq_bgm_main_intro"),
+			loopClipName = "rq_bgm_main_loop", loopClip = Resources.Load<AudioClip>("bgm/rq_bgm_main_loop") });
 		Kit.Make<AssetDataBank>("AssetDataBank");
 		StartScreen curtain = Kit.Make<StartScreen>("StartScreen");
 		Animator curtainAnimator = curtain.content.AddComponent<Animator>();

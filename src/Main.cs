@@ -45,6 +45,15 @@ public class Main : MonoBehaviour
 		}
 	}
 
+	void Start()
+	{
+		// 保存された音量
+		zenlara.Configuration config = zenlara.Configuration.Instance;
+		AudioManager.Instance.SetBGMVolume(config.bgm_volume);
+		AudioManager.Instance.SetSEVolume(config.se_volume);
+		AudioManager.Instance.SetVoiceVolume(config.voice_volume);
+	}
+
 	/// <summary>
 	/// Portrait screen of 720x1280.
 	/// </summary>

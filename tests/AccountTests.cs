@@ -188,5 +188,12 @@ public class AccountTests : GameTest
 		Assert.Equal(20, PlayerPrefs.GetInt("bgm_volume", 0));
 		Assert.Equal(70, PlayerPrefs.GetInt("se_volume", 0));
 		Assert.Equal(90, PlayerPrefs.GetInt("voice_volume", 0));
+
+		// A restart on the same device starts with the saved volumes, the title's music included.
+		Restart();
+		Boot();
+		AudioManager audio = AudioManager.Instance;
+		Assert.Equal(new[] { 0.2f, 0.7f, 0.9f }, new[] { audio.BGMVolume, audio.SEVolume, audio.VoiceVolume });
+		Assert.Equal(0.16f, audio.GetComponents<AudioSource>().Single(s => s.clip != null && s.clip.name == "rq_bgm_main_loop").volume, 3);
 	}
 }

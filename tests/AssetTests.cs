@@ -114,6 +114,24 @@ public class AssetTests : GameTest
 		Assert.Equal(0.3f, spoken.volume, 3);
 	}
 
+	// J7: before any download the title plays its music from the boot scene's local sounds, and the
+	// button and cancel sounds play (a new device: the tap opens the terms, cancel closes them).
+	[Fact]
+	public void LocalSoundsPlayBeforeTheDownload()
+	{
+		Title title = Boot();
+		AudioManager audio = AudioManager.Instance;
+		Assert.False(audio.isLoadFinished());
+		Assert.True(audio.IsPlaying(audio.FindBGM("RQ_BGM_MAIN").loopClip));
+		Assert.True(audio.GetComponents<AudioSource>().Single(s => s.clip != null && s.clip.name == "rq_bgm_main_intro").isPlaying);
+
+		title.OnTouchStart();
+		Assert.True(audio.IsPlaying(audio.buttonSE));
+		Host.Frame();
+		Find<AgreementConf>().OnCancel();
+		Assert.True(audio.IsPlaying(audio.CancelSE));
+	}
+
 	// J6: icons come from their bundles (and are cached); a missing bundle gives the default, which
 	// AssetDataBank loaded from Resources (mend 14).
 	[Fact]
