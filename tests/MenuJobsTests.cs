@@ -190,7 +190,7 @@ public class MenuJobsTests : GameTest
 
 	// J17: the mission screen lists the missions from the user's state (quests cleared: the normal
 	// "first clear" is achieved); receiving pays it, and a second receive of the same mission (a second
-	// tap on its row before the list follows) is refused by the server with its dialog.
+	// tap on the row it was received from) is refused by the server with its dialog.
 	[Fact]
 	public void SecondReceiveOfAMissionIsRefused()
 	{
