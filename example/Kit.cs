@@ -118,6 +118,13 @@ public static class Kit
 		return v == null || (o != null && o == null);
 	}
 
+	// An input field drawing what is typed in text (its textComponent, a child of it as in Unity's).
+	public static void Input(InputField input, Text text)
+	{
+		text.transform.SetParent(input.transform, false);
+		input.textComponent = text;
+	}
+
 	// Sets a serialized field by name, private ones included (what the scene file would hold).
 	public static void Set(object target, string field, object value)
 	{

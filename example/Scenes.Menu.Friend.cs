@@ -17,6 +17,13 @@ public static partial class Scenes
 		friend.menuFriendMail.budgeMail.transform.SetParent(tabs[3].transform, false);
 		foreach (GameObject badge in new[] { friend.budgeFriend, friend.menuFriendApproval.budgeApproval, friend.menuFriendMail.budgeMail })
 			Kit.Make<Text>("count", badge.transform);
+		// The composer's inputs show what is typed in the texts it reads: the title's, and the body's
+		// (an input the script holds no field for).
+		FriendMailCreate create = Kit.Prefab<FriendMailCreate>();
+		if (create.inputTitle.textComponent == null) {
+			Kit.Input(create.inputTitle, create.textMailTitle);
+			Kit.Input(Kit.Make<InputField>("inputBody", create.transform), create.textMailBody);
+		}
 		return friend;
 	}
 }

@@ -52,6 +52,12 @@ public class FriendTests : GameTest
 		return friend;
 	}
 
+	// The composer's body input, which draws into the text the composer reads.
+	static InputField Body(FriendMailCreate create)
+	{
+		return create.textMailBody.GetComponentInParent<InputField>();
+	}
+
 	static T[] Rows<T>(ScrollRect list) where T : Component
 	{
 		return list.content.GetComponentsInChildren<T>();
@@ -114,9 +120,8 @@ public class FriendTests : GameTest
 		Assert.Equal("1/" + GameData.Instance._userData.maxFriendCnt, friend.menuFriendList.textCount.text);
 		row.OnCreateMail();
 		FriendMailCreate create = Find<FriendMailCreate>();
-		// What the player types shows in the title and body texts.
-		create.textMailTitle.text = "はじめまして";
-		create.textMailBody.text = "よろしくお願いします";
+		create.inputTitle.text = "はじめまして";
+		Body(create).text = "よろしくお願いします";
 		Host.Frame();
 		Assert.True(create.buttonSend.interactable);
 		JsonObject sent = Send("sendFriendMail", create.OnSend);
@@ -144,10 +149,12 @@ public class FriendTests : GameTest
 		conf.OnReply();
 		create = Find<FriendMailCreate>();
 		Assert.Null(Find<FriendMailConf>());
-		Assert.Equal("はじめまして", create.inputTitle.text);
-		create.textMailTitle.text = "Re:はじめまして";
-		create.textMailBody.text = "こちらこそ";
-		Send("sendFriendMail", create.OnSend);
+		// The reply keeps the received title and counts it.
+		Body(create).text = "こちらこそ";
+		Host.Frame();
+		Assert.Equal("はじめまして", create.textMailTitle.text);
+		Assert.Equal("6 / 15", create.textCountTitle.text);
+		Assert.Equal("はじめまして", (string)Send("sendFriendMail", create.OnSend)["title"]);
 		Find<DialogOK>().OnOK();
 		lock (server.Sync) Assert.Equal("こちらこそ", User(Second)["mailBox"][0]["body"].GetValue<string>());
 
@@ -246,8 +253,8 @@ public class FriendTests : GameTest
 		MenuFriend friend = Friends(Menu(Main), 0);
 		Rows<FriendListItem>(friend.menuFriendList.scrollRect).Single().OnCreateMail();
 		FriendMailCreate create = Find<FriendMailCreate>();
-		create.textMailTitle.text = title;
-		create.textMailBody.text = body;
+		create.inputTitle.text = title;
+		Body(create).text = body;
 		Host.Frame();
 		Assert.False(create.buttonSend.interactable);
 		Assert.Equal(title.Length + " / 15", create.textCountTitle.text);

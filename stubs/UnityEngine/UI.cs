@@ -128,11 +128,16 @@ namespace UnityEngine.UI
 		}
 	}
 
+	// What is typed shows in its textComponent, the Text that draws it.
 	public class InputField : Selectable
 	{
 		[SerializeField] protected string m_Text = "";
+		[SerializeField] Text m_TextComponent;
 
-		public string text { get { return m_Text; } set { m_Text = value ?? ""; } }
+		public string text { get { return m_Text; } set { m_Text = value ?? ""; Show(); } }
+		public Text textComponent { get { return m_TextComponent; } set { m_TextComponent = value; Show(); } }
+
+		void Show() { if (m_TextComponent != null) m_TextComponent.text = m_Text; }
 	}
 
 	[RequireComponent(typeof(RectTransform))]
