@@ -84,18 +84,18 @@ public static partial class Scenes
 		popup.prefabAccountChangeNameConfirm = Kit.Prefab(typeof(AccountChangeNameConf));
 		popup.prefabAccountChangePasswordConf = Kit.Prefab(typeof(AccountChangePasswordConf));
 		popup.prefabAccountRegistrationConfirm = Kit.Prefab(typeof(AccountRegistrationConfirm));
+		popup.prefabAccountChangeName = Kit.Prefab(typeof(AccountChangeName));
+		popup.prefabAccountIDConfirm = Kit.Prefab(typeof(AccountIDConfirm));
+		popup.prefabAccountRegistration = Kit.Prefab(typeof(AccountRegistration));
+		popup.prefabAccountChangePassword = Kit.Prefab(typeof(AccountChangePassword));
+		popup.prefabAcountTakeover = Kit.Prefab(typeof(AcountTakeover));
 		popup.prefabCharacterSelect = Kit.Prefab(typeof(CharacterSelect));
 		popup.prefabCharacterUnlock = Kit.Prefab(typeof(CharacterUnlock));
 		// Screens whose prefab holds no class of the game's own: plain panels.
 		popup.prefabMission = Kit.Prefab("Mission");
-		popup.prefabAccountIDConfirm = Kit.Prefab("AccountIDConfirm");
-		popup.prefabAccountChangeName = Kit.Prefab("AccountChangeName");
 		popup.prefabAccountChangeNameComplete = Kit.Prefab("AccountChangeNameComplete");
-		popup.prefabAccountChangePassword = Kit.Prefab("AccountChangePassword");
 		popup.prefabAccountChangePasswordComplete = Kit.Prefab("AccountChangePasswordComplete");
-		popup.prefabAccountRegistration = Kit.Prefab("AccountRegistration");
 		popup.prefabAccountRegistrationComplete = Kit.Prefab("AccountRegistrationComplete");
-		popup.prefabAcountTakeover = Kit.Prefab("AcountTakeover");
 		return popup;
 	}
 }

@@ -43,6 +43,7 @@ public class MasterData
 	public mstShopMagicCrystalList mstShopMagicCrystalList;
 	public mstStageList mstStageList;
 	public mstUrlList mstUrlList;
+	public mstUserSecretQuestionList mstUserSecretQuestionList;
 
 	// 全テーブル
 	public List<IJsonBasedObjectList> mstList;
@@ -75,6 +76,7 @@ public class MasterData
 		mstShopMagicCrystalList = new mstShopMagicCrystalList();
 		mstStageList = new mstStageList();
 		mstUrlList = new mstUrlList();
+		mstUserSecretQuestionList = new mstUserSecretQuestionList();
 
 		mstList = new List<IJsonBasedObjectList>();
 		mstList.Add(mstAreaList);
@@ -92,6 +94,7 @@ public class MasterData
 		mstList.Add(mstShopMagicCrystalList);
 		mstList.Add(mstStageList);
 		mstList.Add(mstUrlList);
+		mstList.Add(mstUserSecretQuestionList);
 
 		masterVerList = new List<masterVer>();
 	}

@@ -1,3 +1,4 @@
+using System.IO;
 using System.Linq;
 using System.Text.Json.Nodes;
 using UnityEngine;
@@ -7,16 +8,6 @@ using Xunit;
 // Issue 5: new user (J4), takeover (J5), options volumes (J13) and the account screens (J14).
 public class AccountTests : GameTest
 {
-	// The title up with a logged-in session (the seeded user), the popup layer its own.
-	MenuPopup LoggedIn(string userId = "100000001")
-	{
-		Device(userId);
-		Boot();
-		Client.Instance.Login(null);
-		Assert.True(Host.RunUntil(() => Client.Instance.isLogin() && GameData.Instance._userData.playerName != null));
-		return MenuPopup.Instance;
-	}
-
 	// The popup on top of the stack, by the prefab's name.
 	static bool Shows(string prefab)
 	{
@@ -27,11 +18,6 @@ public class AccountTests : GameTest
 	{
 		DialogNetError dialog = Find<DialogNetError>();
 		return dialog == null ? null : dialog.text.text;
-	}
-
-	JsonObject LastRequest(string name)
-	{
-		lock (server.Sync) return server.Requests.Last(r => r.name == name).request;
 	}
 
 	// J4: a fresh device: title tap -> agreement -> intro -> device key, user, login, download -> skip ->
@@ -67,101 +53,156 @@ public class AccountTests : GameTest
 		Assert.True(Host.RunUntil(() => { lock (server.Sync) return server.Requests.Any(r => r.name == "beginRunGame"); }));
 		Assert.Equal("ミナト", (string)User(userId)["userData"]["playerName"]);
 		Assert.Equal("ミナト", GameData.Instance._userData.playerName);
-		Assert.Equal(1, (int)LastRequest("beginRunGame")["questId"]);
+		Assert.Equal(1, (int)Request("beginRunGame")["questId"]);
 		Assert.Equal(1, GameData.Instance.selectedQuest.questId);
 		Assert.Null(Find<PlayerNameInput>());
 	}
 
-	// J14: each confirm screen, opened by its MenuPopup Show* method, sends its message and shows the
-	// complete popup; the options' player page shows the registered address, and the next login sees
-	// every change.
-	[Fact]
-	public void AccountScreensSendTheirMessagesAndShowTheResult()
+	// A registered account as the server keeps it.
+	static JsonObject Account(string mailAddress)
 	{
-		MenuPopup popup = LoggedIn();
-		MenuPopup.ShowOption();
-		Host.Frame();
-		MenuOptionPlayer player = Find<MenuOptionPlayer>();
-		Assert.Equal("未登録", player.textMailAddress.text);
-
-		MenuPopup.ShowAccountChangeNameConfirm("新しい名前");
-		Host.Frame();
-		Find<AccountChangeNameConf>().OnOK();
-		Assert.True(Host.RunUntil(() => Shows("AccountChangeNameComplete")));
-		Assert.Equal("新しい名前", (string)LastRequest("changeName")["playerName"]);
-
-		MenuPopup.ShowAccountRegistrationConfirm("player@example.com", "pass1234", 2, "さくら");
-		Host.Frame();
-		Assert.Equal("player@example.com", Find<AccountRegistrationConfirm>().textMailAddress.text);
-		Find<AccountRegistrationConfirm>().OnOK();
-		Assert.True(Host.RunUntil(() => Shows("AccountRegistrationComplete")));
-		Assert.Equal(2, (int)LastRequest("registerAccount")["questionId"]);
-
-		MenuPopup.ShowAccountChangePasswordConfirm("player@example.com", "pass1234", "word5678");
-		Host.Frame();
-		Find<AccountChangePasswordConf>().OnOK();
-		Assert.True(Host.RunUntil(() => Shows("AccountChangePasswordComplete")));
-		Assert.Null(Error());
-
-		// Back on the options page, which polls the address the replies carried.
-		popup.CloseAll();
-		MenuPopup.ShowOption();
-		Host.RunFrames(2);
-		Assert.Equal("player@example.com", Find<MenuOptionPlayer>().textMailAddress.text);
-		Assert.True(Find<MenuOptionPlayer>().buttonChangePassword.activeSelf);
-
-		GameData.Instance._userData.playerName = null;
-		Client.Instance.Login(null);
-		Assert.True(Host.RunUntil(() => GameData.Instance._userData.playerName != null));
-		Assert.Equal("新しい名前", GameData.Instance._userData.playerName);
-		Assert.Equal("word5678", (string)User("100000001")["account"]["password"]);
+		return new JsonObject { ["mailAddress"] = mailAddress, ["password"] = "pass1234", ["questionId"] = 1, ["answer"] = "ポチ" };
 	}
 
-	// J14: a password change with the wrong current password is refused: the error dialog shows the
-	// server's message, no complete popup, the password stays.
-	[Fact]
-	public void WrongCurrentPasswordIsRefused()
+	// The options' player page, opened from the menu popup as a player does (any popups over it closed).
+	static MenuOptionPlayer PlayerPage()
 	{
-		LoggedIn();
-		lock (server.Sync) User("100000001")["account"] = new JsonObject { ["mailAddress"] = "player@example.com", ["password"] = "pass1234", ["questionId"] = 1, ["answer"] = "ポチ" };
-		MenuPopup.ShowAccountChangePasswordConfirm("player@example.com", "wrong", "word5678");
+		MenuPopup.Instance.CloseAll();
+		MenuPopup.Instance.ShowMenu();
+		Host.Frame();
+		Find<MenuMenu>().OnOption();
+		Host.RunFrames(2);
+		return Find<MenuOptionPlayer>();
+	}
+
+	// The password change from the page: the current password as given, the new one "word5678", OK on
+	// the screen and on its confirmation.
+	static void ChangePassword(MenuOptionPlayer page, string oldPassword)
+	{
+		page.OnChangePassword();
+		Host.Frame();
+		AccountChangePassword screen = Find<AccountChangePassword>();
+		screen.inputOldPassword.text = oldPassword;
+		screen.inputNewPassword.text = "word5678";
+		screen.OnOK();
 		Host.Frame();
 		Find<AccountChangePasswordConf>().OnOK();
-		Assert.True(Host.RunUntil(() => Error() != null));
+	}
+
+	// The title's takeover screen, filled in and OK pressed.
+	static void Takeover(Title title, string mailAddress, string password)
+	{
+		title.OnAccountTakeover();
+		Host.Frame();
+		AcountTakeover screen = Find<AcountTakeover>();
+		screen.inputMailAddress.text = mailAddress;
+		screen.inputPassword.text = password;
+		screen.OnOK();
+	}
+
+	// J14: from the options' player page each button opens its screen; its OK opens the confirmation,
+	// whose OK sends the message. The page then shows the registered address, and the server holds the
+	// new name, address, question and password.
+	[Fact]
+	public void PlayerPageScreensChangeTheAccount()
+	{
+		Menu();
+		MenuOptionPlayer page = PlayerPage();
+		Assert.Equal("未登録", page.textMailAddress.text);
+
+		page.OnShowPlayerId();
+		Host.Frame();
+		AccountIDConfirm id = Find<AccountIDConfirm>();
+		Assert.Equal("100 000 001", Kit.Get(id.textUserId, "m_Text"));
+		id.OnClose();
+		Assert.Null(Find<AccountIDConfirm>());
+
+		page.OnChangePlayerName();
+		Host.Frame();
+		Find<AccountChangeName>().inputName.text = "新しい名前";
+		Find<AccountChangeName>().OnOK();
+		Host.Frame();
+		Find<AccountChangeNameConf>().OnOK();
+		Until(() => Shows("AccountChangeNameComplete"));
+
+		page = PlayerPage();
+		page.OnRegisterAccount();
+		Host.Frame();
+		AccountRegistration registration = Find<AccountRegistration>();
+		Assert.Equal("生まれた町の名前は？", registration.dropdownQuestion.options[1].text);
+		registration.inputMailAddress.text = "player@example.com";
+		registration.inputPassword.text = "pass1234";
+		registration.dropdownQuestion.value = 1;
+		registration.inputAnswer.text = "さくら";
+		registration.OnOK();
+		Host.Frame();
+		Find<AccountRegistrationConfirm>().OnOK();
+		Until(() => Shows("AccountRegistrationComplete"));
+
+		page = PlayerPage();
+		Assert.Equal("player@example.com", page.textMailAddress.text);
+		ChangePassword(page, "pass1234");
+		Until(() => Shows("AccountChangePasswordComplete"));
+		Assert.Null(Error());
+
+		Assert.Equal("新しい名前", (string)UserData()["playerName"]);
+		Assert.Equal("新しい名前", GameData.Instance._userData.playerName);
+		JsonObject account = (JsonObject)User("100000001")["account"];
+		Assert.Equal("player@example.com", (string)account["mailAddress"]);
+		Assert.Equal(2, (int)account["questionId"]);
+		Assert.Equal("さくら", (string)account["answer"]);
+		Assert.Equal("word5678", (string)account["password"]);
+	}
+
+	// J14, J5: a wrong password is refused by the server with its dialog: the password change keeps the
+	// old password (the dialog's OK leads to the title), and the takeover from the title keeps this
+	// device's account.
+	[Fact]
+	public void WrongPasswordIsRefused()
+	{
+		Prepare(u => u["account"] = Account("player@example.com"));
+		Prepare(u => u["account"] = Account("second@example.com"), "100000002");
+		Menu();
+		ChangePassword(PlayerPage(), "wrong");
+		Until(() => Error() != null);
 		Assert.Contains("現在のパスワードが違います", Error());
 		Assert.False(Shows("AccountChangePasswordComplete"));
 		Assert.Equal("pass1234", (string)User("100000001")["account"]["password"]);
+
+		Find<DialogNetError>().OnOK();
+		Until(() => Find<Title>() != null && !StartScreen.Instance.IsClose());
+		Takeover(Find<Title>(), "second@example.com", "pass1234x");
+		Until(() => Error() != null);
+		Assert.Contains("メールアドレスまたはパスワードが違います", Error());
+		Assert.Equal("100000001", PlayerPrefs.GetString("userId", null));
+		Assert.Equal("second-device-key-0002", (string)User("100000002")["deviceKey"]);
 	}
 
-	// J5: the takeover screen (not in the code) calls Client.TransferGameData as this: the reply names the
-	// account; with its keys this device logs in as that user, and the old device gets 302.
+	// J5: on a second device (no keys) the title's takeover screen gets a device key, then moves the
+	// registered account to it; the title's tap logs in as that account, and the first device is refused.
 	[Fact]
-	public void TakeoverMovesTheAccountToThisDevice()
+	public void TakeoverFromTheTitleOfASecondDevice()
 	{
-		string oldKey;
-		lock (server.Sync) {
-			User("100000002")["account"] = new JsonObject { ["mailAddress"] = "second@example.com", ["password"] = "pass1234", ["questionId"] = 1, ["answer"] = "ポチ" };
-			oldKey = (string)User("100000002")["deviceKey"];
-		}
-		Boot();
-		zenlara.protocol.transferGameData reply = null;
-		Client.Instance.TransferGameData("Test Device", "second@example.com", "pass1234", (result, protocol) => {
-			Assert.Equal(Client.RESULTTYPE.SUCCESS, result);
-			reply = (zenlara.protocol.transferGameData)protocol;
-		});
-		Assert.True(Host.RunUntil(() => reply != null));
-		Assert.Equal("100000002", reply.userId);
+		Prepare(u => u["account"] = Account("second@example.com"), "100000002");
+		string oldKey = (string)User("100000002")["deviceKey"];
+		Title title = Boot();
+		Takeover(title, "second@example.com", "pass1234");
+		Until(() => Find<AcountTakeover>() == null);
+		Assert.Equal("100000002", PlayerPrefs.GetString("userId", null));
+		Assert.Equal((string)User("100000002")["deviceKey"], PlayerPrefs.GetString("deviceKey", null));
 
-		GameData.Instance.userId = reply.userId;
-		GameData.Instance.deviceKey = reply.joResult.GetField("deviceKey").str;
-		bool? ok = null;
-		Client.Instance.Login((result, protocol) => ok = result == Client.RESULTTYPE.SUCCESS);
-		Assert.True(Host.RunUntil(() => ok != null));
-		Assert.True(ok);
-		Assert.Equal((string)User("100000002")["userData"]["playerName"], GameData.Instance._userData.playerName);
+		title.OnTouchStart();
+		Until(() => Client.Instance.isLogin());
+		Assert.Equal("100000002", (string)Request("login")["userId"]);
+		Assert.Equal((string)User("100000002")["token"], GameData.Instance.token);
 
-		JsonObject old = new JsonObject { ["userId"] = "100000002", ["deviceKey"] = oldKey };
-		Assert.Equal(302, (int)server.Dispatch("login", old)["resultCode"]);
+		// The first device, which still holds the old key.
+		Restart(Path.Combine(Path.GetDirectoryName(Host.prefsPath), "first-device.json"));
+		PlayerPrefs.SetString("deviceKey", oldKey);
+		PlayerPrefs.SetString("userId", "100000002");
+		Boot().OnTouchStart();
+		Until(() => Error() != null);
+		Assert.Contains("他の端末でデータ引き継ぎが行われました", Error());
 	}
 
 	// J13: the sliders set the configuration and the AudioManager volumes; only closing saves them.

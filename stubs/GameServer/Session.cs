@@ -158,18 +158,19 @@ namespace GameServer
 			return Reply(user);
 		}
 
-		/// <summary>Moves a registered account to the calling device: a new deviceKey is issued and the old
-		/// one answers 302 from then on.</summary>
+		/// <summary>Moves a registered account to the calling device, the deviceKey of the request's header
+		/// (the reply names only the userId); the old key answers 302 from then on.</summary>
 		JsonObject TransferGameData(JsonObject req)
 		{
 			string mail = req.S("mailAddress").Trim();
 			JsonObject user = Users.Values.FirstOrDefault(u => mail != "" && u["account"] is JsonObject a && a.S("mailAddress") == mail);
 			Need(user != null && ((JsonObject)user["account"]).S("password") == req.S("password"), "メールアドレスまたはパスワードが違います");
 			user.A("oldDeviceKeys").Add(user.S("deviceKey"));
-			user["deviceKey"] = NewKey();
+			user["deviceKey"] = req.S("deviceKey");
+			IssuedDeviceKeys.Remove(req.S("deviceKey"));
 			user["token"] = "";
 			user["deviceName"] = req.S("deviceName");
-			return Reply(user, new JsonObject { ["userId"] = user.S("userId"), ["deviceKey"] = user.S("deviceKey") });
+			return Reply(user, new JsonObject { ["userId"] = user.S("userId") });
 		}
 	}
 }

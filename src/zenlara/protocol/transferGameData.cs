@@ -28,6 +28,9 @@ namespace zenlara.protocol
 			{
 				// userId is required in a successful response and throws if it is missing.
 				this.userId = jsonobj.GetField("userId").str;
+				// The account is now this device's: userId is stored and saved, as createUser does.
+				GameData.Instance.userId = this.userId;
+				GameData.Instance.Save();
 				return true;
 			}
 			return false;
