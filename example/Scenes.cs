@@ -31,7 +31,14 @@ public static partial class Scenes
 		ChrCustom_Table_Holder models = Kit.Make<ChrCustom_Table_Holder>("ChrCustom_Table_Holder", main.transform);
 		models.table = GameScene.ModelTable();
 		GameScene.RegisterModelAssets();
-		Kit.Make<AudioManager>("AudioManager");
+		// The local sounds the scene holds (blank clips, named as sound.json names them), for the title
+		// before any download.
+		AudioManager audio = Kit.Make<AudioManager>("AudioManager");
+		audio.buttonSE = new AudioClipInfo { audioClipName = "rq_se_001", audioClip = Resources.Load<AudioClip>("se/rq_se_001") };
+		audio.CancelSE = new AudioClipInfo { audioClipName = "rq_se_002", audioClip = Resources.Load<AudioClip>("se/rq_se_002") };
+		audio.bgmList.Add(new AudioBgmInfo { bgmName = "rq_bgm_main", bundleName = "sound", volume = 0.8f,
+			introClipName = "rq_bgm_main_intro", introClip = Resources.Load<AudioClip>("bgm/rq_bgm_main_intro"),
+			loopClipName = "rq_bgm_main_loop", loopClip = Resources.Load<AudioClip>("bgm/rq_bgm_main_loop") });
 		Kit.Make<AssetDataBank>("AssetDataBank");
 		StartScreen curtain = Kit.Make<StartScreen>("StartScreen");
 		Animator curtainAnimator = curtain.content.AddComponent<Animator>();
@@ -73,6 +80,7 @@ public static partial class Scenes
 		popup.prefabRecoverActionPoint = Kit.Prefab(typeof(RecoverActionPoint));
 		popup.prefabLoginBonus = Kit.Prefab(typeof(LoginBonus));
 		popup.prefabPresentBox = Kit.Prefab(typeof(PresentBox));
+		popup.prefabMission = Kit.Prefab(typeof(Mission));
 		popup.prefabInGameQuest = Kit.Prefab(typeof(InGameQuest));
 		popup.prefabPlayerNameInput = Kit.Prefab(typeof(PlayerNameInput));
 		popup.prefabPlayerNameInputConf = Kit.Prefab(typeof(PlayerNameInputConf));
@@ -84,18 +92,17 @@ public static partial class Scenes
 		popup.prefabAccountChangeNameConfirm = Kit.Prefab(typeof(AccountChangeNameConf));
 		popup.prefabAccountChangePasswordConf = Kit.Prefab(typeof(AccountChangePasswordConf));
 		popup.prefabAccountRegistrationConfirm = Kit.Prefab(typeof(AccountRegistrationConfirm));
+		popup.prefabAccountChangeName = Kit.Prefab(typeof(AccountChangeName));
+		popup.prefabAccountIDConfirm = Kit.Prefab(typeof(AccountIDConfirm));
+		popup.prefabAccountRegistration = Kit.Prefab(typeof(AccountRegistration));
+		popup.prefabAccountChangePassword = Kit.Prefab(typeof(AccountChangePassword));
+		popup.prefabAcountTakeover = Kit.Prefab(typeof(AcountTakeover));
 		popup.prefabCharacterSelect = Kit.Prefab(typeof(CharacterSelect));
 		popup.prefabCharacterUnlock = Kit.Prefab(typeof(CharacterUnlock));
 		// Screens whose prefab holds no class of the game's own: plain panels.
-		popup.prefabMission = Kit.Prefab("Mission");
-		popup.prefabAccountIDConfirm = Kit.Prefab("AccountIDConfirm");
-		popup.prefabAccountChangeName = Kit.Prefab("AccountChangeName");
 		popup.prefabAccountChangeNameComplete = Kit.Prefab("AccountChangeNameComplete");
-		popup.prefabAccountChangePassword = Kit.Prefab("AccountChangePassword");
 		popup.prefabAccountChangePasswordComplete = Kit.Prefab("AccountChangePasswordComplete");
-		popup.prefabAccountRegistration = Kit.Prefab("AccountRegistration");
 		popup.prefabAccountRegistrationComplete = Kit.Prefab("AccountRegistrationComplete");
-		popup.prefabAcountTakeover = Kit.Prefab("AcountTakeover");
 		return popup;
 	}
 }

@@ -37,12 +37,14 @@ public class MasterData
 	public mstCostumeGrowthTypeList mstCostumeGrowthTypeList;
 	public mstCostumePlusList mstCostumePlusList;
 	public mstGachaList mstGachaList;
+	public mstMissionList mstMissionList;
 	public mstQuestList mstQuestList;
 	public mstQuestClearConditionTypeList mstQuestClearConditionTypeList;
 	public mstShopCrystalList mstShopCrystalList;
 	public mstShopMagicCrystalList mstShopMagicCrystalList;
 	public mstStageList mstStageList;
 	public mstUrlList mstUrlList;
+	public mstUserSecretQuestionList mstUserSecretQuestionList;
 
 	// 全テーブル
 	public List<IJsonBasedObjectList> mstList;
@@ -69,12 +71,14 @@ public class MasterData
 		mstCostumeGrowthTypeList = new mstCostumeGrowthTypeList();
 		mstCostumePlusList = new mstCostumePlusList();
 		mstGachaList = new mstGachaList();
+		mstMissionList = new mstMissionList();
 		mstQuestList = new mstQuestList();
 		mstQuestClearConditionTypeList = new mstQuestClearConditionTypeList();
 		mstShopCrystalList = new mstShopCrystalList();
 		mstShopMagicCrystalList = new mstShopMagicCrystalList();
 		mstStageList = new mstStageList();
 		mstUrlList = new mstUrlList();
+		mstUserSecretQuestionList = new mstUserSecretQuestionList();
 
 		mstList = new List<IJsonBasedObjectList>();
 		mstList.Add(mstAreaList);
@@ -86,12 +90,14 @@ public class MasterData
 		mstList.Add(mstCostumeGrowthTypeList);
 		mstList.Add(mstCostumePlusList);
 		mstList.Add(mstGachaList);
+		mstList.Add(mstMissionList);
 		mstList.Add(mstQuestList);
 		mstList.Add(mstQuestClearConditionTypeList);
 		mstList.Add(mstShopCrystalList);
 		mstList.Add(mstShopMagicCrystalList);
 		mstList.Add(mstStageList);
 		mstList.Add(mstUrlList);
+		mstList.Add(mstUserSecretQuestionList);
 
 		masterVerList = new List<masterVer>();
 	}
