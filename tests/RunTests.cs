@@ -352,11 +352,7 @@ public class RunTests : GameTest
 	public void ClearedQuestMakesTheDailyMissionReceivable()
 	{
 		GameSceneController game = StartRun(1);
-		for (int touch = 1; touch <= 3; touch++) {
-			Until(() => game.isInPlay && game.GetDistanceType() == DISTANCE_TYPE.TOUCH && !game.animal.bEscaping);
-			Contact(Body(game.player, "Touch"), game.animal.charactor.GetComponent<Collider>());
-			Host.Frame();
-		}
+		Steer(() => Lane(game.animal.charactor), () => game.winCount == 3);
 		Until(() => game.inGameResult.buttonOK.gameObject.activeInHierarchy);
 		game.inGameResult.OnOK();
 		Until(() => Find<MenuSceneController>() != null && Find<MenuSceneController>().activeScene == MenuSceneController.SCENE.HOME);
