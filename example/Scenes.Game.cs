@@ -374,6 +374,8 @@ public static partial class Scenes
 				// A chase: the animal is slower than the runner, but near it only a held boost (long tap)
 				// closes in to touch; rocks lie on the way.
 				quest.prefabAnimal = Animal("Animal_901001", 901001, new float[] { 8f }, new float[] { 11.2f }, 12f);
+				// It throws at its action times: rocks ahead of the runner, items ahead of itself.
+				quest.prefabAnimal.actionActive = true;
 				for (int i = 0; i < 2; i++) {
 					GameObject rock = Blocker("Rock" + i);
 					rock.transform.SetParent(course.transform, false);
@@ -431,7 +433,7 @@ public static partial class Scenes
 
 			GameObject dirt = Node("Dirt", course.gameObject, 0f, 0f, 540f);
 			Area(dirt, 12f, 0.5f, 40f);
-			Add<Gimmick_dirt_0>(dirt);
+			Add<Gimmick_dirt_0>(dirt).brakeStayDirt = 0.5f;
 
 			ObjectGenerator spawner = Add<ObjectGenerator>(OnCourse(Node("Spawner", course.gameObject, 0f, 0f, 600f), course, 0));
 			spawner.prefab = Monster(920001, "Slime");
@@ -493,6 +495,8 @@ public static partial class Scenes
 				new AnimalParameter.ActionProb { actionId = 7, prob = 2 }, new AnimalParameter.ActionProb { actionId = 25, prob = 1 },
 			};
 			prm.ActionProbLastTable = prm.ActionProbNormalTable;
+			// The monster table is empty, as a prefab's serialized list is.
+			prm.ThrowMonsterProbTable = new List<AnimalParameter.ThrowMonsterProb>();
 			prm.ThrowBlockerProbTable = new List<AnimalParameter.ThrowBlockerProb> { new AnimalParameter.ThrowBlockerProb { prefabName = "Blocker_Rock", prob = 1 } };
 			prm.ThrowStageItemProbTable = new List<AnimalParameter.ThrowStageItemProb> { new AnimalParameter.ThrowStageItemProb { stageItemId = 710003, prob = 1 } };
 			animal.animalParameter = prm;

@@ -46,6 +46,10 @@ public class AcountTakeover : MonoBehaviour
 		}
 
 		MenuPopup.Instance.Close(gameObject);
+		// Outside the title, the menu's session is the old account's: the title logs in anew.
+		if (Main.currentScene != Main.SCENE.TITLE) {
+			StartScreen.CloseAndLoad(Main.SCENE.TITLE);
+		}
 	}
 
 	public void OnClose()

@@ -72,6 +72,8 @@ public class MonsterBullet : MonoBehaviour
 		obj.transform.parent = transform.parent;
 		obj.transform.position = to;
 		obj.transform.rotation = rot;
+		// 配置されたものと同じく当たる状態で置く
+		obj.Activate(true);
 
 		// 配置されたものと同じ強さにする
 		GameSceneController gameSceneController = GameSceneController.Instance;

@@ -1,3 +1,4 @@
+using System;
 using System.IO;
 using System.Linq;
 using System.Text.Json.Nodes;
@@ -89,10 +90,10 @@ public class AccountTests : GameTest
 		Find<AccountChangePasswordConf>().OnOK();
 	}
 
-	// The title's takeover screen, filled in and OK pressed.
-	static void Takeover(Title title, string mailAddress, string password)
+	// The takeover screen opened by a button (the title's or the player page's), filled in and OK pressed.
+	static void Takeover(Action open, string mailAddress, string password)
 	{
-		title.OnAccountTakeover();
+		open();
 		Host.Frame();
 		AcountTakeover screen = Find<AcountTakeover>();
 		screen.inputMailAddress.text = mailAddress;
@@ -171,7 +172,7 @@ public class AccountTests : GameTest
 
 		Find<DialogNetError>().OnOK();
 		Until(() => Find<Title>() != null && !StartScreen.Instance.IsClose());
-		Takeover(Find<Title>(), "second@example.com", "pass1234x");
+		Takeover(Find<Title>().OnAccountTakeover, "second@example.com", "pass1234x");
 		Until(() => Error() != null);
 		Assert.Contains("メールアドレスまたはパスワードが違います", Error());
 		Assert.Equal("100000001", PlayerPrefs.GetString("userId", null));
@@ -180,13 +181,14 @@ public class AccountTests : GameTest
 
 	// J5: on a second device (no keys) the title's takeover screen gets a device key, then moves the
 	// registered account to it; the title's tap logs in as that account, and the first device is refused.
+	// From the menu's options a takeover goes back to the title, whose tap logs in as the moved account.
 	[Fact]
-	public void TakeoverFromTheTitleOfASecondDevice()
+	public void TakeoverFromTheTitleOfASecondDeviceThenFromItsOptions()
 	{
 		Prepare(u => u["account"] = Account("second@example.com"), "100000002");
 		string oldKey = (string)User("100000002")["deviceKey"];
 		Title title = Boot();
-		Takeover(title, "second@example.com", "pass1234");
+		Takeover(title.OnAccountTakeover, "second@example.com", "pass1234");
 		Until(() => Find<AcountTakeover>() == null);
 		Assert.Equal("100000002", PlayerPrefs.GetString("userId", null));
 		Assert.Equal((string)User("100000002")["deviceKey"], PlayerPrefs.GetString("deviceKey", null));
@@ -195,6 +197,16 @@ public class AccountTests : GameTest
 		Until(() => Client.Instance.isLogin());
 		Assert.Equal("100000002", (string)Request("login")["userId"]);
 		Assert.Equal((string)User("100000002")["token"], GameData.Instance.token);
+
+		Prepare(u => u["account"] = Account("player@example.com"));
+		Until(() => Find<MenuSceneController>() != null && !StartScreen.Instance.IsClose());
+		Takeover(PlayerPage().OnAccountTakeover, "player@example.com", "pass1234");
+		Until(() => Find<Title>() != null && !StartScreen.Instance.IsClose());
+		Find<Title>().OnTouchStart();
+		Until(() => GameData.Instance.token == (string)User("100000001")["token"]);
+		Assert.Equal("100000001", (string)Request("login")["userId"]);
+		Until(() => Find<MenuSceneController>() != null && !StartScreen.Instance.IsClose());
+		Assert.Equal((string)UserData()["playerName"], GameData.Instance._userData.playerName);
 
 		// The first device, which still holds the old key.
 		Restart(Path.Combine(Path.GetDirectoryName(Host.prefsPath), "first-device.json"));

@@ -152,14 +152,15 @@ public class RunTests : GameTest
 	}
 
 	// J42: the magic button casts the character's magic once its gauge is full; the shield (510000)
-	// takes the next rock, and the rock after that costs the runner its speed (Configration's table).
+	// takes the next rock, and the rock after that (placed or thrown by the animal) costs the runner its
+	// speed (Configration's table).
 	[Fact]
 	public void MagicShieldTakesOneHit()
 	{
 		GameSceneController game = StartRun(2);
 		Player player = game.player;
 		// Cast as the runner nears the rocks that lie in its lane.
-		Transform rock0 = game.quest.transform.Find("Course/Rock0"), rock1 = game.quest.transform.Find("Course/Rock1");
+		Transform rock0 = game.quest.transform.Find("Course/Rock0");
 		Until(() => player.magicGuageP0 >= player.magicMaxP0 && Ahead(rock0) < 10f);
 		game.inGameUI.OnMagic();
 		Assert.True(player.playerParameters[0].isMagicShieldActive());
@@ -170,8 +171,36 @@ public class RunTests : GameTest
 		Assert.InRange(Ahead(rock0), 0f, 1f);
 		Assert.True(player.speed >= speed);
 		Until(() => player.invincibleTimer > 0f);
-		Assert.InRange(Ahead(rock1), 0f, 1f);
 		Assert.InRange(player.speed, player.MinSpeed, player.MinSpeed + 0.1f);
+	}
+
+	// J43: quest 2's animal throws at its action times. A rock lands ahead of the runner in its lane: a
+	// runner who steers aside passes it, one who stays in that lane is hit. An item (710003, magic) lands
+	// ahead of the animal and is picked up by running into it.
+	[Fact]
+	public void ChaseAnimalThrowsRocksAndItems()
+	{
+		GameSceneController game = StartRun(2);
+		Player player = game.player;
+		Transform thrown = GameObject.Find("bulletCloningNode").transform;
+		BlockerBase rock = null;
+		Until(() => (rock = thrown.GetComponentInChildren<BlockerBase>()) != null);
+		Assert.InRange(Lane(rock), -0.5f, 0.5f);
+		Assert.InRange(Ahead(rock), 3f, 10f);
+		float aside = Lane(rock) + 2f;
+		Steer(() => aside, () => Ahead(rock) < -2f);
+		Assert.Equal(0f, player.invincibleTimer);
+
+		BlockerBase next = null;
+		Until(() => (next = thrown.GetComponentsInChildren<BlockerBase>().FirstOrDefault(b => Ahead(b) > 0f)) != null);
+		Steer(() => Lane(next), () => player.invincibleTimer > 0f);
+		Assert.InRange(Ahead(next), 0f, 1f);
+
+		ObjectBase item = null;
+		Until(() => (item = thrown.GetComponentsInChildren<ObjectBase>().FirstOrDefault(o => o.id == 710003 && Ahead(o) > 0f)) != null);
+		Steer(() => Lane(item), () => game.winMagicPower > 0);
+		Assert.Equal(10, game.winMagicPower);
+		Assert.InRange(Ahead(item), -1f, 1f);
 	}
 
 	// J42: the switch button brings the partner in while the runner is on the ground, not again within
@@ -222,11 +251,11 @@ public class RunTests : GameTest
 		Steer(() => -4f, () => game.winKeyItemCount == 2);
 		Assert.Equal(0, game.winCount);
 
-		// In the dirt the runner covers less than its speed.
+		// In the dirt the runner covers half of what its speed would.
 		Until(() => Ahead(course.Find("Dirt")) < 10f);
 		float mileage = player.GetMileage(), speed = player.speed;
 		Host.RunFrames(10);
-		Assert.True(player.GetMileage() - mileage < speed * 10 * Host.frameTime * 0.95f);
+		Assert.InRange((player.GetMileage() - mileage) / (speed * 10 * Host.frameTime), 0.45f, 0.55f);
 
 		// The slime appears 40 ahead; a tap as it comes near beats it.
 		ObjectGenerator spawner = course.Find("Spawner").GetComponent<ObjectGenerator>();
