@@ -24,8 +24,10 @@ namespace GameServer
 		public string Address { get { return "127.0.0.1:" + Port; } }
 		/// <summary>Lock held while a request is handled; take it to read the state from another thread.</summary>
 		public readonly object Sync = new object();
-		/// <summary>Every message received, in order (the request as sent).</summary>
-		public readonly List<(string name, JsonObject request)> Requests = new List<(string name, JsonObject request)>();
+		/// <summary>Every message received, in order (the request as sent); a copy taken under the lock, so
+		/// it may be read while requests come in.</summary>
+		public List<(string name, JsonObject request)> Requests { get { lock (Sync) return new List<(string name, JsonObject request)>(requests); } }
+		readonly List<(string name, JsonObject request)> requests = new List<(string name, JsonObject request)>();
 		/// <summary>Prints one line per message when set (the command line sets it).</summary>
 		public bool verbose;
 		/// <summary>While set, the asset manifest is not served (404), as when the asset server lacks it;
@@ -173,7 +175,7 @@ namespace GameServer
 		public JsonObject Dispatch(string name, JsonObject request)
 		{
 			lock (Sync) {
-				Requests.Add((name, request == null ? null : (JsonObject)request.DeepClone()));
+				requests.Add((name, request == null ? null : (JsonObject)request.DeepClone()));
 				JsonObject reply;
 				Func<JsonObject, JsonObject> handler;
 				try {
