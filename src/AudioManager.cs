@@ -32,6 +32,7 @@ public class AudioManager : MonoBehaviour
 	public float VoiceVolume = 0.5f;
 
 	private AudioClip playingJingle;
+	private bool isPauseSE = false;
 	private AudioSource bgmSource;
 	private AudioSource bgmSource2;
 	private AudioSource voiceSource;
@@ -145,16 +146,16 @@ public class AudioManager : MonoBehaviour
 	}
 
 	/// <summary>
-	/// The bundle load is asynchronous, so isLoaded becomes true before clips arrive;
-	/// isLoadFinished also waits for remainigLoadClip to reach zero.
+	/// The bundle load is asynchronous, so isLoaded becomes true when sound.json arrives, before
+	/// its clips do; isLoadFinished also waits for remainigLoadClip to reach zero.
 	/// </summary>
 	public void LoadData(bool localOnly = false, bool forceReload = false)
 	{
 		if (!localOnly)
 		{
 			remainigLoadClip = 0;
+			isLoaded = false;
 			LoadFromBundle();
-			isLoaded = true;
 		}
 
 		// Keys are upper-cased names and the first entry with a name wins; later duplicates are
@@ -189,8 +190,8 @@ public class AudioManager : MonoBehaviour
 	{
 		// A jingle ends either when its channel stops playing or when no channel holds its clip
 		// any more; in both cases the music is unmuted and the channel is cleared so it can be
-		// reused.
-		if (playingJingle != null)
+		// reused. A jingle paused with the SE is not over.
+		if (playingJingle != null && !isPauseSE)
 		{
 			var source = seSources.Find(s => s.clip == playingJingle);
 			// 再生し終わったら
@@ -210,6 +211,7 @@ public class AudioManager : MonoBehaviour
 	public void muteBGM(bool b)
 	{
 		bgmSource.mute = b;
+		bgmSource2.mute = b;
 	}
 
 	public void SetVolume(float vol)
@@ -235,6 +237,7 @@ public class AudioManager : MonoBehaviour
 			{
 				bgmSource.volume = BGMVolume;
 			}
+			bgmSource2.volume = bgmSource.volume;
 		}
 	}
 
@@ -298,7 +301,7 @@ public class AudioManager : MonoBehaviour
 		var clipInfo = FindJingleClip(name);
 		if (clipInfo != null)
 		{
-			PlayJingle(clipInfo.audioClip, clipInfo.volume);
+			PlayJingle(clipInfo.audioClip, clipInfo.volume * volume);
 		}
 	}
 
@@ -448,6 +451,8 @@ public class AudioManager : MonoBehaviour
 
 	public void StopSE()
 	{
+		// Stopped sources are no longer paused.
+		isPauseSE = false;
 		seSources.ForEach(s => s.Stop());
 	}
 
@@ -494,13 +499,14 @@ public class AudioManager : MonoBehaviour
 
 	public void PauseSE(bool b)
 	{
+		isPauseSE = b;
 		if (seSources != null)
 		{
 			foreach (var s in seSources)
 			{
-				// Only sources currently playing are touched; a paused source reports not playing,
-				// so unpausing relies on how Unity reports isPlaying for paused sources.
-				if (s.isPlaying)
+				// Only sources currently playing are paused; a paused source reports not playing,
+				// so every source is unpaused.
+				if (s.isPlaying || !b)
 				{
 					if (b)
 					{
@@ -650,6 +656,7 @@ public class AudioManager : MonoBehaviour
 
 	public void StopBGM()
 	{
+		bgmSource2.Stop();
 		bgmSource.Stop();
 		bgmSource.clip = null;
 	}
@@ -714,9 +721,11 @@ public class AudioManager : MonoBehaviour
 						}
 					}
 				}
-				catch (System.Exception)
+				catch (System.Exception e)
 				{
+					Debug.LogError(e.ToString());
 				}
+				isLoaded = true;
 			});
 	}
 
@@ -924,8 +933,9 @@ public class AudioVoiceSet
 						}
 					}
 				}
-				catch (System.Exception)
+				catch (System.Exception e)
 				{
+					Debug.LogError(e.ToString());
 				}
 			});
 		return true;

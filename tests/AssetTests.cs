@@ -70,17 +70,20 @@ public class AssetTests : GameTest
 		Assert.Null(Find<DialogOK>());
 	}
 
-	// J7: the title's LoadData reads sound.json from the `sound` bundle and its clips; once the menu
-	// has indexed them again (LoadData, as MenuSceneController does) they play on the sources, BGM at
-	// the set volume times the track's own, a jingle muting the BGM until it stops, voices from a set.
+	// J7: the title's LoadData reads sound.json from the `sound` bundle and its clips, and the title
+	// hands on only once they are in; once the menu has indexed them again (LoadData, as
+	// MenuSceneController does) they play on the sources, BGM at the set volume times the track's own,
+	// a jingle muting the BGM until it stops, voices from a set.
 	[Fact]
 	public void SoundsFromTheBundleLoadAndPlay()
 	{
 		Device();
-		TapAndRun(Boot(), () => Host.loadedScene == "menu");
+		Title title = Boot();
+		TapAndRun(title, () => Kit.Get(title, "state").ToString() == "HALT");
 		AudioManager audio = AudioManager.Instance;
 		Assert.True(audio.isLoadFinished());
 		AudioBgmInfo bgm = audio.bgmList.Single(b => b.bgmName == "rq_bgm_001");
+		Run(title, () => Host.loadedScene == "menu");
 		Assert.Equal("rq_bgm_001_loop", bgm.loopClip.name);
 		Assert.Equal("rq_bgm_001_intro", bgm.introClip.name);
 		Assert.Equal(0.8f, bgm.volume);

@@ -36,6 +36,9 @@ public class RunTests : GameTest
 			Steer(() => Lane(game.animal.charactor), () => Watch(phases) && game.inGameUI.text_target.text == touch + " / 3");
 			Assert.True(game.GetDistance() < game.GetComponent<Configration>().distanceTouch);
 		}
+		// The clear stops the quest's music, its intro too, for the win jingle.
+		Until(() => Watch(phases) && game.phase == PHASE.RESULT);
+		Assert.DoesNotContain(AudioManager.Instance.GetComponents<AudioSource>(), s => s.isPlaying && s.clip == AudioManager.Instance.FindBGM("RQ_BGM_001").introClip);
 		// The result counts up to the server's score, then offers OK.
 		Until(() => Watch(phases) && game.inGameResult.gameObject.activeSelf && game.inGameResult.text_score.text != "0");
 		JsonObject scored = Ended();
@@ -280,6 +283,8 @@ public class RunTests : GameTest
 	{
 		GameSceneController game = StartRun(2);
 		Host.RunFrames(10);
+		// The start jingle still plays (the stand-in's clips never end): pausing pauses it, continuing resumes it.
+		AudioSource jingle = AudioManager.Instance.GetComponents<AudioSource>().Single(s => s.isPlaying && s.clip != null && s.clip.name == "rq_jin_03");
 		game.inGameUI.OnPause();
 		InGamePause pause = Find<InGamePause>();
 		Assert.True(game.isPausing);
@@ -288,12 +293,15 @@ public class RunTests : GameTest
 		float mileage = game.player.GetMileage();
 		Host.RunFrames(50);
 		Assert.Equal(mileage, game.player.GetMileage());
+		Assert.False(jingle.isPlaying);
+		Assert.Equal("rq_jin_03", jingle.clip.name);
 
 		pause.OnContinue();
 		Host.RunFrames(100);
 		Assert.True(game.isPausing);
 		Until(() => !game.isPausing, 60);
 		Assert.Equal(1f, Time.timeScale);
+		Assert.True(jingle.isPlaying);
 		Host.RunFrames(10);
 		Assert.True(game.player.GetMileage() > mileage);
 
