@@ -26,7 +26,12 @@ public static class Program
 			local = GameServer.Server.Start();
 			local.verbose = true;
 			server = local.Address;
+			Host.trustedCertificate = local.Certificate;
 			Console.WriteLine("[host] server stand-in on " + server);
+		}
+		else if (File.Exists(GameServer.Server.CertificateFile)) {
+			// The certificate the server stand-in's command line wrote, trusted as a device would.
+			Host.trustedCertificate = System.Security.Cryptography.X509Certificates.X509CertificateLoader.LoadCertificateFromFile(GameServer.Server.CertificateFile);
 		}
 
 		// A device of its own for each run: an empty one (--new-user), or one where the server's

@@ -180,7 +180,7 @@ public class Client : MonoBehaviour
     /// <param name="req">リクエスト用JSON</param>
     private bool RequestWWW(string api, string req)
 	{
-        string url = "http://" + serverURL + "/syvolia/" + api + APIEXTENSION;
+        string url = "https://" + serverURL + "/syvolia/" + api + APIEXTENSION;
 
         try
         {

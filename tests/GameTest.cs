@@ -23,6 +23,7 @@ public abstract class GameTest : IDisposable
 		Host.Reset();
 		Restart(Path.Combine(folder, "playerprefs.json"));
 		server = GameServer.Server.Start();
+		Host.trustedCertificate = server.Certificate;
 		Scenes.Register(server.Address);
 	}
 

@@ -18,6 +18,7 @@ public class LoginTests : GameTest
 		Assert.True(Host.RunUntil(() => title.isDownLoad));
 
 		JsonObject request = server.Requests.Single(r => r.name == "login").request;
+		Assert.True(server.Requests.Single(r => r.name == "login").secure);
 		Assert.Equal("100000001", request.S("userId"));
 		Assert.Equal("main-device-key-0001", request.S("deviceKey"));
 		Assert.Equal("", request.S("token"));
@@ -98,13 +99,13 @@ public class LoginTests : GameTest
 		Host.RunFrames(1600);
 		Assert.Empty(server.Requests);
 
-		// The 30 s count from the last request, the login (however long its reply takes).
+		// The 30 s count from the last request, the login, but only while logged in: from its reply on.
 		title.OnTouchStart();
-		float lastRequest = Time.realtimeSinceStartup;
 		Assert.True(Host.RunUntil(() => Client.Instance.isLogin()));
+		float loggedIn = Time.realtimeSinceStartup;
 		lock (server.Sync) server.Data["config"]["isDispNotice"] = true;
 		Assert.True(Host.RunUntil(() => server.Requests.Any(r => r.name == "timeProc"), 2000));
-		Assert.InRange(Time.realtimeSinceStartup - lastRequest, 29.9f, 30.5f);
+		Assert.InRange(Time.realtimeSinceStartup - loggedIn, 29.9f, 30.5f);
 		Assert.Equal(GameData.Instance.token, server.Requests.Last().request.S("token"));
 		Assert.True(Host.RunUntil(() => GameData.Instance.isDispNotice));
 		Assert.Equal(1, server.Requests.Count(r => r.name == "timeProc"));

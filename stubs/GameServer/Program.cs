@@ -1,6 +1,9 @@
-// Part of the plain stand-in for the game's server: the command line (--port N, --data path).
+// Part of the plain stand-in for the game's server: the command line (--port N, --data path); it
+// writes its certificate to Server.CertificateFile.
 using System;
+using System.IO;
 using System.Runtime.InteropServices;
+using System.Security.Cryptography.X509Certificates;
 using System.Threading;
 
 namespace GameServer
@@ -18,6 +21,10 @@ namespace GameServer
 			Server server = Server.Start(port, data);
 			server.verbose = true;
 			Console.WriteLine("GameServer listening on " + server.Address);
+			// For the game started in another process (its --server): the certificate its device trusts.
+			Directory.CreateDirectory(Path.GetDirectoryName(Server.CertificateFile));
+			File.WriteAllBytes(Server.CertificateFile, server.Certificate.Export(X509ContentType.Cert));
+			Console.WriteLine("GameServer certificate in " + Server.CertificateFile);
 			// Runs until SIGINT/SIGTERM (stdin is not watched: a background `dotnet run` has none).
 			ManualResetEventSlim stop = new ManualResetEventSlim();
 			using (PosixSignalRegistration.Create(PosixSignal.SIGINT, c => { c.Cancel = true; stop.Set(); }))

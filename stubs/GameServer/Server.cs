@@ -1,4 +1,5 @@
 // Part of the plain stand-in for the game's server: the HTTP core (routes, wire format, reply header).
+// The port it gives out is the front in Tls.cs (HTTPS and HTTP); the HttpListener behind it answers.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -15,7 +16,8 @@ namespace GameServer
 {
 	/// <summary>
 	/// Answers the game's messages on 127.0.0.1: POST .../&lt;name&gt;.syvolia (Base64 of UTF-8 JSON both
-	/// ways), POST .../&lt;name&gt;.rqn (raw JSON, DebugAPI's form) and GET .../assetbundle/&lt;platform&gt;/&lt;bundle&gt;.
+	/// ways, over HTTPS as Client sends them), POST .../&lt;name&gt;.rqn (raw JSON, DebugAPI's form) and
+	/// GET .../assetbundle/&lt;platform&gt;/&lt;bundle&gt;.
 	/// Every request is handled under one lock; the state lives in memory.
 	/// </summary>
 	public partial class Server
@@ -24,10 +26,10 @@ namespace GameServer
 		public string Address { get { return "127.0.0.1:" + Port; } }
 		/// <summary>Lock held while a request is handled; take it to read the state from another thread.</summary>
 		public readonly object Sync = new object();
-		/// <summary>Every message received, in order (the request as sent); a copy taken under the lock, so
-		/// it may be read while requests come in.</summary>
-		public List<(string name, JsonObject request)> Requests { get { lock (Sync) return new List<(string name, JsonObject request)>(requests); } }
-		readonly List<(string name, JsonObject request)> requests = new List<(string name, JsonObject request)>();
+		/// <summary>Every message received, in order (the request as sent, and whether it came over HTTPS);
+		/// a copy taken under the lock, so it may be read while requests come in.</summary>
+		public List<(string name, JsonObject request, bool secure)> Requests { get { lock (Sync) return new List<(string name, JsonObject request, bool secure)>(requests); } }
+		readonly List<(string name, JsonObject request, bool secure)> requests = new List<(string name, JsonObject request, bool secure)>();
 		/// <summary>Prints one line per message when set (the command line sets it).</summary>
 		public bool verbose;
 		/// <summary>While set, the asset manifest is not served (404), as when the asset server lacks it;
@@ -50,7 +52,7 @@ namespace GameServer
 		public void Stop()
 		{
 			if (listener == null) return;
-			try { listener.Stop(); listener.Close(); } catch (Exception) { }
+			try { listener.Stop(); listener.Close(); front.Stop(); } catch (Exception) { }
 			listener = null;
 		}
 
@@ -88,24 +90,28 @@ namespace GameServer
 
 		void Listen(int port)
 		{
+			// Two inner ports: the front passes plain connections to the first, decrypted ones to the second.
 			for (int attempt = 0; ; attempt++) {
-				int p = port != 0 ? port : FreePort();
+				int p = FreePort(), tls = FreePort();
 				HttpListener l = new HttpListener();
 				l.Prefixes.Add("http://127.0.0.1:" + p + "/");
+				l.Prefixes.Add("http://127.0.0.1:" + tls + "/");
 				try {
 					l.Start();
 				}
 				catch (HttpListenerException) {
 					// A free port can be taken between the probe and the start; try another.
-					if (port != 0 || attempt >= 5) throw;
+					if (attempt >= 5) throw;
 					continue;
 				}
 				listener = l;
-				Port = p;
+				innerPort = p;
+				innerTlsPort = tls;
 				break;
 			}
 			Thread thread = new Thread(Loop) { IsBackground = true, Name = "GameServer" };
 			thread.Start(listener);
+			ListenFront(port);
 		}
 
 		static int FreePort()
@@ -152,7 +158,7 @@ namespace GameServer
 					request = JsonNode.Parse(body) as JsonObject;
 				}
 				catch (Exception) { }
-				string reply = Dispatch(name, request).ToJsonString(jsonOptions);
+				string reply = Dispatch(name, request, ctx.Request.LocalEndPoint.Port == innerTlsPort).ToJsonString(jsonOptions);
 				if (base64) Send(ctx, 200, "text/plain", Encoding.ASCII.GetBytes(Convert.ToBase64String(Encoding.UTF8.GetBytes(reply))));
 				else Send(ctx, 200, "application/json; charset=utf-8", Encoding.UTF8.GetBytes(reply));
 			}
@@ -172,10 +178,10 @@ namespace GameServer
 		}
 
 		/// <summary>Runs one message under the lock. Exposed so a test may call a message without HTTP.</summary>
-		public JsonObject Dispatch(string name, JsonObject request)
+		public JsonObject Dispatch(string name, JsonObject request, bool secure = false)
 		{
 			lock (Sync) {
-				requests.Add((name, request == null ? null : (JsonObject)request.DeepClone()));
+				requests.Add((name, request == null ? null : (JsonObject)request.DeepClone(), secure));
 				JsonObject reply;
 				Func<JsonObject, JsonObject> handler;
 				try {

@@ -5,6 +5,7 @@ using System.Collections;
 using System.Collections.Generic;
 using System.IO;
 using System.Reflection;
+using System.Security.Cryptography.X509Certificates;
 
 namespace UnityEngine
 {
@@ -18,6 +19,8 @@ namespace UnityEngine
 		public static List<string> log = new List<string>();
 		public static bool printLog = true;
 		public static List<string> openedURLs = new List<string>();
+		// A certificate the device trusts beside the system's (the server stand-in's own), for WWW's HTTPS.
+		public static X509Certificate2 trustedCertificate;
 
 		public static void RegisterScene(string name, Action build) { Engine.scenes[name] = build; }
 		public static void LoadScene(string name) { Engine.LoadScene(name); }

@@ -1,8 +1,9 @@
-// Stand-in for the Unity engine's WWW (plain: a real HTTP request through HttpClient, GET or POST; the
+// Stand-in for the Unity engine's WWW (plain: a real HTTP(S) request through HttpClient, GET or POST; the
 // result becomes visible at the start of a frame, as Unity updates it between frames).
 using System;
 using System.Collections.Generic;
 using System.Net.Http;
+using System.Net.Security;
 using System.Text;
 using System.Threading;
 using System.Threading.Tasks;
@@ -11,7 +12,13 @@ namespace UnityEngine
 {
 	public class WWW : CustomYieldInstruction, IDisposable
 	{
-		static readonly HttpClient client = new HttpClient();
+		// HTTPS as a device checks it: a certificate valid for the host and trusted by the system, or the
+		// one the host trusts (Host.trustedCertificate).
+		static readonly HttpClient client = new HttpClient(new SocketsHttpHandler {
+			SslOptions = { RemoteCertificateValidationCallback = (sender, certificate, chain, errors) => errors == SslPolicyErrors.None
+				|| (errors == SslPolicyErrors.RemoteCertificateChainErrors && certificate != null && Host.trustedCertificate != null
+					&& certificate.GetCertHashString() == Host.trustedCertificate.GetCertHashString()) }
+		});
 		static readonly object gate = new object();
 		static readonly List<WWW> active = new List<WWW>();   // not yet seen by the main thread
 		static int inFlight;
