@@ -56,6 +56,6 @@ public class mstStageList : JSonBasedList<mstStage>
 	// IDで検索.
 	public mstStage FindById(int worldId,int areaId, int stageId)
 	{
-		return Find(i => i.stageId == stageId);
+		return Find(i => i.worldId == worldId && i.areaId == areaId && i.stageId == stageId);
 	}
 }

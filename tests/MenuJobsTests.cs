@@ -65,10 +65,14 @@ public class MenuJobsTests : GameTest
 
 	// J11: the home map shows a piece over each stage the user opened in the last opened area, and
 	// the area's name; a tap on the piece lists the stage's quests (highest first), and choosing
-	// one goes on to the pre-run setup with that quest selected.
+	// one goes on to the pre-run setup with that quest selected. A stage number that recurs in
+	// another area (area 2's stage 1, listed first) does not name area 1's stage.
 	[Fact]
 	public void TappingAStageListsItsQuestsAndChoosingOneGoesToSetup()
 	{
+		lock (server.Sync) server.Master.A("mstStageList").Insert(0, new JsonObject {
+			["stageId"] = 1, ["areaId"] = 2, ["worldId"] = 1, ["stageName"] = "奥のステージ1", ["stageDetailName"] = "大樹の根元",
+		});
 		MenuSceneController menu = Menu();
 		Host.Frame();
 		MenuStageSelect map = menu.menuStageSelect;
