@@ -204,11 +204,13 @@ public class Intro : MonoBehaviour
 		Indicator.Show(false);
 
 		// A device key shorter than 5 characters counts as missing; with no key, CreateDeviceKey
-		// goes on to create the user and log in.
+		// goes on to create the user and log in. With both stored, it logs in at once.
 		if (GameData.Instance.deviceKey == null || GameData.Instance.deviceKey.Length < 5) {
 			CreateDeviceKey();
 		} else if (GameData.Instance.userId == null || GameData.Instance.userId.Length < 5) {
 			CreateUser();
+		} else {
+			Login();
 		}
 	}
 
