@@ -82,7 +82,10 @@ public class DownLoadBundleManager : AssetLoaderBase
 	public void RetryDownLoadAssetBundle(Action<bool> callback)
 	{
 		//初期化
+		state = DOWNLOAD_STATE.NONE;
+		AssetBundleManager.Instance.DownLoadInit ();
 		downLoadCount = 0;
+		callBack = callback;
 		//マニフェストのダウンロード開始
 		StartCoroutine (ManifestDownLoad ());
 	}
