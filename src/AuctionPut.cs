@@ -68,7 +68,7 @@ public class auctionPutList : JSonBasedList<auctionPut>
 			ret.Sort ( delegate(auctionPut a, auctionPut b)
 			          {
 				// Oldest listing first. Equal times fall back to ascending costumeId.
-				int res = (int)(a.putAuctionDt - b.putAuctionDt);
+				int res = a.putAuctionDt.CompareTo(b.putAuctionDt);
 				if (res == 0) {
 					return a.costumeId - b.costumeId;
 				}

@@ -68,14 +68,14 @@ public class auctionWinHistoryList : JSonBasedList<auctionWinHistory>
 			ret.Sort ( delegate(auctionWinHistory a, auctionWinHistory b)
 				{
 					// Newest win first.
-					return (int)(b.winDt - a.winDt);
+					return b.winDt.CompareTo(a.winDt);
 				});
 			break;
 		case SORT_TYPE.OLD:
 			ret.Sort ( delegate(auctionWinHistory a, auctionWinHistory b)
 				{
 					// Oldest win first.
-					return (int)(a.winDt - b.winDt);
+					return a.winDt.CompareTo(b.winDt);
 				});
 			break;
 		case SORT_TYPE.LOW:

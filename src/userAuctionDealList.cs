@@ -32,7 +32,7 @@ public class userAuctionDealList : JSonBasedList<userAuctionDeal> {
 		case SORT_TYPE.NEW: // 新着順
 			// Newest dt comes first.
 			list.Sort( (a,b) => {
-					return (int)( b.dt - a.dt );
+					return b.dt.CompareTo( a.dt );
 				} );
 			break;
 		case SORT_TYPE.EXHIBITION: // 出品中
@@ -45,7 +45,7 @@ public class userAuctionDealList : JSonBasedList<userAuctionDeal> {
 					int sa = (a.type - 3 + 3) % 3;
 					int sb = (b.type - 3 + 3) % 3;
 					value = sa - sb;
-					return value == 0 ? (int)( b.dt - a.dt ) : value;
+					return value == 0 ? b.dt.CompareTo( a.dt ) : value;
 				} );
 			break;
 		case SORT_TYPE.EXHIBIT_HIST: // 出品履歴順
@@ -58,7 +58,7 @@ public class userAuctionDealList : JSonBasedList<userAuctionDeal> {
 					int sa = (a.type - 1 + 3) % 3;
 					int sb = (b.type - 1 + 3) % 3;
 					value = sa - sb;
-					return value == 0 ? (int)( b.dt - a.dt ) : value;
+					return value == 0 ? b.dt.CompareTo( a.dt ) : value;
 				} );
 			break;
 		case SORT_TYPE.BID_HIST: // 入札履歴順
@@ -71,7 +71,7 @@ public class userAuctionDealList : JSonBasedList<userAuctionDeal> {
 					int sa = (a.type - 2 + 3) % 3;
 					int sb = (b.type - 2 + 3) % 3;
 					value = sa - sb;
-					return value == 0 ? (int)( b.dt - a.dt ) : value;
+					return value == 0 ? b.dt.CompareTo( a.dt ) : value;
 				} );
 			break;
 		}
