@@ -149,11 +149,12 @@ public class DialogNetError : MonoBehaviour
     }
 
 	/// <summary>
-	/// Cancel leaves by going to title without calling onFinish.
+	/// Cancel closes the dialog and leaves by going to title without calling onFinish.
 	/// </summary>
 	public void OnCancel()
 	{
 		AudioManager.Instance.PlayButtonSE();
+        MenuPopup.Instance.Close(gameObject);
         LoadTitle();
     }
 
