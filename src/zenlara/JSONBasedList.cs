@@ -33,15 +33,17 @@ namespace zenlara {
 					}
 					
 					if ( joList!=null && joList.IsArray ){
-						// Old items are cleared only once an array is found, so a failed parse
+						// Old items are replaced only once every item has parsed, so a failed parse
 						// keeps the previous contents.
-						this.Clear();
+						List<_Type> items = new List<_Type>();
 						_Type tmp;
 						for ( int i=0;i<joList.Count;i++ ){
 							tmp = new _Type(); 
 							tmp.ParseJSON( joList[i] );
-							this.Add( tmp );
+							items.Add( tmp );
 						}
+						this.Clear();
+						this.AddRange( items );
 						return true;
 					}
 					
