@@ -148,7 +148,8 @@ public class DebugAPI : MonoBehaviour
 		www.setEntity(eb);
 		// Timeout is in seconds; on expiry OnDisposed reports it.
 		www.Timeout = 5.0f;
-		www.OnDone		= OnDone;
+		zenlara.protocol.Protocol sent = api;
+		www.OnDone		= delegate( WWW w ){ OnDone( w, sent ); };
 		www.OnFail		= OnFail;
 		www.OnDisposed	= OnDisposed;
 		www.Request();
@@ -170,9 +171,9 @@ public class DebugAPI : MonoBehaviour
 	/// <summary>
 	/// Each assignment to result.text replaces the one before it, so only the output written after
 	/// the "PARSE JSON" header stays visible. DebugString collects URL, request and result for the
-	/// log file.
+	/// log file. api is the protocol that sent the request, whatever the dropdown shows now.
 	/// </summary>
-	private void OnDone( WWW www )
+	private void OnDone( WWW www, zenlara.protocol.Protocol api )
 	{
 		string DebugString = url;
 		result.text = "=== WWW RAW TEXT ===\n";
