@@ -67,8 +67,11 @@ public class MenuFriendSearch : MonoBehaviour
 		int no;
 		if (userid.Length > 0) {
 			// Parsing the ID as a number and reformatting with D9 pads it with zeros, for example
-			// "123" becomes "000000123", and empty input becomes "000000000".
-			no = int.Parse (userid);
+			// "123" becomes "000000123", and empty input becomes "000000000". Input that is no
+			// number is left as typed.
+			if (!int.TryParse (userid, out no)) {
+				return;
+			}
 		} else {
 			no = 0;
 		}
