@@ -1535,8 +1535,8 @@ public class GameSceneController : MonoBehaviour
 			delegate()
 			{
 				// The friend dialog is used only when a partner was selected and the server
-				// response allows a request; the response must be non-null here.
-				if( GameData.Instance.selectedPartner != null && endRunGameResponse.canApplyFriend )
+				// response allows a request; without a response (no server session) it is skipped.
+				if( GameData.Instance.selectedPartner != null && endRunGameResponse != null && endRunGameResponse.canApplyFriend )
 				{
 					inGameFriend.SetData( GameData.Instance.selectedPartner,
 						delegate()

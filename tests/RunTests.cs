@@ -122,6 +122,27 @@ public class RunTests : GameTest
 		Assert.Equal(11, User(Main1)["userData"].I("rank"));
 	}
 
+	// J48 without a server session: the event scene loads the run (no beginRunGame, so transaction id
+	// 0) with a partner chosen; the clear sends no result, and OK on the result goes back to the menu.
+	[Fact]
+	public void RunWithoutTransactionLeavesFromTheResult()
+	{
+		Menu();
+		GameData data = GameData.Instance;
+		data.selectedQuest = MasterData.Instance.mstQuestList.FindByQuestId(1);
+		data.selectedCharactor = data._userInfo.userCharacterList.FindBySerialNo(data._userData.characterSerialNo);
+		data.selectedPartner = data._userInfo.stagePartnerList.Find(p => p.partnerUserId == Friend2);
+		Scenes.eventScripts = new[] { "<LOADLEVEL=GAME>" };
+		Host.LoadScene("event");
+		Until(() => Game != null && Game.phase == PHASE.PLAY);
+		GameSceneController game = Game;
+		Steer(() => Lane(game.animal.charactor), () => game.winCount == 3);
+		Until(() => game.inGameResult.buttonOK.gameObject.activeInHierarchy);
+		Assert.Equal(0, Sent("endRunGame"));
+		game.inGameResult.OnOK();
+		Until(() => Host.loadedScene == "menu");
+	}
+
 	// J42/J45: course events on quest 2. The animal jumps as it crosses its jump line; a jump inside
 	// a trick area counts a trick when the area is left; a jump event makes the runner jump with the
 	// event's power.
