@@ -1206,28 +1206,28 @@ public class GameSceneController : MonoBehaviour
 						else
 						{
 							// 取得回数が越えているのでループさせる
+							int cnt = info.count;
 							for(int i=0;i<100;i++)
 							{
 								// Cycles the reward index through 1..len once the defeat count
 								// passes the list length, e.g. len 3 and count 5 gives c = (4 % 3)
 								// + 1 = 2, so counts 4, 5, 6 map back to rewards 1, 2, 3.
-								int c = ((info.count - 1) % len) + 1;
+								int c = ((cnt - 1) % len) + 1;
 								rewardWinMonster.reward v = monster.rewardList.Find(delegate(rewardWinMonster.reward o)
 									{
 										return ( o.cnt == c );
 									});
 								// Past the list length only a reward without an item drop is
-								// accepted; any other entry advances the stored count and tries
-								// the next slot, for at most 100 tries.
+								// accepted; any other entry moves on to the next slot, for at most
+								// 100 tries.
 								if(v != null && v.dropItemEffect == 0)
 								{
 									itm = v;
 									break;
 								}
-								// This raises the stored defeat count itself, so later defeats,
-								// the clear check against clearParam1 and the count sent with the
-								// result all include the skipped slots.
-								info.count++; // 無効報酬が有る場合はポイントを進める
+								// Only the slot moves on; the stored defeat count, the clear check
+								// and the count sent with the result stay at the real defeats.
+								cnt++; // 無効報酬が有る場合はポイントを進める
 							}
 						}
 					}
@@ -1246,8 +1246,7 @@ public class GameSceneController : MonoBehaviour
 
 		if (this.mstQuest != null && this.mstQuest.clearConditionType == mstQuest.CLEAR_CONDITION_TYPE.DEFEAT_MONSTER && monsterId == this.mstQuest.clearParam2)
 		{
-			// Progress follows the defeat count of the target monster only, including any reward
-			// slots skipped above.
+			// Progress follows the defeat count of the target monster only.
 			winCount = info.count;
 			if (info.count >= mstQuest.clearParam1)
 			{

@@ -294,6 +294,26 @@ public class RunTests : GameTest
 		Assert.InRange(player.GetMileage(), 645f, 655f);
 	}
 
+	// J48: past the end of a monster's reward list its rewards cycle, skipping those that drop an item;
+	// a skipped slot is no defeat. With the slime's rewards [drop, magic], three slimes beaten count 3.
+	[Fact]
+	public void SlimeRewardsCycleWithoutCountingSkippedSlots()
+	{
+		lock (server.Sync) server.Data.A("questRewardList").Find("questId", 3).A("rewardWinMonsterList").Find("monsterId", 920001)["rewardList"] = new JsonArray(
+			new JsonObject { ["cnt"] = 1, ["magicPowerEffect"] = 1, ["dropItemEffect"] = 1, ["magicPower"] = 20 },
+			new JsonObject { ["cnt"] = 2, ["magicPowerEffect"] = 1, ["dropItemEffect"] = 0, ["magicPower"] = 20 });
+		GameSceneController game = StartRun(3);
+		Transform course = game.quest.transform.Find("Course");
+		for (int i = 0; i < 3; i++) {
+			MonsterBase slime = course.Find("Slime" + i).GetComponent<MonsterBase>();
+			Steer(() => Lane(slime), () => Ahead(slime) < 3f);
+			Tap();
+			Until(() => slime.isDead);
+		}
+		Assert.Equal(3 * 20, game.winMagicPower);
+		Assert.Equal("3 / 5", game.inGameUI.text_target.text);
+	}
+
 	// J46: pause stops the run; continue resumes it after the 3 s countdown; retire (confirmed) sends
 	// retireRunGame, which closes the run on the server, and goes back to the menu.
 	[Fact]
