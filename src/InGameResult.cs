@@ -185,8 +185,8 @@ public class InGameResult : MonoBehaviour
 			{
 				// コンプリートNEWがあればコンプリートさせる
 				phase = PHASE.WAIT_OK;
-				// Without a completion bonus the phase stays WAIT_OK and the OK button appears on
-				// the next step.
+				// Without a completion bonus the phase stays WAIT_OK and the OK and score-detail
+				// buttons appear on the next step.
 				if(isComplete)
 				{
 					phase = PHASE.HALT;
@@ -199,6 +199,7 @@ public class InGameResult : MonoBehaviour
 			break;
 			case PHASE.WAIT_OK:
 			{
+				buttonScore.gameObject.SetActive(true);
 				buttonOK.gameObject.SetActive(true);
 			}
 			break;

@@ -50,6 +50,12 @@ public class RunTests : GameTest
 		Assert.True(result.I("time") > 0);
 		Assert.Equal(scored.I("score").ToString("#,0"), game.inGameResult.text_score.text);
 		Assert.Equal(scored.I("winExp").ToString("#,0"), game.inGameResult.text_exp.text);
+		// Beside OK, the score detail shows the server's bonuses.
+		Assert.True(game.inGameResult.buttonScore.gameObject.activeInHierarchy);
+		game.inGameResult.OnScoreDetail();
+		InGameScore detail = Find<InGameScore>();
+		Assert.Equal(scored.I("touchBonus").ToString("#,0"), detail.textTouchBonus.text);
+		detail.OnOK();
 		// The tutorial dialog halts the phases until it is closed; the result screen halts them too.
 		Assert.Equal(new[] { PHASE.INITIALIZE_SYSTEM, PHASE.INITIALIZE_QUEST, PHASE.INTRO, PHASE.TUTORIAL, PHASE.HALT,
 			PHASE.START, PHASE.PLAY, PHASE.RESULT, PHASE.HALT }, phases.ToArray());
