@@ -53,11 +53,10 @@ public class InGameQuest : MonoBehaviour {
 		// マスターデータ取得
 		mstQuestList questList = MasterData.Instance.mstQuestList;
 		userStageQuestList userQuestList = GameData.Instance._userInfo.userStageQuestList;
-        // This sorts the user's own list in place and runs before the null check below, so a null
-        // list throws here.
-        userQuestList.Sort((userStageQuest a, userStageQuest b) => { return b.questId - a.questId; });
 
 		if (userQuestList != null && questList != null) {
+			// This sorts the user's own list in place, highest questId first.
+			userQuestList.Sort((userStageQuest a, userStageQuest b) => { return b.questId - a.questId; });
 			foreach (userStageQuest userQuest in userQuestList) {
 				int questId = userQuest.questId;
 
