@@ -53,6 +53,12 @@ public class RunTests : GameTest
 		Assert.True(result.I("time") > 0);
 		Assert.Equal(scored.I("score").ToString("#,0"), game.inGameResult.text_score.text);
 		Assert.Equal(scored.I("winExp").ToString("#,0"), game.inGameResult.text_exp.text);
+		// Beside OK, the score detail shows the server's bonuses.
+		Assert.True(game.inGameResult.buttonScore.gameObject.activeInHierarchy);
+		game.inGameResult.OnScoreDetail();
+		InGameScore detail = Find<InGameScore>();
+		Assert.Equal(scored.I("touchBonus").ToString("#,0"), detail.textTouchBonus.text);
+		detail.OnOK();
 		// The tutorial dialog halts the phases until it is closed; the result screen halts them too.
 		Assert.Equal(new[] { PHASE.INITIALIZE_SYSTEM, PHASE.INITIALIZE_QUEST, PHASE.INTRO, PHASE.TUTORIAL, PHASE.HALT,
 			PHASE.START, PHASE.PLAY, PHASE.RESULT, PHASE.HALT }, phases.ToArray());
@@ -123,6 +129,27 @@ public class RunTests : GameTest
 		game.inGameFriend.OnOK();
 		Until(() => Host.loadedScene == "menu");
 		Assert.Equal(11, User(Main1)["userData"].I("rank"));
+	}
+
+	// J48 without a server session: the event scene loads the run (no beginRunGame, so transaction id
+	// 0) with a partner chosen; the clear sends no result, and OK on the result goes back to the menu.
+	[Fact]
+	public void RunWithoutTransactionLeavesFromTheResult()
+	{
+		Menu();
+		GameData data = GameData.Instance;
+		data.selectedQuest = MasterData.Instance.mstQuestList.FindByQuestId(1);
+		data.selectedCharactor = data._userInfo.userCharacterList.FindBySerialNo(data._userData.characterSerialNo);
+		data.selectedPartner = data._userInfo.stagePartnerList.Find(p => p.partnerUserId == Friend2);
+		Scenes.eventScripts = new[] { "<LOADLEVEL=GAME>" };
+		Host.LoadScene("event");
+		Until(() => Game != null && Game.phase == PHASE.PLAY);
+		GameSceneController game = Game;
+		Steer(() => Lane(game.animal.charactor), () => game.winCount == 3);
+		Until(() => game.inGameResult.buttonOK.gameObject.activeInHierarchy);
+		Assert.Equal(0, Sent("endRunGame"));
+		game.inGameResult.OnOK();
+		Until(() => Host.loadedScene == "menu");
 	}
 
 	// J42/J45: course events on quest 2. The animal jumps as it crosses its jump line; a jump inside
@@ -274,6 +301,26 @@ public class RunTests : GameTest
 		Spline second = game.quest.transform.Find("Course2").GetComponent<Spline>();
 		Until(() => player.spline == second);
 		Assert.InRange(player.GetMileage(), 645f, 655f);
+	}
+
+	// J48: past the end of a monster's reward list its rewards cycle, skipping those that drop an item;
+	// a skipped slot is no defeat. With the slime's rewards [drop, magic], three slimes beaten count 3.
+	[Fact]
+	public void SlimeRewardsCycleWithoutCountingSkippedSlots()
+	{
+		lock (server.Sync) server.Data.A("questRewardList").Find("questId", 3).A("rewardWinMonsterList").Find("monsterId", 920001)["rewardList"] = new JsonArray(
+			new JsonObject { ["cnt"] = 1, ["magicPowerEffect"] = 1, ["dropItemEffect"] = 1, ["magicPower"] = 20 },
+			new JsonObject { ["cnt"] = 2, ["magicPowerEffect"] = 1, ["dropItemEffect"] = 0, ["magicPower"] = 20 });
+		GameSceneController game = StartRun(3);
+		Transform course = game.quest.transform.Find("Course");
+		for (int i = 0; i < 3; i++) {
+			MonsterBase slime = course.Find("Slime" + i).GetComponent<MonsterBase>();
+			Steer(() => Lane(slime), () => Ahead(slime) < 3f);
+			Tap();
+			Until(() => slime.isDead);
+		}
+		Assert.Equal(3 * 20, game.winMagicPower);
+		Assert.Equal("3 / 5", game.inGameUI.text_target.text);
 	}
 
 	// J46: pause stops the run; continue resumes it after the 3 s countdown; retire (confirmed) sends
