@@ -136,10 +136,9 @@ public class MenuGameSelect : MonoBehaviour
             int cnt = 0;
             gameData.selectedPartner = null;
             stagePartnerList list = GameData.Instance._userInfo.stagePartnerList;
-			if (list != null)
+			if (list != null && list.Count > 0)
 			{
-				// The first partner is preselected; an empty list would fail here because the
-				// index 0 is read before the loop.
+				// The first partner is preselected; an empty list leaves no partner selected.
 				gameData.selectedPartner = list[currentFriendIndex];
 				foreach (stagePartner partner in list)
 				{

@@ -101,6 +101,23 @@ public class PrerunTests : GameTest
 		lock (server.Sync) Assert.Equal(95 - 5, UserData().I("actionPoint"));
 	}
 
+	// No other player has a character, so the partner list comes empty: the page still opens, and
+	// Start sends the run with no partner.
+	[Fact]
+	public void EmptyPartnerListOpensThePageAndStartsWithoutPartner()
+	{
+		Prepare(u => u.A("userCharacterList").Clear(), Friend2);
+		MenuGameSelect page = Open(Menu(), 3);
+		Assert.Empty(GameData.Instance._userInfo.stagePartnerList);
+		Assert.Equal("スライム退治", page.textQuestName.text);
+		page.OnPlay();
+		Host.Frame();
+		Assert.Null(GameData.Instance.selectedPartner);
+		page.OnStart();
+		Until(() => Host.loadedScene == "game");
+		Assert.Null(Request("beginRunGame")["stagePartner"]);
+	}
+
 	// AP short with magic crystals: the cost shows red, Start asks to recover AP and sends
 	// recoverActionPoint instead of the run; the recovered AP turns the cost back.
 	[Fact]
