@@ -305,9 +305,9 @@ public class MenuGameSelect : MonoBehaviour
         GameData gameData = GameData.Instance;
         if (gameData != null)
         {
-            // Pressing play commits the staged character locally before moving to the partner
-            // page.
-            gameData.selectedCharactorSno = gameData._userData.characterSerialNo = changedCharacterSerialNo;
+            // Pressing play stages the character for the run; the saved one changes only through
+            // the change request on leaving.
+            gameData.selectedCharactorSno = changedCharacterSerialNo;
         }
         ShowSelectFriendPage();
     }

@@ -83,6 +83,26 @@ public class PrerunTests : GameTest
 		Assert.False(data.isTutorial);
 	}
 
+	// J12: the arrow stages the second character and Play opens the partner page; backing out to
+	// the item page and home sends changeCharacter, so the server keeps the character chosen.
+	[Fact]
+	public void CharacterChosenBeforePlayIsSavedOnBackingOut()
+	{
+		Prepare(u => u.A("userCharacterList").Add(new JsonObject {
+			["characterSerialNo"] = 1002, ["characterId"] = 310002, ["characterLevel"] = 3, ["setCostumeList"] = new JsonArray(2004, 2005, 2006), ["isNew"] = false,
+		}));
+		MenuSceneController menu = Menu();
+		MenuGameSelect page = Open(menu, 3);
+		page.OnRightArrow();
+		page.OnPlay();
+		page.OnBackSelectItem();
+		page.OnBackHome();
+		Until(() => Sent("changeCharacter") == 1 && !Indicator.Instance.show);
+		Assert.Equal(1002, Request("changeCharacter").L("characterSerialNo"));
+		lock (server.Sync) Assert.Equal(1002, UserData().L("characterSerialNo"));
+		Assert.Equal(MenuSceneController.SCENE.HOME, menu.activeScene);
+	}
+
 	// J12: while quest 2 is not cleared, Play starts its tutorial run at once: no partner page, no
 	// partner and no boosters.
 	[Fact]
