@@ -78,8 +78,10 @@ public class MenuCharactorCostumeSet : MonoBehaviour
 
 	private void UpdateOne(AuctionItem auctionItem, userCostume costume)
 	{
-		// A serial with no matching costume leaves that slot's previous view and long-tap handler
-		// in place.
+		// A serial with no matching costume (an empty slot) hides that slot.
+		if (auctionItem != null && costume == null) {
+			auctionItem.gameObject.SetActive (false);
+		}
 		if (auctionItem != null && costume != null) {
 			auctionItem.SetData (costume.costumeId, costume.plus, false,false,false,false,false);
 			auctionItem.UpdateView ();

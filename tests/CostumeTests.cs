@@ -132,12 +132,15 @@ public class CostumeTests : GameTest
 		Assert.Equal("カイ", chr.status.textCharStatusName.text);
 		Assert.Equal("3", chr.status.textCharStatusLevelNum.text);
 		Assert.Equal(210002, ((AuctionItem)Kit.Get(chr.costumeSet, "CostumeItemHead")).costumeId);
+		// Its tops slot is empty: the first character's tops are no longer shown there.
+		Assert.False(((AuctionItem)Kit.Get(chr.costumeSet, "CostumeItemTops")).gameObject.activeSelf);
 		Assert.False(Item(list, 2009).isDisable);
 		Assert.True(Item(list, 2001).isDisable);
 		chr.OnRightArrow();
 		Idle();
 		Assert.Equal("1 / 2", chr.textPage.text);
 		Assert.Equal("リナ", chr.status.textCharStatusName.text);
+		Assert.True(((AuctionItem)Kit.Get(chr.costumeSet, "CostumeItemTops")).gameObject.activeSelf);
 		NoErrors();
 	}
 
