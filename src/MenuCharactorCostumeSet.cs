@@ -131,6 +131,7 @@ public class MenuCharactorCostumeSet : MonoBehaviour
 			auctionItem.SetData (costumeId, plus, false, false, false, false, false);
 			auctionItem.UpdateView ();
 			auctionItem.gameObject.SetActive (true);
+			auctionItem.onLongtap = null;
 		}
 	}
 

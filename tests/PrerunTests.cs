@@ -60,6 +60,9 @@ public class PrerunTests : GameTest
 		Host.Frame();
 		Assert.Equal(passerby, GameData.Instance.selectedPartner.partnerUserId);
 		Assert.Equal("リナ", Status(page).textCharStatusName.text);
+		// A long tap on a partner's worn slot opens no detail (not the own costume shown before).
+		((AuctionItem)Kit.Get(page.nodeMenuCharactorCostumeSet.GetComponentInChildren<MenuCharactorCostumeSet>(), "CostumeItemHead")).OnLongTap();
+		Assert.Null(Find<CharacterCostumeDetail>());
 
 		page.OnStart();
 		Until(() => Host.loadedScene == "game");
