@@ -34,10 +34,11 @@ public class StageSelectArea : MonoBehaviour
 		if(animator != null){
 			mstArea mst = MasterData.Instance.mstAreaList.FindById(worldId,areaId);
 			if(mst != null){
-				animator.SetBool("in", true);
 				textAreaName.text = mst.areaName;
 				bShow = true;
 				this.gameObject.SetActive(bShow);
+				// Set after activating, since activation resets the animator's parameters.
+				animator.SetBool("in", true);
 			}
 		}
 	}

@@ -76,6 +76,8 @@ public class MenuJobsTests : GameTest
 		Assert.Equal("ステージ1", piece.textStageName.text);
 		Assert.True(map.stageSelectArea.gameObject.activeSelf);
 		Assert.Equal("森の入口", map.stageSelectArea.textAreaName.text);
+		// The banner plays its show animation.
+		Assert.Equal(Animator.StringToHash("Base Layer.show"), map.stageSelectArea.GetComponent<Animator>().GetCurrentAnimatorStateInfo(0).fullPathHash);
 		Assert.False(map.stageSelectArrow.buttonPrev.interactable);
 		Assert.False(map.stageSelectArrow.buttonNext.interactable);
 

@@ -91,8 +91,9 @@ namespace UnityEngine
 		internal StateDef Find(string path) { return states.Find(s => s.path == path); }
 	}
 
-	// Keeps its parameters; the state it reports is its controller's (run once a frame after Update)
-	// or the one the host set (Host.SetAnimatorState).
+	// Keeps its parameters while active (activation resets them and the state, as Unity's does); the
+	// state it reports is its controller's (run once a frame after Update) or the one the host set
+	// (Host.SetAnimatorState).
 	public class Animator : Behaviour
 	{
 		readonly Dictionary<string, object> parameters = new Dictionary<string, object>();
@@ -103,7 +104,7 @@ namespace UnityEngine
 		RuntimeAnimatorController.StateDef current;
 		float stateTime;
 
-		internal override void OnEngineActivated() { initialized = true; }
+		internal override void OnEngineActivated() { initialized = true; parameters.Clear(); current = null; }
 		internal void SetState(int layer, AnimatorStateInfo info) { states[layer] = info; }
 
 		public RuntimeAnimatorController runtimeAnimatorController {
