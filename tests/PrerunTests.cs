@@ -60,6 +60,9 @@ public class PrerunTests : GameTest
 		Host.Frame();
 		Assert.Equal(passerby, GameData.Instance.selectedPartner.partnerUserId);
 		Assert.Equal("リナ", Status(page).textCharStatusName.text);
+		// A long tap on a partner's worn slot opens no detail (not the own costume shown before).
+		((AuctionItem)Kit.Get(page.nodeMenuCharactorCostumeSet.GetComponentInChildren<MenuCharactorCostumeSet>(), "CostumeItemHead")).OnLongTap();
+		Assert.Null(Find<CharacterCostumeDetail>());
 
 		page.OnStart();
 		Until(() => Host.loadedScene == "game");
@@ -83,6 +86,26 @@ public class PrerunTests : GameTest
 		Assert.False(data.isTutorial);
 	}
 
+	// J12: the arrow stages the second character and Play opens the partner page; backing out to
+	// the item page and home sends changeCharacter, so the server keeps the character chosen.
+	[Fact]
+	public void CharacterChosenBeforePlayIsSavedOnBackingOut()
+	{
+		Prepare(u => u.A("userCharacterList").Add(new JsonObject {
+			["characterSerialNo"] = 1002, ["characterId"] = 310002, ["characterLevel"] = 3, ["setCostumeList"] = new JsonArray(2004, 2005, 2006), ["isNew"] = false,
+		}));
+		MenuSceneController menu = Menu();
+		MenuGameSelect page = Open(menu, 3);
+		page.OnRightArrow();
+		page.OnPlay();
+		page.OnBackSelectItem();
+		page.OnBackHome();
+		Until(() => Sent("changeCharacter") == 1 && !Indicator.Instance.show);
+		Assert.Equal(1002, Request("changeCharacter").L("characterSerialNo"));
+		lock (server.Sync) Assert.Equal(1002, UserData().L("characterSerialNo"));
+		Assert.Equal(MenuSceneController.SCENE.HOME, menu.activeScene);
+	}
+
 	// J12: while quest 2 is not cleared, Play starts its tutorial run at once: no partner page, no
 	// partner and no boosters.
 	[Fact]
@@ -99,6 +122,23 @@ public class PrerunTests : GameTest
 		Assert.Null(begin["stagePartner"]);
 		Assert.True(GameData.Instance.isTutorial);
 		lock (server.Sync) Assert.Equal(95 - 5, UserData().I("actionPoint"));
+	}
+
+	// No other player has a character, so the partner list comes empty: the page still opens, and
+	// Start sends the run with no partner.
+	[Fact]
+	public void EmptyPartnerListOpensThePageAndStartsWithoutPartner()
+	{
+		Prepare(u => u.A("userCharacterList").Clear(), Friend2);
+		MenuGameSelect page = Open(Menu(), 3);
+		Assert.Empty(GameData.Instance._userInfo.stagePartnerList);
+		Assert.Equal("スライム退治", page.textQuestName.text);
+		page.OnPlay();
+		Host.Frame();
+		Assert.Null(GameData.Instance.selectedPartner);
+		page.OnStart();
+		Until(() => Host.loadedScene == "game");
+		Assert.Null(Request("beginRunGame")["stagePartner"]);
 	}
 
 	// AP short with magic crystals: the cost shows red, Start asks to recover AP and sends
