@@ -125,7 +125,7 @@ public class DebugAPI : MonoBehaviour
 
 	public void OnRequest()
 	{
-		url = "http://" + servername + "/rqn/" + api.name + ".rqn";
+		url = "https://" + servername + "/rqn/" + api.name + ".rqn";
 		request.text = url;
 		result.text = string.Empty;
 

@@ -36,10 +36,11 @@ public class DebugTests : GameTest
 		Assert.Equal(41, api.APISelect.options.Count);
 
 		string shown = Request(api, "login");
-		Assert.StartsWith("http://" + server.Address + "/rqn/login.rqn", api.request.text);
+		Assert.StartsWith("https://" + server.Address + "/rqn/login.rqn", api.request.text);
 		Assert.Contains("--- login ---\nresultType = 0\n", shown);
 		Assert.Contains("token = " + User("100000001")["token"], shown);
 		Assert.Equal("100000001", (string)server.Requests.Last(r => r.name == "login").request["userId"]);
+		Assert.True(server.Requests.Last(r => r.name == "login").secure);
 
 		shown = Request(api, "getMasterData");
 		Assert.Equal("all", (string)server.Requests.Last(r => r.name == "getMasterData").request["tableNames"]);
