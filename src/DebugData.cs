@@ -224,14 +224,16 @@ public class DebugData : MonoBehaviour
 				}
 				break;
 			case TYPE.userPresentBoxList:
-				// Unlike the lists above, these two are not null-checked; a null value throws
-				// here.
 				t = string.Empty;
-				t += GameData.Instance._userPresentBoxList.ToString();
+				if ( GameData.Instance._userPresentBoxList != null ){
+					t += GameData.Instance._userPresentBoxList.ToString();
+				}
 				break;
 			case TYPE.userData:
 				t = string.Empty;
-				t = GameData.Instance._userData.ToString();
+				if ( GameData.Instance._userData != null ){
+					t = GameData.Instance._userData.ToString();
+				}
 				break;
 			case TYPE.masterVerList:
 				// Prints one "tableName=version" line per master table, in list order.
