@@ -121,7 +121,7 @@ public class ObjectGenerator : MonoBehaviour
 			}
 		}
 		
-		if (instance != null && enableDisapeear)
+		if (instance != null && enableDisapeear && player != null)
 		{
 			// This is the generator's depth in the player's local space, which turns negative once
 			// the player has gone past it.
