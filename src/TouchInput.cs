@@ -45,6 +45,7 @@ public class TouchInput : MonoBehaviour, IPointerDownHandler, IPointerUpHandler,
     void Start ()
     {
         pointerId = INVALID_POINTOR_ID;
+        draggingId = INVALID_POINTOR_ID;
     }
     
     Vector2 pointorPos;
@@ -140,10 +141,11 @@ public class TouchInput : MonoBehaviour, IPointerDownHandler, IPointerUpHandler,
 
     public void OnBeginDrag(PointerEventData eventData)
     {
-        if(pointerId == eventData.pointerId)
+        if(pointerId == eventData.pointerId && !isLongtap)
         {
-            // draggingId is copied before CancelTap resets pointerId. Starting a drag cancels any
-            // tap or long tap, so the later pointer-up is ignored.
+            // draggingId is copied before CancelTap resets pointerId. Starting a drag cancels the
+            // tap, so the later pointer-up is ignored; a press already held as a long tap is not
+            // dragged and ends with onLongtapEnd on pointer-up.
             draggingId = pointerId;
             CancelTap();
 

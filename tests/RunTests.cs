@@ -229,6 +229,26 @@ public class RunTests : GameTest
 		Assert.Equal(0, player.currentPlayer);
 	}
 
+	// J42: a press held into a long tap stays one: dragging it afterwards flicks nothing, and its
+	// release ends the boost.
+	[Fact]
+	public void LongTapThenDragStaysALongTap()
+	{
+		GameSceneController game = StartRun(2);
+		TouchInput input = Find<TouchInput>();
+		PointerEventData e = Pointer();
+		input.OnPointerDown(e);
+		Until(() => game.player.activeAutoMagic410000);
+		input.OnBeginDrag(e);
+		e.position = new Vector2(360f, 740f);
+		input.OnDrag(e);
+		input.OnEndDrag(e);
+		input.OnPointerUp(e);
+		Host.Frame();
+		Assert.False(game.player.activeAutoMagic410000);
+		Assert.False(game.player.currentPlayerAction.IsJumping());
+	}
+
 	// J45: quest 3's course objects act on the runner who plays through them: the speed-up pad (a dash
 	// past full speed), the jump pad (a jump of its power, its floor standing in), the key items in the
 	// left lane (the slimes passed by), the dirt (slower going), the slime that comes out as the runner
