@@ -160,9 +160,10 @@ public class AnimalAction : CharactorAction
 			this.col.center = this.orgColCenter;
 		}
 		
-		// Counts as grounded when any floorMask collider lies within 1 unit of the rigidbody.
+		// Counts as grounded when any floorMask collider lies within 1 unit of the rigidbody and it
+		// is not rising from a jump, so the steps right after a take-off are not taken for a landing.
 		Collider[] hitColliders = Physics.OverlapSphere (this.rigidbody.transform.position, 1.0f, (int)floorMask);
-		bool isHit = hitColliders.Length > 0;
+		bool isHit = hitColliders.Length > 0 && !(this.isJumping && this.rigidbody.velocity.y > 0f);
 		this.animator.SetBool("Grounded_bool", isHit);
 		if (!isGround && isHit) {
 			this.isJumping = false;

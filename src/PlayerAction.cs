@@ -315,9 +315,10 @@ public class PlayerAction : CharactorAction
 		//	check ground
 		//-------------------------------------------------------
 		bool wasOnGround = animator.GetBool("Grounded_bool");
-		// Grounded means any floorMask collider within 1 unit of the rigidbody's position.
+		// Grounded means any floorMask collider within 1 unit of the rigidbody's position while it
+		// is not rising from a jump, so the steps right after a take-off are not taken for a landing.
 		Collider[] overlaps = Physics.OverlapSphere(rigidbody.transform.position, 1.0f, floorMask);
-		bool isOnGround = overlaps.Length > 0 ? true : false;
+		bool isOnGround = overlaps.Length > 0 && !(isJumping && rigidbody.velocity.y > 0f) ? true : false;
 		animator.SetBool("Grounded_bool", isOnGround);
 		// Landing sound only on the false to true transition.
 		if(!wasOnGround && isOnGround) PlayInGameSE(seLanding);

@@ -134,6 +134,10 @@ public class RunTests : GameTest
 		Until(() => animal.velocity.y > 0f);
 		Assert.Equal(course.Find("AnimalJump").GetComponent<CourseEventAnimalJump>().jumpPower, animal.velocity.y);
 		Assert.InRange(game.animal.GetMileage(), 60f, 61f);
+		// Steps later it still rises: in the air, not landed.
+		Host.RunFrames(5);
+		Assert.True(game.animal.charactor.IsJumping());
+		Assert.False(game.animal.charactor.IsOnGround());
 
 		Until(() => Ahead(course.Find("TrickArea")) < 0f);
 		FlickUp();
@@ -218,13 +222,16 @@ public class RunTests : GameTest
 		game.inGameUI.OnSwitchPlayer();
 		Assert.Equal(1, player.currentPlayer);
 
-		// Off the ground for the step after a jump's push; back on it, the own character comes back.
+		// Off the ground while a jump rises; back on it, the own character comes back.
 		Host.RunFrames(30);
 		FlickUp();
 		Host.Frame();
 		game.inGameUI.OnSwitchPlayer();
 		Assert.Equal(1, player.currentPlayer);
-		Host.Frame();
+		Host.RunFrames(5);
+		game.inGameUI.OnSwitchPlayer();
+		Assert.Equal(1, player.currentPlayer);
+		Until(() => player.currentPlayerAction.IsOnGround());
 		game.inGameUI.OnSwitchPlayer();
 		Assert.Equal(0, player.currentPlayer);
 	}
