@@ -263,6 +263,11 @@ public class chr_customize_script : MonoBehaviour {
 			              obj => {
 				// The count goes down even on a failed load, so loaded cannot get stuck at false.
 				loadingCount--;
+				// A load overtaken by a later ID change is dropped, so it cannot replace the newer piece.
+				if(obj != null && ChrCustom_Table_Holder.Chr_Table_List.plyPresetList[index].ID != chrID) {
+					Destroy(obj);
+					obj = null;
+				}
                 if(obj != null) {
                 	// The old piece is unloaded only once a replacement has arrived, so a failed
                 	// load keeps the current one visible.
@@ -314,6 +319,10 @@ public class chr_customize_script : MonoBehaviour {
 			LoadCostume(headID, ChrCustom_Table_Holder.Chr_Table_List.costPresetList[index].headPathName,
 			            obj => {
 				loadingCount--;
+				if(obj != null && headID != currentHeadID) {
+					Destroy(obj);
+					obj = null;
+				}
 				if(obj != null) {
 					if(vis_HeadSkin != null) {
 						vis_HeadSkin.GetComponent<cosplay_script>().Unload();
@@ -341,6 +350,10 @@ public class chr_customize_script : MonoBehaviour {
 			LoadCostume(bodyID, ChrCustom_Table_Holder.Chr_Table_List.costPresetList[index].bodyPathName,
 			            obj => {
 				loadingCount--;
+				if(obj != null && bodyID != currentBodyID) {
+					Destroy(obj);
+					obj = null;
+				}
 				if(obj != null) {
 					if(vis_BodySkin != null) {
 						vis_BodySkin.GetComponent<cosplay_script>().Unload();
@@ -368,6 +381,10 @@ public class chr_customize_script : MonoBehaviour {
 			LoadCostume(legID, ChrCustom_Table_Holder.Chr_Table_List.costPresetList[index].legPathName,
 					obj => {
 				loadingCount--;
+				if(obj != null && legID != currentLegID) {
+					Destroy(obj);
+					obj = null;
+				}
 				if(obj != null) {
 					if(vis_LegSkin != null) {
 						vis_LegSkin.GetComponent<cosplay_script>().Unload();

@@ -1,5 +1,7 @@
 using System;
 using System.Linq;
+using System.Text.Json.Nodes;
+using GameServer;
 using UnityEngine;
 using UnityEngine.UI;
 using UnityEngine.EventSystems;
@@ -36,6 +38,31 @@ public class EventTests : GameTest
 		Host.Frame();
 		Assert.Equal(Animator.StringToHash("Base Layer.Menu_LevelUp"), body.GetCurrentAnimatorStateInfo(0).fullPathHash);
 		Assert.Contains(AudioManager.Instance.GetComponents<AudioSource>(), s => s.clip != null && s.clip.name == "vo_310000_17");
+	}
+
+	// J57: paging through the characters faster than their bundles download, the model shown is
+	// the last one paged to, though one paged past arrives after it.
+	[Fact]
+	public void MenuCharacterShowsTheLastOnePagedTo()
+	{
+		Prepare(u => {
+			u.A("userCharacterList").Add(new JsonObject {
+				["characterSerialNo"] = 1002, ["characterId"] = 310001, ["characterLevel"] = 1, ["setCostumeList"] = new JsonArray(2009, 2007, 2011), ["isNew"] = false,
+			});
+			u.A("userCharacterList").Add(new JsonObject {
+				["characterSerialNo"] = 1003, ["characterId"] = 310002, ["characterLevel"] = 1, ["setCostumeList"] = new JsonArray(2004, 2005, 2006), ["isNew"] = false,
+			});
+		});
+		MenuSceneController menu = Menu();
+		Until(() => menu.Charactor.customizerList.Any(c => c.chrID == "310000" && c.loaded && c.vis_LegSkin != null));
+		menu.menuheader.OnSideMenuCharactor();
+		Host.RunFrames(5);
+		for (int i = 0; i < 3; i++) menu.scene_charactor.OnRightArrow();
+		Until(() => AssetBundleManager.Instance.GetDownLoadQue().Count == 0 && menu.Charactor.customizerList.All(c => c.loaded));
+		chr_customize_script chr = menu.Charactor.customizerList.Single(c => c.chrID == "310000");
+		Assert.Equal(new[] { "chr_310000(Clone)", "cos_210001(Clone)", "cos_220001(Clone)", "cos_230001(Clone)" },
+			new[] { chr.vis_ChrSkin, chr.vis_HeadSkin, chr.vis_BodySkin, chr.vis_LegSkin }.Select(p => p.name));
+		Assert.Null(GameObject.Find("chr_310001(Clone)"));
 	}
 
 	// J49: the event scene runs the script its cuts hold (given as input): BGM plays, the text is typed
