@@ -565,7 +565,7 @@ public class Animal : CharactorBase
                 try
                 {
                     //1パス目:行動塊ごとに乱数計算
-                    List<AnimalParameter.ActionProb> table = (isLast) ? animalParameter.ActionProbNormalTable : animalParameter.ActionProbNormalTable;
+                    List<AnimalParameter.ActionProb> table = (isLast) ? animalParameter.ActionProbLastTable : animalParameter.ActionProbNormalTable;
                     if (table != null)
                     {
                         //1パス目:確率の合計を取る

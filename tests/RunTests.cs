@@ -207,6 +207,26 @@ public class RunTests : GameTest
 		Assert.InRange(Ahead(item), -1f, 1f);
 	}
 
+	// J43: on the last course before the quest's target (here a quest of one catch) the animal acts
+	// from its last-course table: given one that throws only items, no rock comes.
+	[Fact]
+	public void LastCourseAnimalActsFromItsLastTable()
+	{
+		lock (server.Sync) server.Master.A("mstQuestList").Find("questId", 2)["clearParam1"] = 1;
+		StartRun(2, null, course => course.transform.parent.GetComponent<QuestInfo>().prefabAnimal.animalParameter.ActionProbLastTable =
+			new List<AnimalParameter.ActionProb> { new AnimalParameter.ActionProb { actionId = 25, prob = 1 } });
+		Transform thrown = GameObject.Find("bulletCloningNode").transform;
+		bool rock = false, item = false;
+		float end = Time.time + 12f;
+		Until(() => {
+			rock |= thrown.GetComponentInChildren<BlockerBase>() != null;
+			item |= thrown.GetComponentsInChildren<ObjectBase>().Any(o => o.id == 710003);
+			return Time.time > end;
+		});
+		Assert.True(item);
+		Assert.False(rock);
+	}
+
 	// J42: the switch button brings the partner in while the runner is on the ground, not again within
 	// half a second, and not in the air.
 	[Fact]
