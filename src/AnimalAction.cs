@@ -36,6 +36,7 @@ public class AnimalAction : CharactorAction
 			this.orgColCenter = this.col.center;
 		}
 		this.animator = GetComponent<Animator>();
+		this.player = GameObject.FindObjectOfType<Player>();
 	}
 	/// <summary>
 	/// Returns false until the Animator is ready. Once it is, the animal starts grounded.
