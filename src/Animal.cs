@@ -700,7 +700,7 @@ public class Animal : CharactorBase
     }   
     void ThrowItem(ActionData.TARGET target, ActionData.WHERE where)
     {
-        if (animalParameter.ThrowMonsterProbTable != null)
+        if (animalParameter.ThrowStageItemProbTable != null)
         {
             //1パス目:確率の合計を取る
             int prob_sum = 0;
