@@ -206,7 +206,8 @@ public class Boss_910000 : CharactorBase
 			float speed = 5.0f / spline.Length;
 			if(demoPhase == DEMO_PHASE.END)
 			{
-				if(gameSceneController.winCount < gameSceneController.winTarget)
+				// winCount is raised only when END runs, so +1 counts this defeat, as at HIT.
+				if(gameSceneController.winCount + 1 < gameSceneController.winTarget)
 				{
 					// 逃げ
 					float distance = gameSceneController.GetDistance();
@@ -221,7 +222,7 @@ public class Boss_910000 : CharactorBase
 			}
 			
 			MoveOnSpline(speed, Time.deltaTime);
-			gameSceneController.player.MoveOnSpline(5.0f / spline.Length, Time.deltaTime);
+			gameSceneController.player.MoveOnSpline(5.0f / gameSceneController.player.spline.Length, Time.deltaTime);
 		}
 	}
 	#endregion
