@@ -177,10 +177,10 @@ public class AnimalAction : CharactorAction
 			forceJump = false;
 			if (this.rigidbody != null) {
 				// Zeroing first makes jump height independent of the current fall speed.
-				// VelocityChange ignores mass, so the upward speed becomes jumpPower × mass, e.g.
-				// 2.4 at mass 1.
+				// Impulse divides by mass, so the upward speed becomes jumpPower whatever the
+				// mass, e.g. 2.4.
 				this.rigidbody.velocity = Vector3.zero;
-				this.rigidbody.AddRelativeForce(Vector3.up * this.forceJumpPower * this.rigidbody.mass, ForceMode.VelocityChange);
+				this.rigidbody.AddRelativeForce(Vector3.up * this.forceJumpPower * this.rigidbody.mass, ForceMode.Impulse);
 				this.animator.SetTrigger ("Jumping_trigger");
 				this.animator.SetBool("Grounded_bool", false);
 				this.isJumping = true;

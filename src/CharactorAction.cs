@@ -179,9 +179,9 @@ public abstract class CharactorAction : MonoBehaviour
 
       var gforce = Physics.gravity;
       gforce *= rigidbody.mass;
-      // Gravity is scaled by mass and applied as an acceleration in local axes, so "down" follows
-      // the parent's orientation along the track.
-      rigidbody.AddRelativeForce (gforce, ForceMode.Acceleration);
+      // Gravity is scaled by mass and applied as a force in local axes, so the body falls at g
+      // whatever its mass and "down" follows the parent's orientation along the track.
+      rigidbody.AddRelativeForce (gforce, ForceMode.Force);
 
       forceCheckGround = (rigidbody.velocity.y < -4.0f);
     }
