@@ -21,7 +21,7 @@ public class CourseEventAnimalJump : MonoBehaviour
 
   class Detector
   {
-    CharactorBase target;
+    public CharactorBase target;
     public float lastPosition;
     public bool first;
 
@@ -68,7 +68,8 @@ public class CourseEventAnimalJump : MonoBehaviour
     if (gameSceneController != null && gameSceneController.isInPlay) {
       CharactorBase enemy = gameSceneController.currentEnemy;
       if (enemy != null) {
-        if (animalDetector == null) {
+        // A new enemy gets a new detector, so its first sample only records its side.
+        if (animalDetector == null || animalDetector.target != enemy) {
           animalDetector = new Detector (enemy);
         }
         UpdateDetector (animalDetector, enemy);

@@ -39,7 +39,7 @@ public class CourseJunction : MapEvent
 
   class Detector
   {
-    CharactorBase target;
+    public CharactorBase target;
     public float lastPosition;
     public bool first;
 
@@ -120,7 +120,8 @@ public class CourseJunction : MapEvent
         CharactorBase enemy = gameSceneController.currentEnemy;
         if (enemy != null)
         {
-          if (animalDetector == null)
+          // A new enemy gets a new detector, so its first sample only records its side.
+          if (animalDetector == null || animalDetector.target != enemy)
           {
             animalDetector = new Detector (enemy);
           }
