@@ -176,7 +176,7 @@ public class PlayerAction : CharactorAction
 		if(currentBaseState.shortNameHash == walkState)
 		{
 			animator.SetTrigger("Slide_trigger");
-			AudioManager.Instance.StopSE(seRun0);
+			AudioManager.Instance.StopSE(currentSeRun);
 			if(isActive) AudioManager.Instance.PlaySE(seSliding, 0f);
 			
 			return true;
@@ -199,7 +199,7 @@ public class PlayerAction : CharactorAction
 		
 		animator.SetTrigger("Dam_hit_trigger");
 		
-		AudioManager.Instance.StopSE(seRun0);
+		AudioManager.Instance.StopSE(currentSeRun);
 		return true;
 	}
 	
