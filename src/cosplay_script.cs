@@ -33,7 +33,7 @@ public class cosplay_script : MonoBehaviour {
     		i = j;
     		// When names differ, the search goes forward through the skeleton bones, and the whole
     		// binding stops at the first costume bone that has no match.
-    		if(j < t.Length - 1){
+    		if(j < t.Length){
 				if(myT[j].name != t[j].name){
 					do{
 						++i;
