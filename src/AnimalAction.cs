@@ -36,6 +36,7 @@ public class AnimalAction : CharactorAction
 			this.orgColCenter = this.col.center;
 		}
 		this.animator = GetComponent<Animator>();
+		this.player = GameObject.FindObjectOfType<Player>();
 	}
 	/// <summary>
 	/// Returns false until the Animator is ready. Once it is, the animal starts grounded.
@@ -160,9 +161,10 @@ public class AnimalAction : CharactorAction
 			this.col.center = this.orgColCenter;
 		}
 		
-		// Counts as grounded when any floorMask collider lies within 1 unit of the rigidbody.
+		// Counts as grounded when any floorMask collider lies within 1 unit of the rigidbody and it
+		// is not rising from a jump, so the steps right after a take-off are not taken for a landing.
 		Collider[] hitColliders = Physics.OverlapSphere (this.rigidbody.transform.position, 1.0f, (int)floorMask);
-		bool isHit = hitColliders.Length > 0;
+		bool isHit = hitColliders.Length > 0 && !(this.isJumping && this.rigidbody.velocity.y > 0f);
 		this.animator.SetBool("Grounded_bool", isHit);
 		if (!isGround && isHit) {
 			this.isJumping = false;
@@ -175,10 +177,10 @@ public class AnimalAction : CharactorAction
 			forceJump = false;
 			if (this.rigidbody != null) {
 				// Zeroing first makes jump height independent of the current fall speed.
-				// VelocityChange ignores mass, so the upward speed becomes jumpPower × mass, e.g.
-				// 2.4 at mass 1.
+				// Impulse divides by mass, so the upward speed becomes jumpPower whatever the
+				// mass, e.g. 2.4.
 				this.rigidbody.velocity = Vector3.zero;
-				this.rigidbody.AddRelativeForce(Vector3.up * this.forceJumpPower * this.rigidbody.mass, ForceMode.VelocityChange);
+				this.rigidbody.AddRelativeForce(Vector3.up * this.forceJumpPower * this.rigidbody.mass, ForceMode.Impulse);
 				this.animator.SetTrigger ("Jumping_trigger");
 				this.animator.SetBool("Grounded_bool", false);
 				this.isJumping = true;

@@ -164,6 +164,10 @@ public class RunTests : GameTest
 		Until(() => animal.velocity.y > 0f);
 		Assert.Equal(course.Find("AnimalJump").GetComponent<CourseEventAnimalJump>().jumpPower, animal.velocity.y);
 		Assert.InRange(game.animal.GetMileage(), 60f, 61f);
+		// Steps later it still rises: in the air, not landed.
+		Host.RunFrames(5);
+		Assert.True(game.animal.charactor.IsJumping());
+		Assert.False(game.animal.charactor.IsOnGround());
 
 		Until(() => Ahead(course.Find("TrickArea")) < 0f);
 		FlickUp();
@@ -233,6 +237,26 @@ public class RunTests : GameTest
 		Assert.InRange(Ahead(item), -1f, 1f);
 	}
 
+	// J43: on the last course before the quest's target (here a quest of one catch) the animal acts
+	// from its last-course table: given one that throws only items, no rock comes.
+	[Fact]
+	public void LastCourseAnimalActsFromItsLastTable()
+	{
+		lock (server.Sync) server.Master.A("mstQuestList").Find("questId", 2)["clearParam1"] = 1;
+		StartRun(2, null, course => course.transform.parent.GetComponent<QuestInfo>().prefabAnimal.animalParameter.ActionProbLastTable =
+			new List<AnimalParameter.ActionProb> { new AnimalParameter.ActionProb { actionId = 25, prob = 1 } });
+		Transform thrown = GameObject.Find("bulletCloningNode").transform;
+		bool rock = false, item = false;
+		float end = Time.time + 12f;
+		Until(() => {
+			rock |= thrown.GetComponentInChildren<BlockerBase>() != null;
+			item |= thrown.GetComponentsInChildren<ObjectBase>().Any(o => o.id == 710003);
+			return Time.time > end;
+		});
+		Assert.True(item);
+		Assert.False(rock);
+	}
+
 	// J42: the switch button brings the partner in while the runner is on the ground, not again within
 	// half a second, and not in the air.
 	[Fact]
@@ -248,15 +272,38 @@ public class RunTests : GameTest
 		game.inGameUI.OnSwitchPlayer();
 		Assert.Equal(1, player.currentPlayer);
 
-		// Off the ground for the step after a jump's push; back on it, the own character comes back.
+		// Off the ground while a jump rises; back on it, the own character comes back.
 		Host.RunFrames(30);
 		FlickUp();
 		Host.Frame();
 		game.inGameUI.OnSwitchPlayer();
 		Assert.Equal(1, player.currentPlayer);
-		Host.Frame();
+		Host.RunFrames(5);
+		game.inGameUI.OnSwitchPlayer();
+		Assert.Equal(1, player.currentPlayer);
+		Until(() => player.currentPlayerAction.IsOnGround());
 		game.inGameUI.OnSwitchPlayer();
 		Assert.Equal(0, player.currentPlayer);
+	}
+
+	// J42: a press held into a long tap stays one: dragging it afterwards flicks nothing, and its
+	// release ends the boost.
+	[Fact]
+	public void LongTapThenDragStaysALongTap()
+	{
+		GameSceneController game = StartRun(2);
+		TouchInput input = Find<TouchInput>();
+		PointerEventData e = Pointer();
+		input.OnPointerDown(e);
+		Until(() => game.player.activeAutoMagic410000);
+		input.OnBeginDrag(e);
+		e.position = new Vector2(360f, 740f);
+		input.OnDrag(e);
+		input.OnEndDrag(e);
+		input.OnPointerUp(e);
+		Host.Frame();
+		Assert.False(game.player.activeAutoMagic410000);
+		Assert.False(game.player.currentPlayerAction.IsJumping());
 	}
 
 	// J45: quest 3's course objects act on the runner who plays through them: the speed-up pad (a dash
