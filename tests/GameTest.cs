@@ -6,6 +6,7 @@ using System.IO;
 using System.Linq;
 using System.Reflection;
 using System.Text.Json.Nodes;
+using System.Threading;
 using GameServer;
 using UnityEngine;
 using Xunit;
@@ -19,6 +20,10 @@ public abstract class GameTest : IDisposable
 
 	protected GameTest()
 	{
+		// A test runs its frames on a thread of the pool and the test host's message loop holds another:
+		// threads enough from the start, so the in-process server and the game's requests do not wait
+		// for the pool to grow.
+		ThreadPool.SetMinThreads(8, 8);
 		Host.printLog = false;
 		Host.Reset();
 		Restart(Path.Combine(folder, "playerprefs.json"));
