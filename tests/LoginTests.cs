@@ -17,8 +17,9 @@ public class LoginTests : GameTest
 		title.OnTouchStart();
 		Assert.True(Host.RunUntil(() => title.isDownLoad));
 
-		JsonObject request = server.Requests.Single(r => r.name == "login").request;
-		Assert.True(server.Requests.Single(r => r.name == "login").secure);
+		var login = server.Requests.Single(r => r.name == "login");
+		Assert.True(login.secure);
+		JsonObject request = login.request;
 		Assert.Equal("100000001", request.S("userId"));
 		Assert.Equal("main-device-key-0001", request.S("deviceKey"));
 		Assert.Equal("", request.S("token"));

@@ -1,7 +1,8 @@
 // Part of the plain stand-in for the game's server: the port the game calls, HTTPS and HTTP on one
-// port. Client and DebugAPI send their messages over HTTPS; the asset bundles come over HTTP. A connection whose first byte opens a TLS handshake is decrypted with the stand-in's own
-// certificate (self-signed for 127.0.0.1, made at start); each connection is passed on to the
-// HttpListener in Server.cs.
+// port. Client and DebugAPI send their messages over HTTPS; the asset bundles come over HTTP. A
+// connection whose first byte opens a TLS handshake is decrypted with the stand-in's own certificate
+// (self-signed for 127.0.0.1, made at start); each connection is passed on to the HttpListener in
+// Server.cs.
 using System;
 using System.IO;
 using System.Net;
