@@ -144,7 +144,7 @@ public class DebugAPI : MonoBehaviour
 		string eb64 = System.Convert.ToBase64String(eb);
 
 		WWWKit.WWWClient www = new WWWKit.WWWClient( this, url );
-		www.AddHeader("content-type", "application-alice/json" );
+		www.AddHeader("content-type", "application/json" );
 		www.setEntity(eb);
 		// Timeout is in seconds; on expiry OnDisposed reports it.
 		www.Timeout = 5.0f;
