@@ -271,7 +271,7 @@ public class AudioManager : MonoBehaviour
 		var voice = audioVoiceSetList.Find(s => s.name == name);
 		if (voice == null)
 		{
-			voice = new AudioVoiceSet() as AudioVoiceSet;
+			voice = new AudioVoiceSet();
 			if (voice != null)
 			{
 				audioVoiceSetList.Add(voice);
@@ -913,7 +913,7 @@ public class AudioVoiceSet
 									var joList = jo;
 									for (int i = 0; i < joList.Count; i++)
 									{
-										AudioVoiceInfo info = new AudioVoiceInfo() as AudioVoiceInfo;
+										AudioVoiceInfo info = new AudioVoiceInfo();
 										info.index = (int)joList[i].GetField("index").n;
 										info.bundleName = joList[i].GetField("bundleName").str;
 										info.audioClipName = joList[i].GetField("audioClipName").str;

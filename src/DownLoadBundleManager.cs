@@ -218,8 +218,7 @@ public class DownLoadBundleManager : AssetLoaderBase
 		// The keys are copied first, so the loop never walks the dictionary itself while bundles
 		// are unloaded.
 		List<string> bundleNames = 
-			new List<string> (AssetBundleManager.Instance.DownloadedAssetBundleDic.Keys
-				as IEnumerable<string>);
+			new List<string> (AssetBundleManager.Instance.DownloadedAssetBundleDic.Keys);
 
 		foreach (string bundleName in bundleNames) {
 			AssetBundleManager.Instance.UnloadAssetBundle (bundleName);

@@ -233,7 +233,7 @@ public class Title : MonoBehaviour
         // succeeds.
         isDownLoad = true;
         downLoadBundle.DownLoadAssetBundle(
-            (System.Action<bool>)delegate(bool b)
+            delegate(bool b)
             {
                 if (b)
                 {
