@@ -704,18 +704,15 @@ public class AudioManager : MonoBehaviour
 							{
 								if (jo.HasField("bgmList"))
 								{
-									var joBGMList = jo.GetField("bgmList");
-									LoadBgmFromBundle(joBGMList);
+									LoadBgmFromBundle(jo.GetField("bgmList"));
 								}
 								if (jo.HasField("clipsJINGLE"))
 								{
-									var joList = jo.GetField("clipsJINGLE");
-									LoadClipFromBundle(clipsJINGLE, joList, jingleFolder);
+									LoadClipFromBundle(clipsJINGLE, jo.GetField("clipsJINGLE"), jingleFolder);
 								}
 								if (jo.HasField("clipsSE"))
 								{
-									var joList = jo.GetField("clipsSE");
-									LoadClipFromBundle(clipsSE, joList, seFolder);
+									LoadClipFromBundle(clipsSE, jo.GetField("clipsSE"), seFolder);
 								}
 							}
 						}

@@ -14,8 +14,7 @@ public class UserIdText : Text
 		}
 		set {
 			string str = value;
-			int n = str.Length;
-			if (n > 9) {
+			if (str.Length > 9) {
 				str = str.Substring (0, 9);
 			}
 			for ( int i = 3 ; i < str.Length ; str = str.Substring (0, i) + " " + str.Substring (i), i += 4 ) { /* do nothing */ }
