@@ -131,10 +131,10 @@ public class Title : MonoBehaviour
     private void StartGame()
     {
         // 遊んだことがなければチュートリアルから
-        userStageQuest list = GameData.Instance._userInfo.userStageQuestList.FindById(1);
+        userStageQuest stageQuest = GameData.Instance._userInfo.userStageQuestList.FindById(1);
         // Stage 1 with zero clears starts the tutorial run with the player's own character, no
         // partner and no boosters. A missing stage 1 record goes to the menu instead.
-        if( list != null && list.clearCnt == 0 )	// クリア回数が０回ならチュートリアル
+        if( stageQuest != null && stageQuest.clearCnt == 0 )	// クリア回数が０回ならチュートリアル
         {
             const int STAGE_ID = 1;
             long characterSno = GameData.Instance._userData.characterSerialNo;
@@ -149,10 +149,10 @@ public class Title : MonoBehaviour
         {
             // The tutorial flag stays true unless a stage 3 record exists with at least one clear.
             GameData.Instance.isTutorial = true;
-            list = GameData.Instance._userInfo.userStageQuestList.FindById(3);
-            if(list != null)
+            stageQuest = GameData.Instance._userInfo.userStageQuestList.FindById(3);
+            if(stageQuest != null)
             {
-                GameData.Instance.isTutorial = list.clearCnt > 0 ? false : true;
+                GameData.Instance.isTutorial = stageQuest.clearCnt > 0 ? false : true;
             }
 
             // スプラッシュから来たかどっちなのかわからないので呼び出し(デバッグ対応)
