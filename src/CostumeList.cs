@@ -190,7 +190,7 @@ public class CostumeList : MonoBehaviour {
 
         displayList = new List<DisplayItem>();
 
-        var oldChildCou = transform.childCount;
+        var oldChildCount = transform.childCount;
 
         foreach (userCostume ucostume in sortList)
         {
@@ -213,7 +213,7 @@ public class CostumeList : MonoBehaviour {
                 GameObject src;
                 // Existing children are reused by index, new ones are instantiated, and any
                 // surplus past itemCount is destroyed afterwards.
-                if (itemCount < oldChildCou)
+                if (itemCount < oldChildCount)
                 {
                     src = transform.GetChild(itemCount).gameObject;
                 }
@@ -239,7 +239,7 @@ public class CostumeList : MonoBehaviour {
         }
 
 
-        for (int j = itemCount; j < oldChildCou; j++)
+        for (int j = itemCount; j < oldChildCount; j++)
         {
             Destroy(transform.GetChild(j).gameObject);
         }
