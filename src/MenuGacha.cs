@@ -90,17 +90,17 @@ public class MenuGacha : MonoBehaviour
     {
         // Master lookups by the pair (1 or 2, then 1 or 10); a box whose Gacha object was never
         // created is skipped.
-        mstGacha menFemale = MasterData.Instance.mstGachaList.FindBy(1, 1);
-        mstGacha menFemale10 = MasterData.Instance.mstGachaList.FindBy(1, 10);
-        mstGacha menMale = MasterData.Instance.mstGachaList.FindBy(2, 1);
-        mstGacha menMale10 = MasterData.Instance.mstGachaList.FindBy(2, 10);
+        mstGacha mstFemale = MasterData.Instance.mstGachaList.FindBy(1, 1);
+        mstGacha mstFemale10 = MasterData.Instance.mstGachaList.FindBy(1, 10);
+        mstGacha mstMale = MasterData.Instance.mstGachaList.FindBy(2, 1);
+        mstGacha mstMale10 = MasterData.Instance.mstGachaList.FindBy(2, 10);
         if (gachaFemale != null)
         {
-            gachaFemale.SetData(menFemale, menFemale10, false);
+            gachaFemale.SetData(mstFemale, mstFemale10, false);
         }
         if (gachaMale != null)
         {
-            gachaMale.SetData(menMale, menMale10, true);
+            gachaMale.SetData(mstMale, mstMale10, true);
         }
     }
 
