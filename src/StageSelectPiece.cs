@@ -83,9 +83,9 @@ public class StageSelectPiece : MonoBehaviour {
 
 		// The lock is created once and reused on later calls.
 		if (locked && stageSelectLock == null) {
-			GameObject lockPrefab = Utility.Instantiate (prefabStageSelectLock.gameObject, gameObject);
-			if (lockPrefab != null) {
-				stageSelectLock = lockPrefab.GetComponent<StageSelectLock> ();
+			GameObject lockObject = Utility.Instantiate (prefabStageSelectLock.gameObject, gameObject);
+			if (lockObject != null) {
+				stageSelectLock = lockObject.GetComponent<StageSelectLock> ();
 			}
 		}
 
