@@ -84,10 +84,10 @@ public class AuctionPageExhibit : MonoBehaviour
 			// Rebuilt each refresh so Update only walks rows that belong to the current list.
 			auctionExhibitItemList = new List<AuctionExhibitItem>();
 
-			userAuctionDealList list0 = GameData.Instance._userInfo.userAuctionDealList;
-			if (list0 != null) {
+			userAuctionDealList dealList = GameData.Instance._userInfo.userAuctionDealList;
+			if (dealList != null) {
 				// The listing count comes from the deal history, not from the items shown here.
-				exhibitCount = list0.GetExhibitionCount();
+				exhibitCount = dealList.GetExhibitionCount();
 			}
 
 			userAuctionPutTargetList list = GameData.Instance._userInfo.userAuctionPutTargetList;

@@ -76,11 +76,11 @@ public class AuctionPageRanking : MonoBehaviour
 	{
 		GameObject content = scrollView.content.gameObject;
 		int count = content.transform.childCount;
-		mstCostumeList list1 = MasterData.Instance.mstCostumeList;
+		mstCostumeList mstList = MasterData.Instance.mstCostumeList;
 		int index = 0;
-		auctionRecentlyDealCntRankingList list2 = GameData.Instance._userInfo.auctionRecentlyDealCntRankingList;
-		if (list2 != null) {
-			foreach (auctionRecentlyDealCntRanking item in list2) {
+		auctionRecentlyDealCntRankingList rankingList = GameData.Instance._userInfo.auctionRecentlyDealCntRankingList;
+		if (rankingList != null) {
+			foreach (auctionRecentlyDealCntRanking item in rankingList) {
 				AuctionRankingItem card = null;
 				if (index < count) {
 					card = content.transform.GetChild(index).GetComponent<AuctionRankingItem>();
@@ -96,8 +96,8 @@ public class AuctionPageRanking : MonoBehaviour
 					int rank = item.ranking;
 					// maxPlus is looked up only for plusType 2 and stays 0 if master data or the
 					// costume is missing.
-					if (item.plusType == 2 && list1 != null) {
-						mstCostume cos = list1.FindById(costumeId);
+					if (item.plusType == 2 && mstList != null) {
+						mstCostume cos = mstList.FindById(costumeId);
 						if (cos != null) {
 							maxPlus = cos.maxPlus;
 						}
@@ -123,11 +123,11 @@ public class AuctionPageRanking : MonoBehaviour
 	{
 		GameObject content = scrollView.content.gameObject;
 		int count = content.transform.childCount;
-		mstCostumeList list1 = MasterData.Instance.mstCostumeList;
+		mstCostumeList mstList = MasterData.Instance.mstCostumeList;
 		int index = 0;
-		auctionTotalDealCntRankingList list2 = GameData.Instance._userInfo.auctionTotalDealCntRankingList;
-		if (list2 != null) {
-			foreach (auctionTotalDealCntRanking item in list2) {
+		auctionTotalDealCntRankingList rankingList = GameData.Instance._userInfo.auctionTotalDealCntRankingList;
+		if (rankingList != null) {
+			foreach (auctionTotalDealCntRanking item in rankingList) {
                 AuctionRankingItem card = null;
                 if (index < count) {
 					card = content.transform.GetChild(index).GetComponent<AuctionRankingItem>();
@@ -140,8 +140,8 @@ public class AuctionPageRanking : MonoBehaviour
 					long price = 0;
 					int value = item.value;
 					int rank = item.ranking;
-					if (item.plusType == 2 && list1 != null) {
-						mstCostume cos = list1.FindById(costumeId);
+					if (item.plusType == 2 && mstList != null) {
+						mstCostume cos = mstList.FindById(costumeId);
 						if (cos != null) {
 							maxPlus = cos.maxPlus;
 						}
@@ -166,11 +166,11 @@ public class AuctionPageRanking : MonoBehaviour
 	{
 		GameObject content = scrollView.content.gameObject;
 		int count = content.transform.childCount;
-		mstCostumeList list1 = MasterData.Instance.mstCostumeList;
+		mstCostumeList mstList = MasterData.Instance.mstCostumeList;
 		int index = 0;
-		auctionMaxDealPriceRankingList list2 = GameData.Instance._userInfo.auctionMaxDealPriceRankingList;
-		if (list2 != null) {
-			foreach (auctionMaxDealPriceRanking item in list2) {
+		auctionMaxDealPriceRankingList rankingList = GameData.Instance._userInfo.auctionMaxDealPriceRankingList;
+		if (rankingList != null) {
+			foreach (auctionMaxDealPriceRanking item in rankingList) {
 				AuctionRankingItem card = null;
 				if (index < count) {
 					card = content.transform.GetChild(index).GetComponent<AuctionRankingItem>();
@@ -183,8 +183,8 @@ public class AuctionPageRanking : MonoBehaviour
 					long price = 0;
 					int value = item.value;
 					int rank = item.ranking;
-					if (item.plusType == 2 && list1 != null) {
-						mstCostume cos = list1.FindById(costumeId);
+					if (item.plusType == 2 && mstList != null) {
+						mstCostume cos = mstList.FindById(costumeId);
 						if (cos != null) {
 							maxPlus = cos.maxPlus;
 						}
