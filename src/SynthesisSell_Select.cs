@@ -303,24 +303,24 @@ public class SynthesisSell_Select : MonoBehaviour
 					{
 						// Both arrays use the order plus, score, stamina, power, speed, boost,
 						// luck. Production expects that order.
-						int[] param1 = new int[7];
-						int[] param2 = new int[7];
-						param1[0] = plusBefore;
-						param1[1] = scoreBefore;
-						param1[2] = staminaBefore;
-						param1[3] = powerBefore;
-						param1[4] = speedBefore;
-						param1[5] = boostBefore;
-						param1[6] = luckBefore;
+						int[] before = new int[7];
+						int[] after = new int[7];
+						before[0] = plusBefore;
+						before[1] = scoreBefore;
+						before[2] = staminaBefore;
+						before[3] = powerBefore;
+						before[4] = speedBefore;
+						before[5] = boostBefore;
+						before[6] = luckBefore;
 						
-						param2[0] = plusAfter;
-						param2[1] = scoreAfter;
-						param2[2] = staminaAfter;
-						param2[3] = powerAfter;
-						param2[4] = speedAfter;
-						param2[5] = boostAfter;
-						param2[6] = luckAfter;
-						go2.GetComponent<SynthesisSell_Production>().SetData( textCostumeName.text, cosutume, materialList.ToArray(),param1,param2, isEvolve, evolveId);
+						after[0] = plusAfter;
+						after[1] = scoreAfter;
+						after[2] = staminaAfter;
+						after[3] = powerAfter;
+						after[4] = speedAfter;
+						after[5] = boostAfter;
+						after[6] = luckAfter;
+						go2.GetComponent<SynthesisSell_Production>().SetData( textCostumeName.text, cosutume, materialList.ToArray(),before,after, isEvolve, evolveId);
 					}
 
 					// The menu is closed before the caller is told the result.
