@@ -79,10 +79,9 @@ public class MenuGameSelect : MonoBehaviour
         mstQuest quest = GameData.Instance.selectedQuest;
         if (quest != null)
         {
-            int far = quest.useActionPoint;
             // The AP cost turns red while current AP is below it, so the shortage shows before
             // Start is pressed.
-            if (far > GameData.Instance._userData.actionPoint)
+            if (quest.useActionPoint > GameData.Instance._userData.actionPoint)
             {
                 textAPCost.color = Color.red;
             }
