@@ -73,15 +73,15 @@ public class MenuAuction : MonoBehaviour
 	/// </summary>
 	private void FirstDescription()
 	{
-		if (!GameData.Instance.isFirst[4])
+		if (!GameData.Instance.isFirst[(int)GameData.FirstDescription.description_Auction])
 		{
 			WebViewController webView = FindObjectOfType<WebViewController>();
 			if (webView != null)
 			{
 				webView.Show(DIALOG_TITLE_JP, AUCTION_DESCRIPTION_URL);
 			}
-			GameData.Instance.isFirst[4] = true;
-			GameData.Instance.SaveDescription(4);
+			GameData.Instance.isFirst[(int)GameData.FirstDescription.description_Auction] = true;
+			GameData.Instance.SaveDescription((int)GameData.FirstDescription.description_Auction);
 		}
 	}
 

@@ -113,15 +113,15 @@ public class MenuCharacter : MonoBehaviour
 
 	private void FirstDescription()
 	{
-		if (!GameData.Instance.isFirst[1])
+		if (!GameData.Instance.isFirst[(int)GameData.FirstDescription.description_Chara])
 		{
 			WebViewController webView = FindObjectOfType<WebViewController>();
 			if (webView != null)
 			{
 				webView.Show("キャラ", CHARA_DESCRIPTION_URL);
 			}
-			GameData.Instance.isFirst[1] = true;
-			GameData.Instance.SaveDescription(1);
+			GameData.Instance.isFirst[(int)GameData.FirstDescription.description_Chara] = true;
+			GameData.Instance.SaveDescription((int)GameData.FirstDescription.description_Chara);
 		}
 	}
 

@@ -42,12 +42,12 @@ public class MenuCostume : MonoBehaviour
 	private void FirstDescription() {
 		// isFirst[0] marks the costume help as already seen. It is set and saved even when no web
 		// view exists, so the help is offered only once.
-		if (!GameData.Instance.isFirst [0]) {
+		if (!GameData.Instance.isFirst [(int)GameData.FirstDescription.description_Costume]) {
 			WebViewController webview = FindObjectOfType<WebViewController> ();
 			if (webview != null)
 				webview.Show ("衣装合成・売却", COSTUME_DESCRIPTION_URL);
-			GameData.Instance.isFirst [0] = true;
-			GameData.Instance.SaveDescription (0);
+			GameData.Instance.isFirst [(int)GameData.FirstDescription.description_Costume] = true;
+			GameData.Instance.SaveDescription ((int)GameData.FirstDescription.description_Costume);
 		
 		}
 	}

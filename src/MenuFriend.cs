@@ -51,12 +51,12 @@ public class MenuFriend : MonoBehaviour
 
 	private void FirstDescription() {
 		// Index 3 of isFirst belongs to the friend help page. It is marked and saved once.
-		if (!GameData.Instance.isFirst [3]) {
+		if (!GameData.Instance.isFirst [(int)GameData.FirstDescription.description_Friend]) {
 			WebViewController webview = FindObjectOfType<WebViewController> ();
 			if (webview != null)
 				webview.Show ("フレンド", FRIEND_DESCRIPTION_URL);
-			GameData.Instance.isFirst [3] = true;
-			GameData.Instance.SaveDescription (3);
+			GameData.Instance.isFirst [(int)GameData.FirstDescription.description_Friend] = true;
+			GameData.Instance.SaveDescription ((int)GameData.FirstDescription.description_Friend);
 
 		}
 	}

@@ -74,15 +74,15 @@ public class MenuGacha : MonoBehaviour
     {
         // isFirst[2] marks whether the help page was shown; it is set and saved even when no web
         // view exists, so the help never shows later.
-        if (!GameData.Instance.isFirst[2])
+        if (!GameData.Instance.isFirst[(int)GameData.FirstDescription.description_Gacha])
         {
             WebViewController vc = GameObject.FindObjectOfType<WebViewController>();
             if (vc != null)
             {
                 vc.Show(DIALOG_TITLE_JP, GACHA_DESCRIPTION_URL);
             }
-            GameData.Instance.isFirst[2] = true;
-            GameData.Instance.SaveDescription(2);
+            GameData.Instance.isFirst[(int)GameData.FirstDescription.description_Gacha] = true;
+            GameData.Instance.SaveDescription((int)GameData.FirstDescription.description_Gacha);
         }
     }
 
