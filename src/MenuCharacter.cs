@@ -163,7 +163,7 @@ public class MenuCharacter : MonoBehaviour
 			{
 				// wearSexType 3 means anyone can wear it; otherwise it must match the character's
 				// sexType. Unwearable items still open the window.
-				bool wearable = item.mst.wearSexType == 3 || item.mst.wearSexType == this.cuurectMstCharacter.sexType;
+				bool wearable = item.mst.wearSexType == mstCostume.WEAR_SEX_TYPE_UNISEX || item.mst.wearSexType == this.cuurectMstCharacter.sexType;
 		        costumeWin.Show(item.costume.costumeSerialNo, wearable, delegate(int ret)
 		        {
 		            if (ret == 1)

@@ -80,7 +80,7 @@ public class MenuCharactorCostumeList : MonoBehaviour
 
         if (this.mstCharacter != null)
         {
-            if (item.mst.wearSexType == 3 || item.mst.wearSexType == this.mstCharacter.sexType)
+            if (item.mst.wearSexType == mstCostume.WEAR_SEX_TYPE_UNISEX || item.mst.wearSexType == this.mstCharacter.sexType)
             {
                 item.isDisable = false;
             }
