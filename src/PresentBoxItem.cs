@@ -36,7 +36,7 @@ public class PresentBoxItem : MonoBehaviour
 
 		switch( data.distType ){
 			// Both crystal kinds, 10 and 11, share one icon.
-			case 10:			//  10:水晶(有償)
+			case (int)PresentType.MAGIC_CRYSTAL:			//  10:水晶(有償)
 				{
 					AssetDataBank.Instance.GetIcon(AssetDataBank.ICON_TYPE.DEFAULT_MAGIC_CRYSTAL,0,imgIcon);
 				}
@@ -46,28 +46,28 @@ public class PresentBoxItem : MonoBehaviour
 					AssetDataBank.Instance.GetIcon(AssetDataBank.ICON_TYPE.DEFAULT_MAGIC_CRYSTAL,0,imgIcon);
 				}
 				break;
-			case 20:			//  20:魔法石
+			case (int)PresentType.CRYSTAL:			//  20:魔法石
 				{
 					AssetDataBank.Instance.GetIcon(AssetDataBank.ICON_TYPE.DEFAULT_CRYSTAL,0,imgIcon);
 				}
 				break;
-			case 30:			//  30:アイテム
+			case (int)PresentType.MAGIC:			//  30:アイテム
 				{
 					AssetDataBank.Instance.GetIcon(AssetDataBank.ICON_TYPE.DEFAULT_MAGIC,0,imgIcon);
 				}
 				break;
-			case 40:		//  40:キャラクター
+			case (int)PresentType.CHARACTOR:		//  40:キャラクター
 				{
 					AssetDataBank.Instance.GetIcon(AssetDataBank.ICON_TYPE.CHARACTOR,data.distId,imgIcon);
 					strCount = string.Empty;
 				}
 				break;
-			case 50:		//  50:コスチューム
+			case (int)PresentType.COSTUME:		//  50:コスチューム
 				{
 					AssetDataBank.Instance.GetIcon(AssetDataBank.ICON_TYPE.COSTUME,data.distId,imgIcon);
 				}
 				break;
-			case 60:		//  60:ブースター
+			case (int)PresentType.BOOSTER:		//  60:ブースター
 				{
 					AssetDataBank.Instance.GetIcon(AssetDataBank.ICON_TYPE.BOOSTER,data.distId,imgIcon);
 				}
