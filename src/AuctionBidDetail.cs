@@ -44,7 +44,7 @@ public class AuctionBidDetail : MonoBehaviour
 	{
 		AudioManager.Instance.PlayButtonSE();
 		Close();
-		if (onFinish != null) onFinish(1);
+		if (onFinish != null) onFinish((int)MenuPopup.RESULT.OK);
 	}
 
 	public void OnHistory()
@@ -57,6 +57,6 @@ public class AuctionBidDetail : MonoBehaviour
 	{
 		AudioManager.Instance.PlayCancelSE();
 		Close();
-		if (onFinish != null) onFinish(0);
+		if (onFinish != null) onFinish((int)MenuPopup.RESULT.CANCEL);
 	}
 }

@@ -8,6 +8,6 @@ public class AuctionExhibitCancel : AuctionRankHisDetail
 	{
 		AudioManager.Instance.PlayButtonSE();
 		Close();
-		if (onFinish != null) onFinish(1);
+		if (onFinish != null) onFinish((int)MenuPopup.RESULT.OK);
 	}
 }

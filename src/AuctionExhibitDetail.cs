@@ -41,13 +41,13 @@ public class AuctionExhibitDetail : MonoBehaviour
 	{
 		AudioManager.Instance.PlayButtonSE();
 		Close();
-		if (onFinish != null) onFinish(1);
+		if (onFinish != null) onFinish((int)MenuPopup.RESULT.OK);
 	}
 
 	public void OnCancel()
 	{
 		AudioManager.Instance.PlayCancelSE();
 		Close();
-		if (onFinish != null) onFinish(0);
+		if (onFinish != null) onFinish((int)MenuPopup.RESULT.CANCEL);
 	}
 }

@@ -105,7 +105,7 @@ public class AuctionPageBid : MonoBehaviour
 		if (child != null) {
 			// Only ret 1 goes on to the price entry popup; other results just close the detail.
 			child.SetData(item, (int ret) => {
-				if (ret == 1) { // 入札
+				if (ret == (int)MenuPopup.RESULT.OK) { // 入札
 					AuctionDetailBid child2 = MenuPopup.Instance.AddChild<AuctionDetailBid>(null, prefabAuctionDetailBid);
 					if (child2 != null) {
 						child2.onFinish = (bool b, int price) => {

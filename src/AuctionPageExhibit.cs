@@ -148,7 +148,7 @@ public class AuctionPageExhibit : MonoBehaviour
 			AuctionExhibitDetail child = MenuPopup.Instance.AddChild<AuctionExhibitDetail>(null, prefabAuctionExhibitDetail);
 			if (child != null) {
 				child.SetData(item, (int ret) => {
-					if (ret == 1) { // 出品
+					if (ret == (int)MenuPopup.RESULT.OK) { // 出品
 						AuctionExhibit child2 = MenuPopup.Instance.AddChild<AuctionExhibit>(null, prefabAuctionExhibit);
 						if (child2 != null) {
 							child2.onFinish = (bool b, int price) => {

@@ -110,7 +110,7 @@ public class AuctionPageHistory : MonoBehaviour
 				AuctionExhibitCancel child = MenuPopup.Instance.AddChild<AuctionExhibitCancel>(null, prefabAuctionExhibitCancel);
 				if (child != null) {
 					child.SetData(item, (int ret) => {
-						if (ret == 1) {
+						if (ret == (int)MenuPopup.RESULT.OK) {
 							if (Client.Instance != null) {
 								if (Client.Instance.CancelPutAuction(item.seq, OnResultCancelPutAuction)) {
 									Indicator.Show(false);

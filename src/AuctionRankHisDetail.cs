@@ -60,6 +60,6 @@ public class AuctionRankHisDetail : MonoBehaviour
 	{
 		AudioManager.Instance.PlayCancelSE();
 		Close();
-		if (onFinish != null) onFinish(0);
+		if (onFinish != null) onFinish((int)MenuPopup.RESULT.CANCEL);
 	}
 }

@@ -55,12 +55,12 @@ public class CharacterCostume : MonoBehaviour
 	public void OnOK()
 	{
 		AudioManager.Instance.PlayButtonSE();
-		Close(1);
+		Close((int)MenuPopup.RESULT.OK);
 	}
 
 	public void OnCancel()
 	{
 		AudioManager.Instance.PlayCancelSE();
-		Close(0);
+		Close((int)MenuPopup.RESULT.CANCEL);
 	}
 }

@@ -38,7 +38,7 @@ public class CharacterLevelUp : MonoBehaviour
 	{
 		AudioManager.Instance.PlayCancelSE();
 		Close();
-		if (onFinish != null) { onFinish(0); }
+		if (onFinish != null) { onFinish((int)MenuPopup.RESULT.CANCEL); }
 	}
 
 	public void OnOK()
@@ -62,6 +62,6 @@ public class CharacterLevelUp : MonoBehaviour
 		}
 
 		Close();
-		if (onFinish != null) { onFinish(1); }
+		if (onFinish != null) { onFinish((int)MenuPopup.RESULT.OK); }
 	}
 }

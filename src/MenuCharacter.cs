@@ -166,7 +166,7 @@ public class MenuCharacter : MonoBehaviour
 				bool wearable = item.mst.wearSexType == mstCostume.WEAR_SEX_TYPE_UNISEX || item.mst.wearSexType == this.cuurectMstCharacter.sexType;
 		        costumeWin.Show(item.costume.costumeSerialNo, wearable, delegate(int ret)
 		        {
-		            if (ret == 1)
+		            if (ret == (int)MenuPopup.RESULT.OK)
 		            {
 		                if ((Client.Instance != null) && Client.Instance.PutOnCostume(this.currentUserCharactor.characterSerialNo, item.costume.costumeSerialNo, delegate(Client.RESULTTYPE result, Protocol protocol)
 						{
@@ -184,7 +184,7 @@ public class MenuCharacter : MonoBehaviour
                             Indicator.Show(false);
                         }
 		            }
-		            else if (ret != 0)
+		            else if (ret != (int)MenuPopup.RESULT.CANCEL)
 		            {
 						this.UpdateContent(true);
 					}
@@ -271,7 +271,7 @@ public class MenuCharacter : MonoBehaviour
                     // UpdateContent.
                     win.SetData(this.currentUserCharactor, delegate(int ret)
                     {
-                        if (ret == 1)
+                        if (ret == (int)MenuPopup.RESULT.OK)
                         {
                             // Any previous level-up effect is removed first, so only one is shown.
                             if (characterLevelUpProduction != null)

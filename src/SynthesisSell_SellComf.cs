@@ -112,6 +112,6 @@ public class SynthesisSell_SellComf : MonoBehaviour {
 		this.Close();
 
 		// 閉じて戻る時の処理
-		this.onFinish(1);
+		this.onFinish((int)MenuPopup.RESULT.OK);
 	}
 }
