@@ -84,10 +84,10 @@ public class AuctionPageExhibit : MonoBehaviour
 			// Rebuilt each refresh so Update only walks rows that belong to the current list.
 			auctionExhibitItemList = new List<AuctionExhibitItem>();
 
-			userAuctionDealList list0 = GameData.Instance._userInfo.userAuctionDealList;
-			if (list0 != null) {
+			userAuctionDealList dealList = GameData.Instance._userInfo.userAuctionDealList;
+			if (dealList != null) {
 				// The listing count comes from the deal history, not from the items shown here.
-				exhibitCount = list0.GetExhibitionCount();
+				exhibitCount = dealList.GetExhibitionCount();
 			}
 
 			userAuctionPutTargetList list = GameData.Instance._userInfo.userAuctionPutTargetList;
@@ -148,7 +148,7 @@ public class AuctionPageExhibit : MonoBehaviour
 			AuctionExhibitDetail child = MenuPopup.Instance.AddChild<AuctionExhibitDetail>(null, prefabAuctionExhibitDetail);
 			if (child != null) {
 				child.SetData(item, (int ret) => {
-					if (ret == 1) { // 出品
+					if (ret == (int)MenuPopup.RESULT.OK) { // 出品
 						AuctionExhibit child2 = MenuPopup.Instance.AddChild<AuctionExhibit>(null, prefabAuctionExhibit);
 						if (child2 != null) {
 							child2.onFinish = (bool b, int price) => {

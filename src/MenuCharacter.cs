@@ -113,15 +113,15 @@ public class MenuCharacter : MonoBehaviour
 
 	private void FirstDescription()
 	{
-		if (!GameData.Instance.isFirst[1])
+		if (!GameData.Instance.isFirst[(int)GameData.FirstDescription.description_Chara])
 		{
 			WebViewController webView = FindObjectOfType<WebViewController>();
 			if (webView != null)
 			{
 				webView.Show("キャラ", CHARA_DESCRIPTION_URL);
 			}
-			GameData.Instance.isFirst[1] = true;
-			GameData.Instance.SaveDescription(1);
+			GameData.Instance.isFirst[(int)GameData.FirstDescription.description_Chara] = true;
+			GameData.Instance.SaveDescription((int)GameData.FirstDescription.description_Chara);
 		}
 	}
 
@@ -163,10 +163,10 @@ public class MenuCharacter : MonoBehaviour
 			{
 				// wearSexType 3 means anyone can wear it; otherwise it must match the character's
 				// sexType. Unwearable items still open the window.
-				bool wearable = item.mst.wearSexType == 3 || item.mst.wearSexType == this.cuurectMstCharacter.sexType;
+				bool wearable = item.mst.wearSexType == mstCostume.WEAR_SEX_TYPE_UNISEX || item.mst.wearSexType == this.cuurectMstCharacter.sexType;
 		        costumeWin.Show(item.costume.costumeSerialNo, wearable, delegate(int ret)
 		        {
-		            if (ret == 1)
+		            if (ret == (int)MenuPopup.RESULT.OK)
 		            {
 		                if ((Client.Instance != null) && Client.Instance.PutOnCostume(this.currentUserCharactor.characterSerialNo, item.costume.costumeSerialNo, delegate(Client.RESULTTYPE result, Protocol protocol)
 						{
@@ -184,7 +184,7 @@ public class MenuCharacter : MonoBehaviour
                             Indicator.Show(false);
                         }
 		            }
-		            else if (ret != 0)
+		            else if (ret != (int)MenuPopup.RESULT.CANCEL)
 		            {
 						this.UpdateContent(true);
 					}
@@ -271,7 +271,7 @@ public class MenuCharacter : MonoBehaviour
                     // UpdateContent.
                     win.SetData(this.currentUserCharactor, delegate(int ret)
                     {
-                        if (ret == 1)
+                        if (ret == (int)MenuPopup.RESULT.OK)
                         {
                             // Any previous level-up effect is removed first, so only one is shown.
                             if (characterLevelUpProduction != null)
