@@ -12,7 +12,7 @@ public class Client : MonoBehaviour
     //
     // 定数
     private const string APIEXTENSION = ".syvolia";               // API拡張子
-    private const string CONTENT_TYPE = "application-alice/json";
+    private const string CONTENT_TYPE = "application/json";
 
     // リスト・プロパティ
     [Header("DEBUG :")][SerializeField]
