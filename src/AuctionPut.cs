@@ -27,7 +27,7 @@ public class auctionPut : IJsonBasedObject
 		this.plusType = (int)jo.GetField ("plusType").n;
 		this.currentPutCnt = (int)jo.GetField ("currentPutCnt").n;
 		// The server time is kept as a long. Utility.ServerTimeToDateTime converts it for display.
-		this.putAuctionDt = (long)jo.GetField ("putAuctionDt").n;
+		this.putAuctionDt = jo.GetField ("putAuctionDt").n;
 
 		return true;
 	}

@@ -22,7 +22,7 @@ public class auctionWinHistory : IJsonBasedObject
 	public bool ParseJSON(JSONObject jo)
 	{
 		this.winPrice = (int)jo.GetField ("winPrice").n;
-		this.winDt = (long)jo.GetField ("winDt").n;
+		this.winDt = jo.GetField ("winDt").n;
 	
 		return true;
 	}

@@ -92,7 +92,7 @@ public class stagePartner : IJsonBasedObject {
 			partnerUserId = jo.GetField( "partnerUserId" ).str;
 			playerName = jo.GetField( "playerName" ).str;
 			isFriend = jo.HasField( "isFriend" ) && jo.GetField( "isFriend" ).b;
-			characterSerialNo = (long)jo.GetField( "characterSerialNo" ).n;
+			characterSerialNo = jo.GetField( "characterSerialNo" ).n;
 			characterId = (int)jo.GetField( "characterId" ).n;
 			characterLevel = (int)jo.GetField( "characterLevel" ).n;
 			score = (int)jo.GetField( "score" ).n;
@@ -114,7 +114,7 @@ public class stagePartner : IJsonBasedObject {
 							setCostume setCostume = new setCostume();
 							// Each costume needs all nine fields. One missing field aborts the
 							// whole parse, and the costumes added so far stay in the list.
-							setCostume.costumeSerialNo = (long)setCostumes[i].GetField("costumeSerialNo").n;
+							setCostume.costumeSerialNo = setCostumes[i].GetField("costumeSerialNo").n;
 							setCostume.costumeId = (int)setCostumes[i].GetField("costumeId").n;
 							setCostume.plus = (int)setCostumes[i].GetField("plus").n;
 							setCostume.bonusScore = (int)setCostumes[i].GetField("bonusScore").n;

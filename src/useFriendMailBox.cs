@@ -20,13 +20,13 @@ public class useFriendMailBox : IJsonBasedObject {
 	public bool ParseJSON(JSONObject jo) {
 		// All seven fields are required, and a missing one throws. receiveDt is a server time
 		// value; ToString converts it with Utility.ServerTimeToDateTime.
-		mailSeq = (long)jo.GetField("mailSeq").n;
+		mailSeq = jo.GetField("mailSeq").n;
 		sendUserId = jo.GetField("sendUserId").str;
 		playerName = jo.GetField("playerName").str;
 		characterId = (int)jo.GetField("characterId").n;
 		title = jo.GetField("title").str;
 		isRead = jo.GetField("isRead").b;
-		receiveDt = (long)jo.GetField("receiveDt").n;
+		receiveDt = jo.GetField("receiveDt").n;
 
 		return true;
 	}

@@ -20,15 +20,13 @@ public class userAuctionDeal : IJsonBasedObject {
 	public bool ParseJSON(JSONObject jo) {
 		// All fields are required. dt is a server time value, which ToString converts to local
 		// time for display.
-		seq = (long)jo.GetField("seq").n;
-		// type is read through long before int. For values in int range the result is the same as
-		// a direct cast.
-		type = (int)(long)jo.GetField("type").n;
-		costumeSerialNo = (long)jo.GetField("costumeSerialNo").n;
+		seq = jo.GetField("seq").n;
+		type = (int)jo.GetField("type").n;
+		costumeSerialNo = jo.GetField("costumeSerialNo").n;
 		costumeId = (int)jo.GetField("costumeId").n;
 		plusType = (int)jo.GetField("plusType").n;
 		price = (int)jo.GetField("price").n;
-		dt = (long)jo.GetField("dt").n;
+		dt = jo.GetField("dt").n;
 
 		return true;
 	}

@@ -20,7 +20,7 @@ public class userAuctionPutTarget : IJsonBasedObject {
 	public bool ParseJSON(JSONObject jo) {
 		// All seven fields are required, and a missing key throws. currentPutCnt holds how many
 		// times the costume has been listed so far.
-		costumeSerialNo = (long)jo.GetField("costumeSerialNo").n;
+		costumeSerialNo = jo.GetField("costumeSerialNo").n;
 		costumeId = (int)jo.GetField("costumeId").n;
 		plusType = (int)jo.GetField("plusType").n;
 		currentPutCnt = (int)jo.GetField("currentPutCnt").n;

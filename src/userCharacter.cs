@@ -47,7 +47,7 @@ public class userCharacter : IJsonBasedObject {
 
 	// ==========================================================================
 	public bool ParseJSON(JSONObject jo) {
-		characterSerialNo = (long)jo.GetField("characterSerialNo").n;
+		characterSerialNo = jo.GetField("characterSerialNo").n;
 		characterId = (int)jo.GetField("characterId").n;
 		characterLevel = (int)jo.GetField("characterLevel").n;
 		score = (int)jo.GetField("score").n;

@@ -23,7 +23,7 @@ public class userCostume : IJsonBasedObject {
 
 	// ==========================================================================
 	public bool ParseJSON(JSONObject jo) {
-		costumeSerialNo = (long)jo.GetField("costumeSerialNo").n;
+		costumeSerialNo = jo.GetField("costumeSerialNo").n;
 		costumeId = (int)jo.GetField("costumeId").n;
 		plus = (int)jo.GetField("plus").n;
 		bonusScore = (int)jo.GetField("bonusScore").n;

@@ -48,7 +48,7 @@ public class userData
 			paidMagicCrystal = (int)jo.GetField("paidMagicCrystal").n;
 			magicPower = (int)jo.GetField("magicPower").n;
 			prepaidMagicPower = (int)jo.GetField("prepaidMagicPower").n;
-			characterSerialNo = (long)jo.GetField("characterSerialNo").n;
+			characterSerialNo = jo.GetField("characterSerialNo").n;
 			friendCnt = (int)jo.GetField("friendCnt").n;
 			maxFriendCnt = (int)jo.GetField("maxFriendCnt").n;
 			maxCostumeCnt = (int)jo.GetField("maxCostumeCnt").n;

@@ -61,7 +61,7 @@ namespace zenlara.protocol {
 				
 				// This field is required. If it is missing, Parse returns false, but base.Parse
 				// has already updated user data by then.
-				this.gameTransactionId = (long)jsonobj.GetField("gameTransactionId").n;
+				this.gameTransactionId = jsonobj.GetField("gameTransactionId").n;
 
 				if (jsonobj.HasField("stagePartner")) {
 					JSONObject stagePartner = jsonobj.GetField("stagePartner");
