@@ -81,13 +81,13 @@ public class auctionWinHistoryList : JSonBasedList<auctionWinHistory>
 		case SORT_TYPE.LOW:
 			ret.Sort ( delegate(auctionWinHistory a, auctionWinHistory b)
 				{
-					return (int)(a.winPrice - b.winPrice);
+					return a.winPrice - b.winPrice;
 				});
 			break;
 		case SORT_TYPE.HIGH:
 			ret.Sort ( delegate(auctionWinHistory a, auctionWinHistory b)
 				{
-					return (int)(b.winPrice - a.winPrice);
+					return b.winPrice - a.winPrice;
 				});
 			break;
 		}

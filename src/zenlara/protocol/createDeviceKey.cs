@@ -23,7 +23,7 @@ namespace zenlara.protocol {
 
         public override bool Parse(JSONObject jsonobj) {
             if (base.Parse(jsonobj)) {
-                this.deviceKey = (string)jsonobj.GetField("deviceKey").str;
+                this.deviceKey = jsonobj.GetField("deviceKey").str;
                 // The new key is stored and saved at once, so every later base.Create sends it.
                 GameData.Instance.deviceKey = this.deviceKey;
                 GameData.Instance.Save();

@@ -25,7 +25,7 @@ namespace zenlara.protocol {
 
 		public override bool Parse(JSONObject jsonobj) {
 			if (base.Parse(jsonobj)) {
-				userId = (string)jsonobj.GetField("userId").str;
+				userId = jsonobj.GetField("userId").str;
 				// userId is stored and saved at once, so the next base.Create sends it.
 				GameData.Instance.userId = userId;
 				GameData.Instance.Save();

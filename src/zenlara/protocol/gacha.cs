@@ -37,7 +37,7 @@ namespace zenlara.protocol {
 				if (jsonobj.HasField("winCostumeList")) {
 					JSONObject json = jsonobj.GetField("winCostumeList");
 					if (json != null) {
-						for (int i = 0; i < (int)json.Count; ++i) {
+						for (int i = 0; i < json.Count; ++i) {
 							gacha.winCostume wc = new gacha.winCostume();
 							// Each entry needs costumeId and isNew. This override has no catch, so
 							// a missing one throws out of Parse.

@@ -39,10 +39,10 @@ namespace zenlara.protocol {
 			if (base.Parse(jsonobj)) {
 				// No Save call follows here, so the token lives in memory only, unlike deviceKey
 				// and userId.
-				this.token = (string)jsonobj.GetField("token").str;
+				this.token = jsonobj.GetField("token").str;
 				GameData.Instance.token = this.token;
-				GameData.Instance.isDispLoginBonusSheet = (bool)jsonobj.GetField("isDispLoginBonusSheet").b;
-				GameData.Instance.isDispNotice = (bool)jsonobj.GetField("isDispNotice").b;
+				GameData.Instance.isDispLoginBonusSheet = jsonobj.GetField("isDispLoginBonusSheet").b;
+				GameData.Instance.isDispNotice = jsonobj.GetField("isDispNotice").b;
 
 				// アイテム等を読み直し
                 MasterData.Instance.ParseJSON(jsonobj);
