@@ -251,8 +251,7 @@ public class Client : MonoBehaviour
             
             try
             {
-                JSONObject obj = JSONObject.Create(result, -2, false, false);
-                return api.Parse(obj);
+                return api.Parse(JSONObject.Create(result, -2, false, false));
             }// JSON.parse内
             catch (System.Exception)
             {

@@ -178,8 +178,7 @@ public class mstQuest : zenlara.IJsonBasedObject
     /// </summary>
     public string GetClearConditionText()
     {
-        string text = string.Empty;
-        return text;
+        return string.Empty;
     }
     
     public mstQuest() { }

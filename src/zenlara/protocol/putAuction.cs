@@ -28,8 +28,7 @@ namespace zenlara.protocol
 		}
 		public override string ToString()
 		{
-			string text = base.ToString();
-			return text;
+			return base.ToString();
 		}
 	}
 }
