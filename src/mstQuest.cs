@@ -241,21 +241,21 @@ public class mstQuest : zenlara.IJsonBasedObject
         // stays empty.
         if (jo.HasField("bossList"))
         {
-            JSONObject bools = jo.GetField("bossList");
-            for (int i = 0; i < bools.Count; i++)
+            JSONObject bosses = jo.GetField("bossList");
+            for (int i = 0; i < bosses.Count; i++)
             {
                 boss boss = new boss();
                 // A boss always gets an attack list, even when the JSON omits it.
                 boss.attackList = new List<boss.Attack>();
 
-                boss.bossId = (int)bools[i].GetField("bossId").n;
-                boss.hitMagicPower = (int)bools[i].GetField("hitMagicPower").n;
-                boss.winMagicPower = (int)bools[i].GetField("winMagicPower").n;
+                boss.bossId = (int)bosses[i].GetField("bossId").n;
+                boss.hitMagicPower = (int)bosses[i].GetField("hitMagicPower").n;
+                boss.winMagicPower = (int)bosses[i].GetField("winMagicPower").n;
 
                 // Each attack's winMagicPower is never read here, so it keeps its default of zero.
-                if (bools[i].HasField("attackList"))
+                if (bosses[i].HasField("attackList"))
                 {
-                    JSONObject attacks = bools[i].GetField("attackList");
+                    JSONObject attacks = bosses[i].GetField("attackList");
                     for (int j = 0; j < attacks.Count; j++)
                     {
                         boss.Attack attack = new boss.Attack();
