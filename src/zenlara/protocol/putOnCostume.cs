@@ -26,23 +26,23 @@ namespace zenlara.protocol
 				{
 					for (int i = 0; i < userCostumeList.Count; i++)
 					{
-						long key = userCostumeList[i].costumeSerialNo;
-						bool flag = false;
+						long serialNo = userCostumeList[i].costumeSerialNo;
+						bool isEquipped = false;
 						if (userCharacter.setCostumeList != null)
 						{
-							foreach (long obj in userCharacter.setCostumeList)
+							foreach (long equippedSerialNo in userCharacter.setCostumeList)
 							{
-								if (key == obj)
+								if (serialNo == equippedSerialNo)
 								{
-									flag = true;
+									isEquipped = true;
 									break;
 								}
 							}
 						}
 						// The first costume that is not equipped wins, and the search stops there.
-						if (!flag)
+						if (!isEquipped)
 						{
-							costumeSerialNo = key;
+							costumeSerialNo = serialNo;
 							break;
 						}
 					}

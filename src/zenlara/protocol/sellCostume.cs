@@ -13,7 +13,7 @@ namespace zenlara.protocol
 		/// </summary>
 		public override bool Create()
 		{
-			string text = string.Empty;
+			string costumeSerialNos = string.Empty;
 			userCharacterList userCharacterList = GameData.Instance._userInfo.userCharacterList;
 			if (userCharacterList != null && userCharacterList.Count > 0)
 			{
@@ -23,30 +23,30 @@ namespace zenlara.protocol
 				{
 					for (int i = 0; i < userCostumeList.Count; i++)
 					{
-						long key = userCostumeList[i].costumeSerialNo;
-						bool flag = false;
+						long serialNo = userCostumeList[i].costumeSerialNo;
+						bool isEquipped = false;
 						if (userCharacter.setCostumeList != null)
 						{
-							foreach (long obj in userCharacter.setCostumeList)
+							foreach (long equippedSerialNo in userCharacter.setCostumeList)
 							{
-								if (key == obj)
+								if (serialNo == equippedSerialNo)
 								{
-									flag = true;
+									isEquipped = true;
 									break;
 								}
 							}
 						}
-						if (!flag)
+						if (!isEquipped)
 						{
 							// Appended as text because the server field takes the serials as one
 							// string.
-							text += key;
+							costumeSerialNos += serialNo;
 							break;
 						}
 					}
 				}
 			}
-			return this.Create(text);
+			return this.Create(costumeSerialNos);
 		}
 		public bool Create(string costumeSerialNos)
 		{
