@@ -14,9 +14,9 @@ namespace zenlara.protocol
 		public override bool Create()
 		{
 			long missionSeq = 0L;
-			int num = 0;
-			// num is always 0 at this point, so the daily list is always scanned.
-			if (num == 0)
+			int missionId = 0;
+			// missionId is always 0 at this point, so the daily list is always scanned.
+			if (missionId == 0)
 			{
 				userMissionDailyList userMissionDailyList = GameData.Instance._userInfo.userMissionDailyList;
 				if (userMissionDailyList != null)
@@ -28,7 +28,7 @@ namespace zenlara.protocol
 						if (userMissionDaily.status == 1)
 						{
 							missionSeq = userMissionDaily.missionSeq;
-							num = 0;
+							missionId = 0;
 						}
 					}
 				}
@@ -47,12 +47,12 @@ namespace zenlara.protocol
 						if (userMissionNormal.status == 1)
 						{
 							missionSeq = 0L;
-							num = userMissionNormal.missionId;
+							missionId = userMissionNormal.missionId;
 						}
 					}
 				}
 			}
-			return this.Create(missionSeq, num);
+			return this.Create(missionSeq, missionId);
 		}
 		public bool Create(long missionSeq, int missionId)
 		{

@@ -18,12 +18,12 @@ namespace zenlara.protocol
 		public override bool Create()
 		{
 			bool isBulk = false;
-			long num = 0L;
+			long presentSeq = 0L;
 			if (GameData.Instance._userPresentBoxList.Count > 0)
 			{
-				num = GameData.Instance._userPresentBoxList[0].presentSeq;
+				presentSeq = GameData.Instance._userPresentBoxList[0].presentSeq;
 			}
-			return this.Create(isBulk, num);
+			return this.Create(isBulk, presentSeq);
 		}
 		public bool Create(bool isBulk, long presentSeq)
 		{
@@ -51,9 +51,9 @@ namespace zenlara.protocol
 					GameData.Instance._userPresentBoxList = this._userPresentBoxList;
 				}
 			}
-			catch (Exception message)
+			catch (Exception e)
 			{
-				global::UnityEngine.Debug.Log(message);
+				global::UnityEngine.Debug.Log(e);
 				return false;
 			}
 			return true;

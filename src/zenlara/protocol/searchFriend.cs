@@ -16,14 +16,14 @@ namespace zenlara.protocol
 		/// </summary>
 		public override bool Create()
 		{
-			string text = string.Empty;
+			string targetUserId = string.Empty;
 			useFriendList useFriendList = GameData.Instance._userInfo.useFriendList;
 			if (useFriendList != null && useFriendList.Count > 0)
 			{
-				text = useFriendList[0].friendUserId;
+				targetUserId = useFriendList[0].friendUserId;
 			}
-			text = "00000";
-			return this.Create(text);
+			targetUserId = "00000";
+			return this.Create(targetUserId);
 		}
 		public bool Create(string targetUserId)
 		{
