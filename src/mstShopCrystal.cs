@@ -69,9 +69,9 @@ public class mstShopCrystalList : zenlara.JSonBasedList<mstShopCrystal>
     }
 
     /// <summary>
-    /// Matches on goodsId despite the method name. Returns null when no goods have that id.
+    /// Matches on goodsId. Returns null when no goods have that id.
     /// </summary>
-    public mstShopCrystal FindByType(int goodsId)
+    public mstShopCrystal FindById(int goodsId)
     {
         return Find(delegate(mstShopCrystal i)
         {
