@@ -120,8 +120,8 @@ public class auctionPutList : JSonBasedList<auctionPut>
 					{
 						// Rotates wearType so 1 comes first: 1 becomes 0, 2 becomes 1 and 3
 						// becomes 2.
-						int a_pos = (mst_a.wearType - 1 + 3) % 3;
-						int b_pos = (mst_b.wearType - 1 + 3) % 3;
+						int a_pos = (mst_a.wearType - mstCostume.WEAR_TYPE_HEAD + 3) % 3;
+						int b_pos = (mst_b.wearType - mstCostume.WEAR_TYPE_HEAD + 3) % 3;
 						res = a_pos - b_pos;
 					}
 					if (res == 0) {
@@ -143,8 +143,8 @@ public class auctionPutList : JSonBasedList<auctionPut>
 					{
 						// Rotates so wearType 2 comes first: 2 becomes 0, 3 becomes 1 and 1
 						// becomes 2.
-						int a_pos = (mst_a.wearType - 2 + 3) % 3;
-						int b_pos = (mst_b.wearType - 2 + 3) % 3;
+						int a_pos = (mst_a.wearType - mstCostume.WEAR_TYPE_TOPS + 3) % 3;
+						int b_pos = (mst_b.wearType - mstCostume.WEAR_TYPE_TOPS + 3) % 3;
 						res = a_pos - b_pos;
 					}
 					if (res == 0) {
@@ -165,8 +165,8 @@ case COSTUME_SORT_TYPE.BTMS:
 			if (mst_a != null && mst_b != null)
 			{
 				// Rotates so wearType 3 comes first: 3 becomes 0, 1 becomes 1 and 2 becomes 2.
-				int a_pos = (mst_a.wearType - 3 + 3) % 3;
-				int b_pos = (mst_b.wearType - 3 + 3) % 3;
+				int a_pos = (mst_a.wearType - mstCostume.WEAR_TYPE_BTMS + 3) % 3;
+				int b_pos = (mst_b.wearType - mstCostume.WEAR_TYPE_BTMS + 3) % 3;
 				res = a_pos - b_pos;
 			}
 			if (res == 0) {

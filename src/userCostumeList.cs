@@ -54,9 +54,9 @@ public class userCostumeList : JSonBasedList<userCostume> {
 		}
 		switch (sortType) {
 		case COSTUME_SORT_TYPE.RARITY:		return b.rarityType - a.rarityType;
-		case COSTUME_SORT_TYPE.HEAD:		return (a.wearType - 1 + 3) % 3 - (b.wearType - 1 + 3) % 3;
-		case COSTUME_SORT_TYPE.TOPS:		return (a.wearType - 2 + 3) % 3 - (b.wearType - 2 + 3) % 3;
-		case COSTUME_SORT_TYPE.BTMS:		return (a.wearType - 3 + 3) % 3 - (b.wearType - 3 + 3) % 3;
+		case COSTUME_SORT_TYPE.HEAD:		return (a.wearType - mstCostume.WEAR_TYPE_HEAD + 3) % 3 - (b.wearType - mstCostume.WEAR_TYPE_HEAD + 3) % 3;
+		case COSTUME_SORT_TYPE.TOPS:		return (a.wearType - mstCostume.WEAR_TYPE_TOPS + 3) % 3 - (b.wearType - mstCostume.WEAR_TYPE_TOPS + 3) % 3;
+		case COSTUME_SORT_TYPE.BTMS:		return (a.wearType - mstCostume.WEAR_TYPE_BTMS + 3) % 3 - (b.wearType - mstCostume.WEAR_TYPE_BTMS + 3) % 3;
 		case COSTUME_SORT_TYPE.SEX_MALE:	return a.wearSexType - b.wearSexType;
 		case COSTUME_SORT_TYPE.SEX_FEMALE:	return b.wearSexType - a.wearSexType;
 		}
