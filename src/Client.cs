@@ -12,7 +12,7 @@ public class Client : MonoBehaviour
     //
     // 定数
     private const string APIEXTENSION = ".syvolia";               // API拡張子
-    private const string CONTENT_TYPE = "application-alice/json";
+    private const string CONTENT_TYPE = "application/json";
 
     // リスト・プロパティ
     [Header("DEBUG :")][SerializeField]
@@ -251,8 +251,7 @@ public class Client : MonoBehaviour
             
             try
             {
-                JSONObject obj = JSONObject.Create(result, -2, false, false);
-                return api.Parse(obj);
+                return api.Parse(JSONObject.Create(result, -2, false, false));
             }// JSON.parse内
             catch (System.Exception)
             {
