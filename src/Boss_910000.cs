@@ -258,7 +258,7 @@ public class Boss_910000 : CharactorBase
 			
 			// Speed in units per second divided by spline length gives a spline fraction per
 			// second for MoveOnSpline.
-			float clampedPos = speed / spline.Length;
+			float splineSpeed = speed / spline.Length;
 
 			bool split = false;
 			// If the boss has fallen behind the point lead ahead of the player, it is moved
@@ -312,7 +312,7 @@ public class Boss_910000 : CharactorBase
 			}
 
 			
-			MoveOnSpline(clampedPos, deltaTime);
+			MoveOnSpline(splineSpeed, deltaTime);
 		
 			Think(ref pos);
 
