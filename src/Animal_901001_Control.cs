@@ -30,16 +30,16 @@ public class Animal_901001_Control : Animal
 			float len = (config.LaneMax >> 1) * config.LaneWidth;
 			// The probe reaches further at higher speed: speed 10 probes 2 units ahead. It flips
 			// sign when running the spline backwards.
-			float speed = 1.0f + this.speed / 10;
+			float probeDistance = 1.0f + this.speed / 10;
 			if (splineReverse) {
-				speed = -speed;
+				probeDistance = -probeDistance;
 			}
-			bool c = Physics.OverlapSphere(animalAction.transform.TransformPoint (new Vector3 (0, 0.5f, speed)), 0.3f, (int)probeMask, QueryTriggerInteraction.Collide).Length > 0;
+			bool c = Physics.OverlapSphere(animalAction.transform.TransformPoint (new Vector3 (0, 0.5f, probeDistance)), 0.3f, (int)probeMask, QueryTriggerInteraction.Collide).Length > 0;
 			if (c) {
 				
 				
-				bool l = Physics.OverlapSphere(animalAction.transform.TransformPoint (new Vector3 (-0.6f, 0.5f, speed)), 0.3f, (int)probeMask, QueryTriggerInteraction.Collide).Length > 0;
-				bool r = Physics.OverlapSphere(animalAction.transform.TransformPoint (new Vector3 (0.6f, 0.5f, speed)), 0.3f, (int)probeMask, QueryTriggerInteraction.Collide).Length > 0;
+				bool l = Physics.OverlapSphere(animalAction.transform.TransformPoint (new Vector3 (-0.6f, 0.5f, probeDistance)), 0.3f, (int)probeMask, QueryTriggerInteraction.Collide).Length > 0;
+				bool r = Physics.OverlapSphere(animalAction.transform.TransformPoint (new Vector3 (0.6f, 0.5f, probeDistance)), 0.3f, (int)probeMask, QueryTriggerInteraction.Collide).Length > 0;
 				
 				
 				bool isJump = false;
