@@ -46,10 +46,10 @@ public class Animal_901000_Control : Animal
 				bool avoidLeft = Physics.OverlapSphere(this.animalAction.transform.TransformPoint(new Vector3(-0.6f, 0.5f, distance)), 0.3f, probeMask, QueryTriggerInteraction.Collide).Length > 0;
 				bool avoidRight = Physics.OverlapSphere(this.animalAction.transform.TransformPoint(new Vector3(+0.6f, 0.5f, distance)), 0.3f, probeMask, QueryTriggerInteraction.Collide).Length > 0;
 
-				bool ti = false;
+				bool isJump = false;
 				// When all three probes are blocked, the animal jumps instead of changing lane.
 				if (avoidCenter && avoidLeft && avoidRight) {
-					ti = true;
+					isJump = true;
 				}
 				else if (avoidCenter && avoidLeft)
 				{
@@ -74,7 +74,7 @@ public class Animal_901000_Control : Animal
 				}
 
 				//障害物にジャンプする
-				if (ti)
+				if (isJump)
 				{
 					animalAction.DoJump(2.40f);
 					slideSpeed = 0.0f;
