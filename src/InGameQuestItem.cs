@@ -45,10 +45,10 @@ public class InGameQuestItem : MonoBehaviour {
         string conditionName = "<N/A>";
         if (MasterData.Instance.mstQuestClearConditionTypeList != null)
         {
-            mstQuestClearConditionType mmm = MasterData.Instance.mstQuestClearConditionTypeList.FindByType((int)mst.clearConditionType);
-            if (mmm != null)
+            mstQuestClearConditionType conditionType = MasterData.Instance.mstQuestClearConditionTypeList.FindByType((int)mst.clearConditionType);
+            if (conditionType != null)
             {
-                conditionName = mmm.conditionTypeName;
+                conditionName = conditionType.conditionTypeName;
             }
         }
 
