@@ -1128,14 +1128,14 @@ public class Player : CharactorBase
 		// Attack is scaled against the active runner's power on a 256 base: attack 50 against
 		// power 100 gives 128. If power is zero the division yields infinity or NaN, so power must
 		// stay positive.
-		float magicRatio = attack / playerParameters [currentPlayer].power * 256f;
+		float attackRatio = attack / playerParameters [currentPlayer].power * 256f;
 		float A = 0;
 		float B = 0;
 		// The damage table is scanned from the last row down, and the first row whose RatioMin
 		// does not exceed the ratio wins. Rows must therefore be sorted by ascending RatioMin. If
 		// no row matches, A and B stay 0 and the speed loss is 0.
 		for (int i = config.DamageTable.Length - 1; i >= 0; --i) {
-			if (magicRatio >= config.DamageTable [i].RatioMin) {
+			if (attackRatio >= config.DamageTable [i].RatioMin) {
 				A = (float)config.DamageTable [i].A;
 				B = (float)config.DamageTable [i].B;
 				break;
@@ -1143,7 +1143,7 @@ public class Player : CharactorBase
 		}
 		// Speed loss is ((A*ratio/256 + B) * damageRatio/256) / 4. With A=256, ratio=128, B=0 and
 		// damageRatio=256, this gives (128*1)/4 = 32.
-		float dec = ((A * magicRatio / 256f + B) * damageRatio / 256) / 4f;
+		float dec = ((A * attackRatio / 256f + B) * damageRatio / 256) / 4f;
 		if (booster700006) {
 			dec *= 0.8f;//-20%
 		}
