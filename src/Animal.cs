@@ -777,10 +777,10 @@ public class Animal : CharactorBase
         switch (where)
         {
         case ActionData.WHERE.BACK:
-            speedOffset -= 2 / (float)path.Length;
+            speedOffset -= 2 / path.Length;
             break;
         case ActionData.WHERE.FORWARD:
-            speedOffset += 5 / (float)path.Length;
+            speedOffset += 5 / path.Length;
             break;
         }
         distance += (reverse) ? -speedOffset : +speedOffset;

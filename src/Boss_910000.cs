@@ -330,7 +330,7 @@ public class Boss_910000 : CharactorBase
 
 		// Half the lane count times lane width, e.g. 5 lanes of 2 gives ±4; the boss's x is
 		// clamped to this.
-		float laneMaxWidth = (float)(( config.LaneMax >> 1 ) * (config.LaneWidth));
+		float laneMaxWidth = (( config.LaneMax >> 1 ) * (config.LaneWidth));
 		float distance = gameSceneController.GetDistance();
 		thinkTimer -= Time.deltaTime;
 		// While thinkTimer runs, the current action holds; attack pacing comes from the value each
@@ -511,7 +511,7 @@ public class Boss_910000 : CharactorBase
 		
 		// Eases toward the target lane about deltaTime of the way each frame, then clamps it
 		// within the road.
-		pos.x = Mathf.Lerp(pos.x, targetLane * (float)config.LaneWidth, 1.0f * Time.deltaTime);
+		pos.x = Mathf.Lerp(pos.x, targetLane * config.LaneWidth, 1.0f * Time.deltaTime);
 		pos.x = Mathf.Clamp(pos.x, -laneMaxWidth,  +laneMaxWidth);
 		
 		Vector3 dir = base.transform.InverseTransformPoint(gameSceneController.player.transform.position);

@@ -1136,8 +1136,8 @@ public class Player : CharactorBase
 		// no row matches, A and B stay 0 and the speed loss is 0.
 		for (int i = config.DamageTable.Length - 1; i >= 0; --i) {
 			if (attackRatio >= config.DamageTable [i].RatioMin) {
-				A = (float)config.DamageTable [i].A;
-				B = (float)config.DamageTable [i].B;
+				A = config.DamageTable [i].A;
+				B = config.DamageTable [i].B;
 				break;
 			}
 		}
