@@ -558,7 +558,7 @@ public class Boss_910000 : CharactorBase
 			
 			for(int i = 0;i < size;i ++)
 			{
-				Boss_910000_Attack_Seed obj = Instantiate(prefabSeed) as Boss_910000_Attack_Seed;
+				Boss_910000_Attack_Seed obj = Instantiate(prefabSeed);
 				if(obj != null)
 				{
 					obj.transform.position = posOnSpline + rotOnSpline * (Vector3.left * offset[type, i] * config.LaneWidth * laneSize + Vector3.up);
@@ -591,7 +591,7 @@ public class Boss_910000 : CharactorBase
 				posOnSpline = hitInfo.point;
 			}
 			
-			Boss_910000_Attack_Roots obj = Instantiate(prefabRoots) as Boss_910000_Attack_Roots;
+			Boss_910000_Attack_Roots obj = Instantiate(prefabRoots);
 			if(obj != null)
 			{
 				obj.transform.position = posOnSpline;
@@ -616,7 +616,7 @@ public class Boss_910000 : CharactorBase
 				posOnSpline = hitInfo.point;
 			}
 			
-			Boss_910000_Attack_Branch obj = Instantiate(prefabBranch) as Boss_910000_Attack_Branch;
+			Boss_910000_Attack_Branch obj = Instantiate(prefabBranch);
 			if(obj != null)
 			{
 				obj.transform.position = posOnSpline ;

@@ -800,11 +800,11 @@ public class GameSceneController : MonoBehaviour
 
 		if(animal == null && quest.prefabAnimal != null)
 		{
-			animal = Instantiate(quest.prefabAnimal) as Animal;
+			animal = Instantiate(quest.prefabAnimal);
 		}
 		if(boss == null && quest.prefabBoss != null)
 		{
-			boss = Instantiate(quest.prefabBoss) as CharactorBase;
+			boss = Instantiate(quest.prefabBoss);
 		}
 
 		if(player != null)

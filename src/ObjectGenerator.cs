@@ -166,7 +166,7 @@ public class ObjectGenerator : MonoBehaviour
 				}
 			}
 			
-			instance = Instantiate(prefab) as GameObject;
+			instance = Instantiate(prefab);
 			if (instance != null)
 			{
 				// The parent is set first so that the local values below are relative to the

@@ -214,7 +214,7 @@ public class chr_customize_script : MonoBehaviour {
 			// The prefab's scale is captured before instantiation and reapplied after reparenting,
 			// because reparenting changes localScale to keep the world scale.
 			var tmp_scale = baseSkeleton.transform.localScale;
-			baseSkeleton = (GameObject)Instantiate(baseSkeleton);
+			baseSkeleton = Instantiate(baseSkeleton);
 			baseSkeleton.tag = "Player_Skin";
 			baseSkeleton.transform.parent = instantiateTargetNode.transform;
 			baseSkeleton.transform.localPosition = Vector3.zero;
