@@ -199,8 +199,7 @@ public abstract class CharactorBase : MonoBehaviour
 
   public float GetMileage ()
   {
-    float d = (splitMileage + totalMileage);
-    return d;
+    return (splitMileage + totalMileage);
   }
 
   /// <summary>

@@ -809,8 +809,7 @@ public class GameSceneController : MonoBehaviour
 
 		if(player != null)
 		{
-			userCharacter charactor = GameData.Instance.selectedCharactor;
-			player.Initialize(charactor, partner, mstQuest, quest);
+			player.Initialize(GameData.Instance.selectedCharactor, partner, mstQuest, quest);
 			cameraControl.focusTarget = this.player.cameraFocusTarget;
 		}
 		if(animal != null)
@@ -1640,8 +1639,7 @@ public class GameSceneController : MonoBehaviour
 					AudioManager.Instance.PlaySE(soundContinueDialog, 0f);
 					player.enableControl = false;
 					if (currentEnemy != null) currentEnemy.enableControl = false;
-					int crystal = mstQuest.useContinueMagicCrystal;
-					inGameContinueConf.Show (crystal, delegate(int ret)
+					inGameContinueConf.Show (mstQuest.useContinueMagicCrystal, delegate(int ret)
 						{
 							if (ret == (int)MenuPopup.RESULT.OK)
 							{

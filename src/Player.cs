@@ -279,8 +279,7 @@ public class Player : CharactorBase
 		// A long-tap press with auto-magic 410000 holds the boost until release. Any other
 		// auto-magic falls back to a tackle.
 		if(b==true){
-			int m = playerParameters [currentPlayer].autoMagicId;
-			switch (m) {
+			switch (playerParameters [currentPlayer].autoMagicId) {
 			case 410000:
 				activeAutoMagic410000 = true;
 				voice [currentPlayer].Play ((int)AudioVoiceSet.CONDITION.LONGTAP, 0f);
@@ -796,8 +795,7 @@ public class Player : CharactorBase
 			action = Action.Normal;
 		}
 		if (playerAction[currentPlayer].DoDamage(damageType)) {
-			int v = damageType + (int)AudioVoiceSet.CONDITION.DAMAGE_SMALL;
-			voice [currentPlayer].Play (v, 0f);
+			voice [currentPlayer].Play (damageType + (int)AudioVoiceSet.CONDITION.DAMAGE_SMALL, 0f);
 		}
 	}
 
@@ -845,8 +843,7 @@ public class Player : CharactorBase
 	{
 		if (!isContinueRecovering) {
 			if (playerParameters [currentPlayer].CanUseMagic ()) {
-				int m = playerParameters [currentPlayer].magicId;
-				switch (m) {
+				switch (playerParameters [currentPlayer].magicId) {
 				case 510000:
 					// Magic 510000 cannot be cast while the anti-wall booster is still up, so the
 					// two shields never stack.
@@ -906,8 +903,7 @@ public class Player : CharactorBase
 			obj = other.gameObject.GetComponentInParent<ObjectBase>();
 		}
 		if (obj != null && obj.isActive) {
-			ObjectBase.TYPE type = obj.type;
-			switch (type) {
+			switch (obj.type) {
 			case ObjectBase.TYPE.BLOCKER:
 			case ObjectBase.TYPE.MONSTER:
 				// Block object can not defeat.
@@ -969,8 +965,7 @@ public class Player : CharactorBase
 			switch (col.owner) {
 			case ColliderObject.OWNER.BLOCKER:
 			case ColliderObject.OWNER.MONSTER:
-				ColliderObject.TYPE hittype = col.type;
-				switch (hittype) {
+				switch (col.type) {
 				case ColliderObject.TYPE.HIT:
 				case ColliderObject.TYPE.ATTACK:
 					OnCllideBlocker (obj);
@@ -1015,8 +1010,7 @@ public class Player : CharactorBase
 			switch (col.owner) {
 			case ColliderObject.OWNER.BLOCKER:
 			case ColliderObject.OWNER.MONSTER:
-				ColliderObject.TYPE hittype = col.type;
-				switch (hittype) {
+				switch (col.type) {
 				case ColliderObject.TYPE.HIT:
 				case ColliderObject.TYPE.ATTACK:
 					break;
