@@ -844,7 +844,7 @@ public class Player : CharactorBase
 		if (!isContinueRecovering) {
 			if (playerParameters [currentPlayer].CanUseMagic ()) {
 				switch (playerParameters [currentPlayer].magicId) {
-				case 510000:
+				case mstCharacterMagic.MAGICID_SHIELD:
 					// Magic 510000 cannot be cast while the anti-wall booster is still up, so the
 					// two shields never stack.
 					if (!booster700000) {
@@ -854,7 +854,7 @@ public class Player : CharactorBase
 
 					}
 					break;
-				case 510001:
+				case mstCharacterMagic.MAGICID_CAT:
 					playerParameters [currentPlayer].UseMagic ();
 					AudioManager.Instance.PlaySE (211);
 					break;

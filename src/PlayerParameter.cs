@@ -217,6 +217,6 @@ public class PlayerParameter
 	}
 	
 	public bool isMagicShieldActive() {
-		return ( (magicId == 510000) && (timeMagic > 0f));
+		return ( (magicId == mstCharacterMagic.MAGICID_SHIELD) && (timeMagic > 0f));
 	}
 }
