@@ -124,22 +124,22 @@ public class InGameQuestItem : MonoBehaviour {
 				// Other drop types keep whatever sprite the slot already had.
 				switch (dropType) 
 				{
-				case 10:
+				case (int)PresentType.MAGIC_CRYSTAL:
 					AssetDataBank.Instance.GetIcon (AssetDataBank.ICON_TYPE.DEFAULT_MAGIC_CRYSTAL, 0, iconReward [idx]);
 					break;
-				case 20:
+				case (int)PresentType.CRYSTAL:
 					AssetDataBank.Instance.GetIcon (AssetDataBank.ICON_TYPE.DEFAULT_CRYSTAL, 0, iconReward [idx]);
 					break;
-				case 30:
+				case (int)PresentType.MAGIC:
 					AssetDataBank.Instance.GetIcon (AssetDataBank.ICON_TYPE.DEFAULT_MAGIC, 0, iconReward [idx]);
 					break;
-				case 40:
+				case (int)PresentType.CHARACTOR:
 					AssetDataBank.Instance.GetIcon (AssetDataBank.ICON_TYPE.CHARACTOR, dropId, iconReward [idx]);
 					break;
-				case 50:
+				case (int)PresentType.COSTUME:
 					AssetDataBank.Instance.GetIcon (AssetDataBank.ICON_TYPE.COSTUME, dropId, iconReward [idx]);
 					break;
-				case 60:
+				case (int)PresentType.BOOSTER:
 					AssetDataBank.Instance.GetIcon (AssetDataBank.ICON_TYPE.BOOSTER, dropId, iconReward [idx]);
 					break;
 				}

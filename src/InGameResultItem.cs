@@ -26,22 +26,22 @@ public class InGameResultItem : MonoBehaviour {
 		// and booster.
 		switch(item.distType)
 		{
-		case 10:
+		case (int)PresentType.MAGIC_CRYSTAL:
 			AssetDataBank.Instance.GetIcon(AssetDataBank.ICON_TYPE.DEFAULT_MAGIC_CRYSTAL, 0, iconItem);
 			break;
-		case 20:
+		case (int)PresentType.CRYSTAL:
 			AssetDataBank.Instance.GetIcon(AssetDataBank.ICON_TYPE.DEFAULT_CRYSTAL, 0, iconItem);
 			break;
-		case 30:
+		case (int)PresentType.MAGIC:
 			AssetDataBank.Instance.GetIcon(AssetDataBank.ICON_TYPE.DEFAULT_MAGIC, 0, iconItem);
 			break;
-		case 40:
+		case (int)PresentType.CHARACTOR:
 			AssetDataBank.Instance.GetIcon(AssetDataBank.ICON_TYPE.CHARACTOR, item.distId, iconItem);
 			break;
-		case 50:
+		case (int)PresentType.COSTUME:
 			AssetDataBank.Instance.GetIcon(AssetDataBank.ICON_TYPE.COSTUME, item.distId, iconItem);
 			break;
-		case 60:
+		case (int)PresentType.BOOSTER:
 			AssetDataBank.Instance.GetIcon(AssetDataBank.ICON_TYPE.BOOSTER, item.distId, iconItem);
 			break;
 		default:
