@@ -120,7 +120,7 @@ public class InGameContinueConf : MonoBehaviour {
 			// Error dialog result 1 retries the same request. Any other result leaves this dialog
 			// open.
 			MenuPopup.Instance.ShowAPIErrorDialog(result, protocol, delegate(int ret) {
-				if (ret == 1){
+				if (ret == DialogNetError.RESULT_RETRY){
 					SendContinue();
 				}
 			});
