@@ -836,7 +836,7 @@ public class Player : CharactorBase
 	public void DoSpecialAttack (int type)
 	{
 		currentPlayerAction.DoSpell (10);
-		voice [currentPlayer].Play (6, 1f);
+		voice [currentPlayer].Play (AudioVoiceSet.VOICE_PLY_AUTOMAG, 1f);
 	}
 
 	public override void DoMagic ()
