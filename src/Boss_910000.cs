@@ -258,7 +258,7 @@ public class Boss_910000 : CharactorBase
 			
 			// Speed in units per second divided by spline length gives a spline fraction per
 			// second for MoveOnSpline.
-			float clampedPos = speed / spline.Length;
+			float splineSpeed = speed / spline.Length;
 
 			bool split = false;
 			// If the boss has fallen behind the point lead ahead of the player, it is moved
@@ -312,7 +312,7 @@ public class Boss_910000 : CharactorBase
 			}
 
 			
-			MoveOnSpline(clampedPos, deltaTime);
+			MoveOnSpline(splineSpeed, deltaTime);
 		
 			Think(ref pos);
 
@@ -330,7 +330,7 @@ public class Boss_910000 : CharactorBase
 
 		// Half the lane count times lane width, e.g. 5 lanes of 2 gives ±4; the boss's x is
 		// clamped to this.
-		float laneMaxWidth = (float)(( config.LaneMax >> 1 ) * (config.LaneWidth));
+		float laneMaxWidth = (( config.LaneMax >> 1 ) * (config.LaneWidth));
 		float distance = gameSceneController.GetDistance();
 		thinkTimer -= Time.deltaTime;
 		// While thinkTimer runs, the current action holds; attack pacing comes from the value each
@@ -511,7 +511,7 @@ public class Boss_910000 : CharactorBase
 		
 		// Eases toward the target lane about deltaTime of the way each frame, then clamps it
 		// within the road.
-		pos.x = Mathf.Lerp(pos.x, targetLane * (float)config.LaneWidth, 1.0f * Time.deltaTime);
+		pos.x = Mathf.Lerp(pos.x, targetLane * config.LaneWidth, 1.0f * Time.deltaTime);
 		pos.x = Mathf.Clamp(pos.x, -laneMaxWidth,  +laneMaxWidth);
 		
 		Vector3 dir = base.transform.InverseTransformPoint(gameSceneController.player.transform.position);
@@ -558,7 +558,7 @@ public class Boss_910000 : CharactorBase
 			
 			for(int i = 0;i < size;i ++)
 			{
-				Boss_910000_Attack_Seed obj = Instantiate(prefabSeed) as Boss_910000_Attack_Seed;
+				Boss_910000_Attack_Seed obj = Instantiate(prefabSeed);
 				if(obj != null)
 				{
 					obj.transform.position = posOnSpline + rotOnSpline * (Vector3.left * offset[type, i] * config.LaneWidth * laneSize + Vector3.up);
@@ -591,7 +591,7 @@ public class Boss_910000 : CharactorBase
 				posOnSpline = hitInfo.point;
 			}
 			
-			Boss_910000_Attack_Roots obj = Instantiate(prefabRoots) as Boss_910000_Attack_Roots;
+			Boss_910000_Attack_Roots obj = Instantiate(prefabRoots);
 			if(obj != null)
 			{
 				obj.transform.position = posOnSpline;
@@ -616,7 +616,7 @@ public class Boss_910000 : CharactorBase
 				posOnSpline = hitInfo.point;
 			}
 			
-			Boss_910000_Attack_Branch obj = Instantiate(prefabBranch) as Boss_910000_Attack_Branch;
+			Boss_910000_Attack_Branch obj = Instantiate(prefabBranch);
 			if(obj != null)
 			{
 				obj.transform.position = posOnSpline ;

@@ -279,8 +279,7 @@ public class Player : CharactorBase
 		// A long-tap press with auto-magic 410000 holds the boost until release. Any other
 		// auto-magic falls back to a tackle.
 		if(b==true){
-			int m = playerParameters [currentPlayer].autoMagicId;
-			switch (m) {
+			switch (playerParameters [currentPlayer].autoMagicId) {
 			case 410000:
 				activeAutoMagic410000 = true;
 				voice [currentPlayer].Play ((int)AudioVoiceSet.CONDITION.LONGTAP, 0f);
@@ -796,8 +795,7 @@ public class Player : CharactorBase
 			action = Action.Normal;
 		}
 		if (playerAction[currentPlayer].DoDamage(damageType)) {
-			int v = damageType + (int)AudioVoiceSet.CONDITION.DAMAGE_SMALL;
-			voice [currentPlayer].Play (v, 0f);
+			voice [currentPlayer].Play (damageType + (int)AudioVoiceSet.CONDITION.DAMAGE_SMALL, 0f);
 		}
 	}
 
@@ -838,16 +836,15 @@ public class Player : CharactorBase
 	public void DoSpecialAttack (int type)
 	{
 		currentPlayerAction.DoSpell (10);
-		voice [currentPlayer].Play (6, 1f);
+		voice [currentPlayer].Play (AudioVoiceSet.VOICE_PLY_AUTOMAG, 1f);
 	}
 
 	public override void DoMagic ()
 	{
 		if (!isContinueRecovering) {
 			if (playerParameters [currentPlayer].CanUseMagic ()) {
-				int m = playerParameters [currentPlayer].magicId;
-				switch (m) {
-				case 510000:
+				switch (playerParameters [currentPlayer].magicId) {
+				case mstCharacterMagic.MAGICID_SHIELD:
 					// Magic 510000 cannot be cast while the anti-wall booster is still up, so the
 					// two shields never stack.
 					if (!booster700000) {
@@ -857,7 +854,7 @@ public class Player : CharactorBase
 
 					}
 					break;
-				case 510001:
+				case mstCharacterMagic.MAGICID_CAT:
 					playerParameters [currentPlayer].UseMagic ();
 					AudioManager.Instance.PlaySE (211);
 					break;
@@ -906,8 +903,7 @@ public class Player : CharactorBase
 			obj = other.gameObject.GetComponentInParent<ObjectBase>();
 		}
 		if (obj != null && obj.isActive) {
-			ObjectBase.TYPE type = obj.type;
-			switch (type) {
+			switch (obj.type) {
 			case ObjectBase.TYPE.BLOCKER:
 			case ObjectBase.TYPE.MONSTER:
 				// Block object can not defeat.
@@ -969,8 +965,7 @@ public class Player : CharactorBase
 			switch (col.owner) {
 			case ColliderObject.OWNER.BLOCKER:
 			case ColliderObject.OWNER.MONSTER:
-				ColliderObject.TYPE hittype = col.type;
-				switch (hittype) {
+				switch (col.type) {
 				case ColliderObject.TYPE.HIT:
 				case ColliderObject.TYPE.ATTACK:
 					OnCllideBlocker (obj);
@@ -1015,8 +1010,7 @@ public class Player : CharactorBase
 			switch (col.owner) {
 			case ColliderObject.OWNER.BLOCKER:
 			case ColliderObject.OWNER.MONSTER:
-				ColliderObject.TYPE hittype = col.type;
-				switch (hittype) {
+				switch (col.type) {
 				case ColliderObject.TYPE.HIT:
 				case ColliderObject.TYPE.ATTACK:
 					break;
@@ -1128,22 +1122,22 @@ public class Player : CharactorBase
 		// Attack is scaled against the active runner's power on a 256 base: attack 50 against
 		// power 100 gives 128. If power is zero the division yields infinity or NaN, so power must
 		// stay positive.
-		float magicRatio = attack / playerParameters [currentPlayer].power * 256f;
+		float attackRatio = attack / playerParameters [currentPlayer].power * 256f;
 		float A = 0;
 		float B = 0;
 		// The damage table is scanned from the last row down, and the first row whose RatioMin
 		// does not exceed the ratio wins. Rows must therefore be sorted by ascending RatioMin. If
 		// no row matches, A and B stay 0 and the speed loss is 0.
 		for (int i = config.DamageTable.Length - 1; i >= 0; --i) {
-			if (magicRatio >= config.DamageTable [i].RatioMin) {
-				A = (float)config.DamageTable [i].A;
-				B = (float)config.DamageTable [i].B;
+			if (attackRatio >= config.DamageTable [i].RatioMin) {
+				A = config.DamageTable [i].A;
+				B = config.DamageTable [i].B;
 				break;
 			}
 		}
 		// Speed loss is ((A*ratio/256 + B) * damageRatio/256) / 4. With A=256, ratio=128, B=0 and
 		// damageRatio=256, this gives (128*1)/4 = 32.
-		float dec = ((A * magicRatio / 256f + B) * damageRatio / 256) / 4f;
+		float dec = ((A * attackRatio / 256f + B) * damageRatio / 256) / 4f;
 		if (booster700006) {
 			dec *= 0.8f;//-20%
 		}
